@@ -1,0 +1,152 @@
+using Amazon.DynamoDBv2;
+using Amazon.DynamoDBv2.DocumentModel;
+using Amazon.S3.Model;
+using IxteNex.Repository;
+using IxteNex.Users;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+
+namespace IxmeNex.Repository.AWS
+{
+    public class BusinessOwnerRidersRepository : IBusinessOwnerRidersRepository
+    {
+        protected Table table;
+
+        private IAWSConfiguration _aWSConfiguration;
+
+        public BusinessOwnerRidersRepository(IAWSConfiguration aWSConfiguration)
+        {
+            _aWSConfiguration = aWSConfiguration ?? throw new ArgumentNullException(nameof(aWSConfiguration));
+        }
+        public async Task<BusinessOwnerDrivers> CreateAsync(BusinessOwnerDrivers model)
+        {
+            table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "BusinessOwnerDrivers");
+
+            var document = new Amazon.DynamoDBv2.DocumentModel.Document();
+
+            var docList = new Amazon.DynamoDBv2.DocumentModel.DynamoDBList();
+
+            document["Id"] = model.Id;
+            if (model.RiderDetailsList != null)
+            {
+                foreach (var riderDetail in model.RiderDetailsList)
+                {
+                    var mainDoc = new Amazon.DynamoDBv2.DocumentModel.Document();
+                    mainDoc.Add("RiderActive", riderDetail.RiderActive);
+                    mainDoc.Add("RiderId", riderDetail.RiderId);
+                    mainDoc.Add("RiderPhone", riderDetail.RiderPhone);
+                    mainDoc.Add("RiderPhoto", riderDetail.RiderPhoto);
+                    mainDoc.Add("RiderFirstName", riderDetail.RiderFirstName);
+                    mainDoc.Add("RiderLastName", riderDetail.RiderLastName);
+                    docList.Add(mainDoc);
+                }
+
+                document.Add("RiderDetailsList", docList);
+            }
+
+            var reps = new PutItemOperationConfig { ReturnValues = Amazon.DynamoDBv2.DocumentModel.ReturnValues.AllOldAttributes };
+            await this.table.PutItemAsync(document, reps);
+
+            return model;
+        }
+        public async Task<BusinessOwnerDrivers> UpdateAsync(BusinessOwnerDrivers model)
+        {
+            Table table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "BusinessOwnerDrivers");
+
+            var document = await table.GetItemAsync(model.Id);
+
+            foreach (var item in model.RiderDetailsList)
+            {
+                Dictionary<string, string> jsonDict = JObject.FromObject(item).ToObject<Dictionary<string, string>>();
+                var mainDoc = new Amazon.DynamoDBv2.DocumentModel.Document();
+                foreach (var key in jsonDict.Keys)
+                {
+                    mainDoc.Add(key, jsonDict[key]);
+                }
+
+                document["RiderDetailsList"].AsDynamoDBList().Add(mainDoc);
+            }
+            var reps = new UpdateItemOperationConfig { ReturnValues = Amazon.DynamoDBv2.DocumentModel.ReturnValues.AllNewAttributes };
+
+            await table.UpdateItemAsync(document, reps);
+
+            return model;
+        }
+
+        public async Task<BusinessOwnerDrivers> FindByID(string id)
+        {
+            Table table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "BusinessOwnerDrivers");
+
+            var doc = await table.GetItemAsync(id);
+
+            BusinessOwnerDrivers modelObj = new BusinessOwnerDrivers();
+
+            if (doc["Id"] != null)
+                modelObj.Id = doc["Id"];
+
+            try
+            {
+                if (doc["RiderDetailsList"] != null)
+                {
+                    List<RiderDetails> riderDetails = new List<RiderDetails>();
+
+                    foreach (var l in doc["RiderDetailsList"].AsListOfDocument())
+                    {
+                        var riderDetail = new RiderDetails()
+                        {
+                            RiderActive = l["RiderActive"],
+                            RiderId = l["RiderId"],
+                            RiderPhoto = l["RiderPhoto"],
+                            RiderFirstName = l["RiderFirstName"],
+                            RiderLastName = l["RiderLastName"],
+                            RiderPhone = l["RiderPhone"]
+                        };
+                        riderDetails.Add(riderDetail);
+                    }
+                    modelObj.RiderDetailsList = riderDetails;
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+            }
+
+            return modelObj;
+        }
+
+        public async Task<byte[]> DownloadDocument(string filepath)
+        {
+            string existingBucketName = "ixmenex"; //bucketing by business owner
+
+            byte[] data = null;
+
+            var request = new GetObjectRequest()
+            {
+                BucketName = existingBucketName,
+                Key = filepath,
+            };
+            using (var response = await _aWSConfiguration.GetS3Client().GetObjectAsync(request))
+            {
+                Stream webStream = response.ResponseStream;
+                if (response.ResponseStream != null)
+                {
+                    byte[] buffer = new byte[16384];
+
+                    using (MemoryStream ms = new MemoryStream())
+                    {
+                        int read;
+                        while ((read = webStream.Read(buffer, 0, buffer.Length)) > 0)
+                        {
+                            ms.Write(buffer, 0, read);
+                        }
+                        data = ms.ToArray();
+                    }
+                }
+            }
+            return data;
+        }
+    }
+}

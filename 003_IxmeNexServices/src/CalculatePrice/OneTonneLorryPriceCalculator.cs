@@ -1,0 +1,6 @@
+namespace IxmeNex.Services.CalculatePrice
+{
+    public partial class OneTonneLorryPriceCalculator : IPriceCalculator
+    {
+    }
+}

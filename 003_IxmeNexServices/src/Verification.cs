@@ -1,0 +1,92 @@
+using IxmeNex.Services;
+using System;
+using System.Threading.Tasks;
+using Twilio;
+using Twilio.Rest.Api.V2010.Account;
+using Twilio.Rest.Verify.V2.Service;
+using Twilio.Types;
+
+namespace IxmeNex.Services
+{
+    /// <summary>
+    /// Sends messages through Twilio, over WhatsApp or plain SMS.
+    /// </summary>
+    public class Verification : IVerify
+    {
+        /// <summary>
+        /// Returns without reporting a result, and any exception is swallowed.
+        /// </summary>
+        public void VerifyPhoneWhatsApp(string receiver, string messageBody)
+        {
+            // Any failure, including bad credentials, is caught below and produces no output.
+            try
+            {
+                // Find your Account Sid and Auth Token at twilio.com/console
+                // DANGER! This is insecure. See http://twil.io/secure
+                const string accountSid = "YOUR-TWILIO-ACCOUNT-SID";
+                const string authToken = "YOUR-TWILIO-AUTH-TOKEN";
+
+                string whatsappphoneNumber = "+15550100001";
+
+
+                // Init sets global client state, so every later Twilio call in the process uses
+                // these credentials.
+                TwilioClient.Init(accountSid, authToken);
+                string bodymessage = messageBody;
+
+                // WhatsApp addresses need the "whatsapp:" prefix on both the sender and the
+                // recipient.
+                var to = new PhoneNumber("whatsapp:" + whatsappphoneNumber);
+                // When messagingServiceSid is set, Twilio can choose the sender from that service.
+                var message = MessageResource.Create(
+                    from: new Twilio.Types.PhoneNumber("whatsapp:" + "+15550100002"),
+                    body: bodymessage,
+                    to: to,
+                    messagingServiceSid: "YOUR-TWILIO-MESSAGING-SERVICE-SID");
+
+                Console.WriteLine(message.Sid);
+            }
+            catch (Exception)
+            {
+                return;
+
+            }
+        }
+
+        /// <summary>
+        /// Runs synchronously and always returns a task that has already completed. Errors are
+        /// written to the console and never reach the caller.
+        /// </summary>
+        public Task VerifyPhoneSms(string receiver, string messageBody)
+        {
+
+            try
+            {
+                // Find your Account Sid and Auth Token at twilio.com/console
+                // DANGER! This is insecure. See http://twil.io/secure
+                const string accountSid = "YOUR-TWILIO-ACCOUNT-SID";
+                const string authToken = "YOUR-TWILIO-AUTH-TOKEN";
+
+                // Init is repeated on every call, which resets the global credentials.
+                TwilioClient.Init(accountSid, authToken);
+
+                string bodymessage = messageBody;
+
+                // SMS numbers have no channel prefix, unlike the WhatsApp path above.
+                var to = new PhoneNumber("+15550100001");
+                var message =  MessageResource.Create(
+                    from: new Twilio.Types.PhoneNumber("+15550100002"),
+                    body: bodymessage,
+                    to: to,
+                    messagingServiceSid: "YOUR-TWILIO-MESSAGING-SERVICE-SID");
+
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);              
+
+            }
+            return Task.CompletedTask;
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using WeldeRio.ViewModel;
+using WeldeRio.ViewModel.Base;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Xamarin.Essentials;
+
+namespace WeldeRio.Views
+{
+    public partial class ScheduledTripsHistory : ContentPage
+    {
+        public ScheduledTripsHistory()
+        {
+            InitializeComponent();
+            BindingContext = ViewModelLocator.Resolve<ScheduledTripsHistoryViewModel> ();
+        }
+
+        ScheduledTripsHistoryViewModel HistoryViewModel => BindingContext as ScheduledTripsHistoryViewModel;
+
+        void StartJourney (object sender, EventArgs e)
+        {
+
+        }
+
+        void HaveArrived (object sender, EventArgs e)
+        {
+
+        }
+
+        async void GotoMap (object sender, EventArgs e)
+        {
+            var lat = 6.535269696895022;
+            var lng = 3.308387954210233;
+            var location = new Xamarin.Essentials.Location (lat, lng);
+            // CanOpenAsync returns true only when the Google Maps URL scheme resolves; on iOS the
+            // scheme must also be declared in the app's queried schemes or this is false.
+            var canOpen = await Xamarin.Essentials.Launcher.CanOpenAsync ("comgooglemaps://");
+            var options = new MapLaunchOptions () { NavigationMode = NavigationMode.Driving, Name = "Jane Doe" };
+
+            if (canOpen)
+            {
+                // Google Maps gets the label in the query but no driving mode; the driving options
+                // apply only to the fallback.
+                await Launcher.OpenAsync ($"comgooglemaps://?q={lat},{lng}({"Jane Doe"})");
+            }
+            else
+            {
+
+                // Map.OpenAsync uses the platform's default map app when Google Maps is
+                // unavailable.
+                await Map.OpenAsync (location, options);
+            }
+        }
+    }
+}
