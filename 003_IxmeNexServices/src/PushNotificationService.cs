@@ -200,6 +200,14 @@ namespace IxmeNex.Services
         }
 
         /// <summary>
+        /// Sends to one device token, as SendPushNotificationToToken does.
+        /// </summary>
+        public Task<string> SendPushNotificationToCompany(string token, Dictionary<string, string> pushMessage, string notificationTitle, string notificationBody, Stream jsonStream)
+        {
+            return SendPushNotificationToToken(token, pushMessage, notificationTitle, notificationBody, jsonStream);
+        }
+
+        /// <summary>
         /// Awaits the send instead of blocking, and loads its credential from the file when no app
         /// exists yet.
         /// </summary>

@@ -1,6 +1,24 @@
+using IxteNex.RealtimeDataModel;
+
 namespace IxmeNex.Services.CalculatePrice
 {
+    /// <summary>
+    /// Charges the flat origin-to-destination amount of the fare it is given, whatever the
+    /// duration and distance.
+    /// </summary>
     public partial class BusPriceCalculator : IPriceCalculator
     {
+        private readonly BusPrice _fare;
+
+        public BusPriceCalculator(BusPrice fare)
+        {
+            _fare = fare;
+        }
+
+        public decimal GetTotalFare(int duration, int distance)
+        {
+            _fare.TotalCharge = _fare.OriginDestination;
+            return _fare.TotalCharge;
+        }
     }
 }

@@ -1,6 +1,26 @@
+using System;
+using IxteNex.RealtimeDataModel;
+
 namespace IxmeNex.Services.CalculatePrice
 {
+    /// <summary>
+    /// Prices a car delivery from the car fares it is given, as BikePriceCalculator does for bikes.
+    /// </summary>
     public partial class CarPriceCalculator : IPriceCalculator
     {
+        private readonly CarPrice _carPrice;
+
+        public CarPriceCalculator(CarPrice carPrice)
+        {
+            _carPrice = carPrice;
+        }
+
+        public decimal GetTotalFare(int duration, int distance)
+        {
+            var farePerMetre = (decimal)(distance / 1000.0) * _carPrice.CarPerKmFare;
+            var timeTakenInSeconds = (decimal)(duration / 60.0) * _carPrice.CarPerMinFare;
+            _carPrice.TotalCharge = Decimal.Round(_carPrice.CarBaseFare + _carPrice.CarAdditionalStopFare + farePerMetre + timeTakenInSeconds);
+            return _carPrice.TotalCharge;
+        }
     }
 }

@@ -1,0 +1,6 @@
+namespace IxmeNex.Services.Service
+{
+    public interface IFlutterwaveService
+    {
+    }
+}
