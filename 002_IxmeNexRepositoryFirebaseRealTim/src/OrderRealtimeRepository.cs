@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Reactive.Linq;
+using Newtonsoft.Json;
 
 namespace IxmeNex.Repository.FirebaseRealTime
 {
@@ -90,6 +91,9 @@ namespace IxmeNex.Repository.FirebaseRealTime
                     SenderAdministrativeLevel2 = model.SenderAdministrativeLevel2,
                     BarcodeId = model.BarcodeId,
                     OrderStatus = model.OrderStatus,
+                    ScheduledTime = model.ScheduledTime,
+                    Duration = model.Duration,
+                    Distance = model.Distance,
                 });
 
             // Returns the caller's model, not the stored copy, so the generated key is not passed
@@ -106,11 +110,11 @@ namespace IxmeNex.Repository.FirebaseRealTime
                 });
 
             // Reads every order under the node and filters on the client, so the cost grows with
-            // the size of the node. The stored Id is compared with the incoming BarcodeId.
+            // the size of the node. The stored Id is compared with the incoming Id.
             var toUpdateItem = (await fClient
                     .Child(ChildName)
                     .OnceAsync<TemporaryOrder>())
-                        .FirstOrDefault(a => a.Object.Id == model.BarcodeId);
+                        .FirstOrDefault(a => a.Object.Id == model.Id);
 
             // When no stored Id matches, nothing is written and the model is still returned, so
             // the caller cannot tell an update from a miss.
@@ -140,15 +144,18 @@ namespace IxmeNex.Repository.FirebaseRealTime
                     SenderLandmarkOrHouseDetails = model.SenderLandmarkOrHouseDetails,
                     SenderAdministrativeLevel2 = model.SenderAdministrativeLevel2,
                     BarcodeId = model.BarcodeId,
-                    OrderStatus = model.OrderStatus
+                    OrderStatus = model.OrderStatus,
+                    ScheduledTime = model.ScheduledTime,
+                    Duration = model.Duration,
+                    Distance = model.Distance
                 });
 
             return model;
         }
 
         /// <summary>
-        /// Both newmodel and the subscription handle are locals, so the method returns at once and
-        /// nothing it receives reaches the caller.
+        /// Returns at once; from then on each stored order with model's Id is copied into model, so
+        /// the caller's instance follows the order.
         /// </summary>
         public void GetbyOrderId(TemporaryOrder model, string idtoken)
         {
@@ -167,9 +174,10 @@ namespace IxmeNex.Repository.FirebaseRealTime
             var dispo = fClient.Child(ChildName).AsObservable<TemporaryOrder>().Subscribe(dbevent =>
             {
                 // Delete events can carry a null Object, and those are skipped here.
-                if (dbevent.Object != null)
+                if (dbevent.Object != null && dbevent.Object.Id == model.Id)
                 {
                     newmodel = dbevent.Object;
+                    JsonConvert.PopulateObject(JsonConvert.SerializeObject(newmodel), model);
 
                 }
             });
@@ -218,7 +226,10 @@ namespace IxmeNex.Repository.FirebaseRealTime
                 SenderLandmarkOrHouseDetails = item.Object.SenderLandmarkOrHouseDetails,
                 SenderAdministrativeLevel2 = item.Object.SenderAdministrativeLevel2,
                 BarcodeId = item.Object.BarcodeId,
-                OrderStatus = item.Object.OrderStatus
+                OrderStatus = item.Object.OrderStatus,
+                ScheduledTime = item.Object.ScheduledTime,
+                Duration = item.Object.Duration,
+                Distance = item.Object.Distance
             }).ToList();
         }
 
@@ -262,7 +273,10 @@ namespace IxmeNex.Repository.FirebaseRealTime
                 SenderLandmarkOrHouseDetails = item.Object.SenderLandmarkOrHouseDetails,
                 SenderAdministrativeLevel2 = item.Object.SenderAdministrativeLevel2,
                 BarcodeId = item.Object.BarcodeId,
-                OrderStatus = item.Object.OrderStatus
+                OrderStatus = item.Object.OrderStatus,
+                ScheduledTime = item.Object.ScheduledTime,
+                Duration = item.Object.Duration,
+                Distance = item.Object.Distance
             }).ToList();
         }
 
@@ -277,11 +291,11 @@ namespace IxmeNex.Repository.FirebaseRealTime
                     AuthTokenAsyncFactory = () => FromResult(idToken)
                 });
 
-            // FirstOrDefault returns null when no barcode matches, so the Key access on the next
-            // line would throw NullReferenceException. When several orders share a barcode, only
-            // the first one is deleted.
+            // FirstOrDefault returns null when no barcode matches, and then nothing is deleted.
+            // When several orders share a barcode, only the first one is deleted.
             var getDataFromFirebase = (await fClient.Child(ChildName).OnceAsync<TemporaryOrder>()).FirstOrDefault(a => a.Object.BarcodeId == model.BarcodeId);
-            await fClient.Child(ChildName).Child(getDataFromFirebase.Key).DeleteAsync();
+            if (getDataFromFirebase != null)
+                await fClient.Child(ChildName).Child(getDataFromFirebase.Key).DeleteAsync();
         }
 
         /// <summary>
@@ -297,9 +311,10 @@ namespace IxmeNex.Repository.FirebaseRealTime
 
             var source = model.BarcodeId;
 
-            // An empty result makes every FirstOrDefault() below null, so the first property read
-            // throws NullReferenceException.
+            // A missing order is reported as null.
             var item = await fClient.Child(ChildName).OrderBy("barcode_id").EqualTo(source).OnceAsync<TemporaryOrder>();
+            if (item.Count == 0)
+                return null;
             // FirstOrDefault() is evaluated again for each property, but since item is already
             // materialized, every read returns the same record.
             return new TemporaryOrder()
@@ -327,7 +342,10 @@ namespace IxmeNex.Repository.FirebaseRealTime
                 SenderLandmarkOrHouseDetails = item.FirstOrDefault().Object.SenderLandmarkOrHouseDetails,
                 SenderAdministrativeLevel2 = item.FirstOrDefault().Object.SenderAdministrativeLevel2,
                 BarcodeId = item.FirstOrDefault().Object.BarcodeId,
-                OrderStatus = item.FirstOrDefault().Object.OrderStatus
+                OrderStatus = item.FirstOrDefault().Object.OrderStatus,
+                ScheduledTime = item.FirstOrDefault().Object.ScheduledTime,
+                Duration = item.FirstOrDefault().Object.Duration,
+                Distance = item.FirstOrDefault().Object.Distance
             };
         }
 

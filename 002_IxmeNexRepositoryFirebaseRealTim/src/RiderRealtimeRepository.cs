@@ -6,10 +6,9 @@ using IxteNex.RealtimeDataModel;
 using Firebase.Database.Offline;
 using System.Linq;
 
-using IxteNex.JWT;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using IxteNex.ErrorResult;
+using Newtonsoft.Json;
 
 namespace IxmeNex.Repository.FirebaseRealTime
 {
@@ -24,7 +23,7 @@ namespace IxmeNex.Repository.FirebaseRealTime
 
         private string lblMessage;
 
-        public Task<IEnumerable<RiderRealtimeData>> CreateMultipleAsync(List<RiderRealtimeData> model,string idToken)
+        public async Task<IEnumerable<RiderRealtimeData>> CreateMultipleAsync(List<RiderRealtimeData> model,string idToken)
         {
 
 
@@ -36,9 +35,11 @@ namespace IxmeNex.Repository.FirebaseRealTime
                   });
 
 
-      
+            // Posts each rider as CreateAsync does, under its own new push key.
+            foreach (var item in model)
+                await client.Child(ChildName).PostAsync(item);
 
-            return null;
+            return model;
         }
 
       
@@ -74,7 +75,11 @@ namespace IxmeNex.Repository.FirebaseRealTime
                 TransportType =model.TransportType,
                 AdministrativeLevel1 = model.AdministrativeLevel1,
                 OnAJob = model.OnAJob,
-                TransportColor = model.TransportColor
+                TransportColor = model.TransportColor,
+                VehicleRegNumber = model.VehicleRegNumber,
+                UserName = model.UserName,
+                ProfilePhoto = model.ProfilePhoto,
+                PhoneNumber = model.PhoneNumber
 
             });
 
@@ -120,7 +125,11 @@ namespace IxmeNex.Repository.FirebaseRealTime
                          TransportType = model.TransportType,
                          AdministrativeLevel1 = model.AdministrativeLevel1,
                          OnAJob = model.OnAJob,
-                         TransportColor = model.TransportColor
+                         TransportColor = model.TransportColor,
+                         VehicleRegNumber = model.VehicleRegNumber,
+                         UserName = model.UserName,
+                         ProfilePhoto = model.ProfilePhoto,
+                         PhoneNumber = model.PhoneNumber
 
                      });
 
@@ -132,11 +141,18 @@ namespace IxmeNex.Repository.FirebaseRealTime
         }
 
         /// <summary>
-        /// Not available on this repository; any call throws.
+        /// Returns at once; from then on each stored rider with model's Id is copied into model, so
+        /// the caller's instance follows the rider.
         /// </summary>
         public void GetbyOrderId(RiderRealtimeData model, string idtoken)
         {
-            throw new NotSupportedException();
+            new FirebaseClient(Url, new FirebaseOptions { AuthTokenAsyncFactory = () => FromResult(idtoken) })
+                .Child(ChildName).AsObservable<RiderRealtimeData>()
+                .Subscribe(dbevent =>
+                {
+                    if (dbevent.Object != null && dbevent.Object.Id == model.Id)
+                        JsonConvert.PopulateObject(JsonConvert.SerializeObject(dbevent.Object), model);
+                });
         }
 
         public async Task<IEnumerable<RiderRealtimeData>> GetAllAsync(RiderRealtimeData model, string idToken)
@@ -167,18 +183,24 @@ namespace IxmeNex.Repository.FirebaseRealTime
                   TransportType = item.Object.TransportType,
                   AdministrativeLevel1 = item.Object.AdministrativeLevel1,
                   OnAJob = item.Object.OnAJob,
-                  TransportColor = item.Object.TransportColor
+                  TransportColor = item.Object.TransportColor,
+                  VehicleRegNumber = item.Object.VehicleRegNumber,
+                  UserName = item.Object.UserName,
+                  ProfilePhoto = item.Object.ProfilePhoto,
+                  PhoneNumber = item.Object.PhoneNumber
               }).ToList();
 
 
         }
 
         /// <summary>
-        /// Not available on this repository; any call throws.
+        /// Every stored rider whose "id" equals model.Id.
         /// </summary>
-        public Task<IEnumerable<RiderRealtimeData>> GetById(RiderRealtimeData model, string idtoken)
+        public async Task<IEnumerable<RiderRealtimeData>> GetById(RiderRealtimeData model, string idtoken)
         {
-            throw new NotSupportedException();
+            return (await new FirebaseClient(Url, new FirebaseOptions { AuthTokenAsyncFactory = () => FromResult(idtoken) })
+                .Child(ChildName).OrderBy("id").EqualTo(model.Id).OnceAsync<RiderRealtimeData>())
+                .Select(item => item.Object).ToList();
         }
 
         public async Task<RiderRealtimeData> GetAsync(RiderRealtimeData model, string idToken)
@@ -215,7 +237,11 @@ namespace IxmeNex.Repository.FirebaseRealTime
                 TransportType = sp.Object.TransportType,
                 AdministrativeLevel1 = sp.Object.AdministrativeLevel1,
                 OnAJob = sp.Object.OnAJob,
-                TransportColor = sp.Object.TransportColor
+                TransportColor = sp.Object.TransportColor,
+                VehicleRegNumber = sp.Object.VehicleRegNumber,
+                UserName = sp.Object.UserName,
+                ProfilePhoto = sp.Object.ProfilePhoto,
+                PhoneNumber = sp.Object.PhoneNumber
             };
 
         }
