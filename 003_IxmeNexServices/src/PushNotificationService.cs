@@ -24,7 +24,8 @@ namespace IxmeNex.Services
             {
                 var fireBaseApp = FirebaseApp.Create(new AppOptions()
                 {
-                    Credential = GoogleCredential.FromFile("obbeviafirebaseadminsdk.json"),
+                    Credential = GoogleCredential.FromFile("obbeviafirebaseadminsdk.json").CreateWithHttpClientFactory(ServiceAddress.Fcm),
+                    HttpClientFactory = ServiceAddress.Fcm,
                 });
             }
 
@@ -65,7 +66,8 @@ namespace IxmeNex.Services
             {
                 var fireBaseApp = FirebaseApp.Create(new AppOptions()
                 {
-                    Credential = GoogleCredential.FromStream(jsonStream),
+                    Credential = GoogleCredential.FromStream(jsonStream).CreateWithHttpClientFactory(ServiceAddress.Fcm),
+                    HttpClientFactory = ServiceAddress.Fcm,
                 });
             }
 
@@ -105,7 +107,8 @@ namespace IxmeNex.Services
             {
                 var fireBaseApp = FirebaseApp.Create(new AppOptions()
                 {
-                    Credential = GoogleCredential.FromStream(jsonStream),
+                    Credential = GoogleCredential.FromStream(jsonStream).CreateWithHttpClientFactory(ServiceAddress.Fcm),
+                    HttpClientFactory = ServiceAddress.Fcm,
                 });
             }
 
@@ -144,7 +147,8 @@ namespace IxmeNex.Services
             {
                 var fireBaseApp = FirebaseApp.Create(new AppOptions()
                 {
-                    Credential = GoogleCredential.FromStream(jsonStream),
+                    Credential = GoogleCredential.FromStream(jsonStream).CreateWithHttpClientFactory(ServiceAddress.Fcm),
+                    HttpClientFactory = ServiceAddress.Fcm,
                 });
             }
 
@@ -176,7 +180,8 @@ namespace IxmeNex.Services
             {
                 var fireBaseApp = FirebaseApp.Create(new AppOptions()
                 {
-                    Credential = GoogleCredential.FromStream(jsonStream),
+                    Credential = GoogleCredential.FromStream(jsonStream).CreateWithHttpClientFactory(ServiceAddress.Fcm),
+                    HttpClientFactory = ServiceAddress.Fcm,
                 });
             }
 
@@ -217,7 +222,8 @@ namespace IxmeNex.Services
             {
                 var fireBaseApp = FirebaseApp.Create(new AppOptions()
                 {
-                    Credential = GoogleCredential.FromFile("obbeviafirebaseadminsdk.json"),
+                    Credential = GoogleCredential.FromFile("obbeviafirebaseadminsdk.json").CreateWithHttpClientFactory(ServiceAddress.Fcm),
+                    HttpClientFactory = ServiceAddress.Fcm,
                 });
             }
 

@@ -26,17 +26,17 @@ namespace IxmeNex.Services
                 const string accountSid = "YOUR-TWILIO-ACCOUNT-SID";
                 const string authToken = "YOUR-TWILIO-AUTH-TOKEN";
 
-                string whatsappphoneNumber = "+15550100001";
 
 
                 // Init sets global client state, so every later Twilio call in the process uses
                 // these credentials.
                 TwilioClient.Init(accountSid, authToken);
+                TwilioClient.SetRestClient(ServiceAddress.Twilio(accountSid, authToken));
                 string bodymessage = messageBody;
 
                 // WhatsApp addresses need the "whatsapp:" prefix on both the sender and the
                 // recipient.
-                var to = new PhoneNumber("whatsapp:" + whatsappphoneNumber);
+                var to = new PhoneNumber("whatsapp:" + receiver);
                 // When messagingServiceSid is set, Twilio can choose the sender from that service.
                 var message = MessageResource.Create(
                     from: new Twilio.Types.PhoneNumber("whatsapp:" + "+15550100002"),
@@ -69,11 +69,12 @@ namespace IxmeNex.Services
 
                 // Init is repeated on every call, which resets the global credentials.
                 TwilioClient.Init(accountSid, authToken);
+                TwilioClient.SetRestClient(ServiceAddress.Twilio(accountSid, authToken));
 
                 string bodymessage = messageBody;
 
                 // SMS numbers have no channel prefix, unlike the WhatsApp path above.
-                var to = new PhoneNumber("+15550100001");
+                var to = new PhoneNumber(receiver);
                 var message =  MessageResource.Create(
                     from: new Twilio.Types.PhoneNumber("+15550100002"),
                     body: bodymessage,
