@@ -1,0 +1,77 @@
+// Stand-in for Rg.Plugins.Popup (pages shown as popups over the current page).
+// Nothing is drawn: PopupNavigation.Instance keeps the popup stack (PopupStack) that
+// PushPopupAsync/PopPopupAsync push and pop, and tells each page it appeared or disappeared.
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+
+[assembly: XmlnsDefinition("http://rotorgames.com", "Rg.Plugins.Popup.Pages")]
+
+namespace Rg.Plugins.Popup.Pages
+{
+    public class PopupPage : ContentPage
+    {
+        public static readonly BindableProperty CloseWhenBackgroundIsClickedProperty = BindableProperty.Create(nameof(CloseWhenBackgroundIsClicked), typeof(bool), typeof(PopupPage), true);
+
+        public bool CloseWhenBackgroundIsClicked
+        {
+            get => (bool)GetValue(CloseWhenBackgroundIsClickedProperty);
+            set => SetValue(CloseWhenBackgroundIsClickedProperty, value);
+        }
+    }
+}
+
+namespace Rg.Plugins.Popup.Services
+{
+    public class PopupNavigation
+    {
+        readonly List<PopupPage> _popupStack = new List<PopupPage>();
+
+        public static PopupNavigation Instance { get; } = new PopupNavigation();
+
+        public IReadOnlyList<PopupPage> PopupStack => _popupStack;
+
+        public Task PushAsync(PopupPage page, bool animate = true)
+        {
+            _popupStack.Add(page);
+            page.SendAppearing();
+            return Task.CompletedTask;
+        }
+
+        public Task PopAsync(bool animate = true)
+        {
+            var page = _popupStack.LastOrDefault();
+            return page == null ? Task.CompletedTask : RemovePageAsync(page, animate);
+        }
+
+        public async Task PopAllAsync(bool animate = true)
+        {
+            while (_popupStack.Count > 0)
+                await PopAsync(animate);
+        }
+
+        public Task RemovePageAsync(PopupPage page, bool animate = true)
+        {
+            if (_popupStack.Remove(page))
+                page.SendDisappearing();
+            return Task.CompletedTask;
+        }
+    }
+}
+
+namespace Rg.Plugins.Popup.Extensions
+{
+    public static class NavigationExtension
+    {
+        public static Task PushPopupAsync(this INavigation sender, PopupPage page, bool animate = true) => PopupNavigation.Instance.PushAsync(page, animate);
+
+        public static Task PopPopupAsync(this INavigation sender, bool animate = true) => PopupNavigation.Instance.PopAsync(animate);
+
+        public static Task PopAllPopupAsync(this INavigation sender, bool animate = true) => PopupNavigation.Instance.PopAllAsync(animate);
+
+        public static Task RemovePopupPageAsync(this INavigation sender, PopupPage page, bool animate = true) => PopupNavigation.Instance.RemovePageAsync(page, animate);
+    }
+}
