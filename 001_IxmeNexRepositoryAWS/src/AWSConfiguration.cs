@@ -1,6 +1,5 @@
 using Amazon;
 using Amazon.Auth.AccessControlPolicy;
-using Amazon.CognitoIdentity;
 using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.DynamoDBv2.DocumentModel;
@@ -25,7 +24,7 @@ namespace IxmeNex.Repository.AWS
             Amazon.AWSConfigs.LoggingConfig.LogMetricsFormat = Amazon.LogMetricsFormatOption.JSON;
             Amazon.AWSConfigs.LoggingConfig.LogTo = Amazon.LoggingOptions.SystemDiagnostics;
 
-            AWSConfigs.AWSRegion = "US_EAST_2";
+            AWSConfigs.AWSRegion = "us-east-2";
             AWSConfigs.CorrectForClockSkew = true;
 
             this.client = new AmazonDynamoDBClient(AppConstants.Credentials, RegionEndpoint.USEast2);

@@ -160,7 +160,7 @@ namespace IxmeNex.Repository.AWS
         }
         public async Task<BusinessOwners> UpdateAsync(BusinessOwners model)
         {
-            Table table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "User");
+            ITable table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "User");
 
             Document doc = await table.GetItemAsync(model.Id);
 
@@ -181,7 +181,7 @@ namespace IxmeNex.Repository.AWS
 
         public async Task<BusinessOwners> FindByID(string id)
         {
-            Table table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "User");
+            ITable table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "User");
 
             var doc = await table.GetItemAsync(id);
 
@@ -336,7 +336,7 @@ namespace IxmeNex.Repository.AWS
                 if (doc["BusinessPhoneNumber"] != null)
                     modelObj.BusinessPhoneNumber = doc["BusinessPhoneNumber"];
                 if (doc["NumberOfRiders"] != null)
-                    modelObj.NumberOfRiders = doc["NumberOfRiders"];
+                    modelObj.NumberOfRiders = (int)doc["NumberOfRiders"];
                 if (doc["BusinessRegisteredName"] != null)
                     modelObj.BusinessRegisteredName = doc["BusinessRegisteredName"];
                 if (doc["BusinessRegistrationType"] != null)

@@ -13,7 +13,7 @@ namespace IxmeNex.Repository.AWS
 {
     public class BusinessOwnerRidersRepository : IBusinessOwnerRidersRepository
     {
-        protected Table table;
+        protected ITable table;
 
         private IAWSConfiguration _aWSConfiguration;
 
@@ -54,10 +54,12 @@ namespace IxmeNex.Repository.AWS
         }
         public async Task<BusinessOwnerDrivers> UpdateAsync(BusinessOwnerDrivers model)
         {
-            Table table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "BusinessOwnerDrivers");
+            ITable table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "BusinessOwnerDrivers");
 
-            var document = await table.GetItemAsync(model.Id);
+            var document = await table.GetItemAsync(model.Id) ?? new Document { ["Id"] = model.Id };
 
+            // The stored list is replaced by the model's riders.
+            document["RiderDetailsList"] = new DynamoDBList();
             foreach (var item in model.RiderDetailsList)
             {
                 Dictionary<string, string> jsonDict = JObject.FromObject(item).ToObject<Dictionary<string, string>>();
@@ -78,7 +80,7 @@ namespace IxmeNex.Repository.AWS
 
         public async Task<BusinessOwnerDrivers> FindByID(string id)
         {
-            Table table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "BusinessOwnerDrivers");
+            ITable table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "BusinessOwnerDrivers");
 
             var doc = await table.GetItemAsync(id);
 

@@ -142,7 +142,7 @@ namespace IxmeNex.Repository.AWS
 
         public async Task<Customer> UpdateAsync(Customer model)
         {
-            Table table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "User");
+            ITable table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "User");
             Document item = await table.GetItemAsync(model.Id);
             JObject jObj = JObject.FromObject(model);
             var dictional = jObj.ToObject<Dictionary<string, string>>();
@@ -165,7 +165,7 @@ namespace IxmeNex.Repository.AWS
 
         public async Task<Customer> FindByID(string id)
         {
-            Table table = Table.LoadTable(base._aWSConfiguration.GetAmazonDynamoDBClient(), "User");
+            ITable table = Table.LoadTable(base._aWSConfiguration.GetAmazonDynamoDBClient(), "User");
             Document item = await table.GetItemAsync(id);
             Customer customer = new Customer();
 
@@ -332,19 +332,28 @@ namespace IxmeNex.Repository.AWS
             return customer;
         }
 
-        public Task<bool> DeleteAsync(Guid id)
+        public async Task<bool> DeleteAsync(Guid id)
         {
-            throw new NotImplementedException();
+            ITable table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "User");
+            var old = await table.DeleteItemAsync(id.ToString(), new DeleteItemOperationConfig { ReturnValues = ReturnValues.AllOldAttributes });
+            return old?.Count > 0;
         }
 
-        public Task<IEnumerable<Customer>> GetAllAsync(string id)
+        public async Task<IEnumerable<Customer>> GetAllAsync(string id)
         {
-            throw new NotImplementedException();
+            ITable table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "User");
+            var filter = new ScanFilter();
+            filter.AddCondition("Id", ScanOperator.Equal, id);
+            var customers = new List<Customer>();
+            foreach (var item in await table.Scan(filter).GetRemainingAsync())
+            {
+                customers.Add(await FindByID((string)item["Id"]));
+            }
+            return customers;
         }
 
         public void Dispose()
         {
-            throw new NotImplementedException();
         }
     }
 }

@@ -10,7 +10,7 @@ namespace IxmeNex.Repository.AWS
 {
     public class EarningsRepository : IEarningsRepository 
     {
-        protected Table table;
+        protected ITable table;
         protected IAWSConfiguration _aWSConfiguration;
 
         public EarningsRepository(IAWSConfiguration aWSConfiguration)
@@ -53,8 +53,8 @@ namespace IxmeNex.Repository.AWS
 
         public async Task<Earnings> UpdateAsync(Earnings model)
         {
-            Table table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Earnings");
-            Document item = await table.GetItemAsync(model.Id);
+            ITable table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Earnings");
+            Document item = await table.GetItemAsync(model.Id) ?? new Document { ["Id"] = model.Id, ["EarningDetailsList"] = new DynamoDBList() };
 
             item["BusinessRegisteredName"] = model.BusinessRegisteredName;
             item["OwnerId"]  = model.OwnerId;
@@ -130,19 +130,28 @@ namespace IxmeNex.Repository.AWS
             return earnings;
         }
 
-        public Task<bool> DeleteAsync(Guid id)
+        public async Task<bool> DeleteAsync(Guid id)
         {
-            throw new NotImplementedException();
+            ITable table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Earnings");
+            var old = await table.DeleteItemAsync(id.ToString(), new DeleteItemOperationConfig { ReturnValues = ReturnValues.AllOldAttributes });
+            return old?.Count > 0;
         }
 
         public async Task<IEnumerable<Earnings>> GetAllAsync(string id)
         {
-            return null;
+            ITable table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Earnings");
+            var filter = new ScanFilter();
+            filter.AddCondition("OwnerId", ScanOperator.Equal, id);
+            var earnings = new List<Earnings>();
+            foreach (var item in await table.Scan(filter).GetRemainingAsync())
+            {
+                earnings.Add(await FindByID((string)item["Id"]));
+            }
+            return earnings;
         }
 
         public void Dispose()
         {
-            throw new NotImplementedException();
         }
 
         public Task<Earnings> UploadDocuments(Earnings model, IEnumerable<string> documents)

@@ -21,7 +21,7 @@ namespace IxmeNex.Repository.AWS
         /// <summary>
         /// The Dynamodb table.
         /// </summary>
-        protected Table table;
+        protected ITable table;
 
         /// <summary>
         /// The aws configuration
@@ -50,21 +50,24 @@ namespace IxmeNex.Repository.AWS
             // The table description is loaded on every call and stored in the shared field, so
             // concurrent calls on one instance write the same field.
             table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Order");
-            // BarcodeId and OrderNumber are always written. Dates are stored as text with a
-            // two-digit day, two-digit month and four-digit year and no time part, so a completion
-            // time loses its hour.
+            // BarcodeId and OrderNumber are always written. Dates are stored as round-trip ("o")
+            // text, which FindByID parses back.
             var doc = new Document
             {
                 ["BarcodeId"] = model.BarcodeId,
                 ["OrderNumber"] = model.OrderNumber.ToString(),
-                ["CreationDateTime"] = model.CreationDateTime != null ? model.CreationDateTime.ToString("dd-MM-yyyy") : "",
-                ["CompletionDateTime"] = model.CompletionDateTime != null ? model.CompletionDateTime.ToString("dd-MM-yyyy") : ""
+                ["CreationDateTime"] = model.CreationDateTime != null ? model.CreationDateTime.ToString("o") : "",
+                ["CompletionDateTime"] = model.CompletionDateTime != null ? model.CompletionDateTime.ToString("o") : ""
             };
             if (model.DeliveryType != null)
             {
                 doc["DeliveryType"] = model.DeliveryType;
             }
-            // An empty Guid is left out, so the item is then written without an Id attribute.
+            // An empty Guid gets a new one, so the item always has its key.
+            if (model.Id == Guid.Empty)
+            {
+                model.Id = Guid.NewGuid();
+            }
             if (model.Id != Guid.Empty)
             {
                 doc["Id"] = model.Id.ToString();
@@ -98,13 +101,11 @@ namespace IxmeNex.Repository.AWS
             {
                 doc["Status"] = model.Status.ToString();
             }
-            // The customer id is written under the attribute name "CustomerInfo".
             if (model.CustomerId != null)
             {
-                doc["CustomerInfo"] = model.CustomerId;
+                doc["CustomerId"] = model.CustomerId;
             }
-            // The sender is nested as a map, and its landmark text is stored under the key
-            // "Landmark".
+            // The sender is nested as a map.
             if (model.SenderInfo != null)
             {
                 Document docq = new Document();
@@ -113,7 +114,9 @@ namespace IxmeNex.Repository.AWS
                 docq.Add("Name", model.SenderInfo.Name);
                 docq.Add("PhoneNumber", model.SenderInfo.PhoneNumber);
                 docq.Add("Street", model.SenderInfo.Street);
-                docq.Add("Landmark", model.SenderInfo.LandmarkOrHouseDetails);
+                docq.Add("LandmarkOrHouseDetails", model.SenderInfo.LandmarkOrHouseDetails);
+                docq.Add("BarcodeId", model.SenderInfo.BarcodeId);
+                docq.Add("ItemDescription", model.SenderInfo.ItemDescription);
                 doc.Add("SenderInfo", docq);
             }
             // Receivers are kept as a list of maps in the given order. An empty collection still
@@ -127,7 +130,9 @@ namespace IxmeNex.Repository.AWS
                     dqr.Add("Name", deliveryInfo.Name);
                     dqr.Add("PhoneNumber", deliveryInfo.PhoneNumber);
                     dqr.Add("Street", deliveryInfo.Street);
-                    dqr.Add("Landmark", deliveryInfo.LandmarkOrHouseDetails);
+                    dqr.Add("LandmarkOrHouseDetails", deliveryInfo.LandmarkOrHouseDetails);
+                    dqr.Add("Latitude", deliveryInfo.Latitude);
+                    dqr.Add("Longitude", deliveryInfo.Longitude);
                     dqr.Add("BarcodeId", deliveryInfo.BarcodeId);
                     dqr.Add("ItemDescription", deliveryInfo.ItemDescription);
                     drr.Add(dqr);
@@ -204,7 +209,7 @@ namespace IxmeNex.Repository.AWS
         public async Task<Order> UpdateAsync(Order model)
         {
             // This local table shadows the field, so the field is not changed by updates.
-            Table table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Order");
+            ITable table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Order");
 
             // Reads the stored item by the order's Guid. Any exception in the block below is only
             // written to the console, and the update still goes ahead with whatever was set before
@@ -213,13 +218,11 @@ namespace IxmeNex.Repository.AWS
             try
             {
 
-                // Uses the default ToString format, which differs from the fixed day-month-year
-                // format CreateAsync writes.
-                document["CompletionDateTime"] = model.CompletionDateTime.ToString();
+                document["CompletionDateTime"] = model.CompletionDateTime.ToString("o");
                 document["Status"] = model.Status.ToString();
-                // Each receiver is flattened through JSON into string pairs and appended to the
-                // stored "ReceiverInfo" list. Repeating an update appends the same receivers
-                // again.
+                // Each receiver is flattened through JSON into string pairs; the stored
+                // "ReceiverInfoList" is replaced by the model's receivers.
+                document["ReceiverInfoList"] = new DynamoDBList();
                 foreach (DeliveryInfo deliveryInfo in model.ReceiverInfo)
                 {
                     var dictionary = JObject.FromObject(deliveryInfo).ToObject<Dictionary<string, string>>();
@@ -228,7 +231,7 @@ namespace IxmeNex.Repository.AWS
                     {
                         doc.Add(key, dictionary[key]);
                     }
-                    document["ReceiverInfo"].AsDynamoDBList().Add(doc);
+                    document["ReceiverInfoList"].AsDynamoDBList().Add(doc);
                 }
                 // The rider is replaced only when an id is given. A null RiderInfo throws here and
                 // ends the block through the catch.
@@ -409,7 +412,7 @@ namespace IxmeNex.Repository.AWS
                         var richDoc = document["RiderInfo"].AsDocument();
                         Rider user = new Rider
                         {
-                            Id = (string)richDoc["Id"],
+                            Id = (string)richDoc["RiderId"],
                         };
                         model.RiderInfo = user;
                     }
@@ -469,9 +472,7 @@ namespace IxmeNex.Repository.AWS
 
                     if (document["CompletionDateTime"] != null)
                     {
-                        // "g" is the current culture's short date and time pattern. AssumeLocal
-                        // applies the local offset when the text carries none.
-                        model.CompletionDateTime = DateTimeOffset.ParseExact(document["CompletionDateTime"].AsString(), "g", null, System.Globalization.DateTimeStyles.AssumeLocal);
+                        model.CompletionDateTime = DateTimeOffset.ParseExact(document["CompletionDateTime"].AsString(), "o", null, System.Globalization.DateTimeStyles.AssumeLocal);
                     }
                 }
                 catch (Exception ex)
@@ -483,9 +484,7 @@ namespace IxmeNex.Repository.AWS
 
                     if (document["CreationDateTime"] != null)
                     {
-                        // Parsing uses the current culture, so the same stored text can read
-                        // differently on machines with other settings.
-                        model.CreationDateTime = DateTimeOffset.Parse(document["CreationDateTime"].AsString());
+                        model.CreationDateTime = DateTimeOffset.ParseExact(document["CreationDateTime"].AsString(), "o", null, System.Globalization.DateTimeStyles.AssumeLocal);
                     }
                 }
                 catch (Exception ex)
@@ -508,7 +507,7 @@ namespace IxmeNex.Repository.AWS
         public async Task UpdateItemConditionallyAsync(Order model)
         {
             // Only Id and OrderNumber are set, so the update writes those two attributes and
-            // leaves the others on the item as they are.
+            // leaves the others on the item as they are, and only while the service charge is 10.00.
             var document = new Document();
             document["Id"] = model.Id;
             document["OrderNumber"] = model.OrderNumber.ToString();
@@ -516,36 +515,37 @@ namespace IxmeNex.Repository.AWS
             var table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Order");
 
             var unversaioned = new Expression()
-            { ExpressionStatement = "Price = :val" };
+            { ExpressionStatement = "ServiceCharge = :val" };
             unversaioned.ExpressionAttributeValues[":val"] = 10.00;
 
-            await table.UpdateItemAsync(document);
+            await table.UpdateItemAsync(document, new UpdateItemOperationConfig { ConditionalExpression = unversaioned });
         }
 
         /// <summary>
         /// Queries the orders of the customer.
         /// </summary>
         /// <param name="customerId">The customer identifier.</param>
-        public async Task FetchAsync(string customerId)
+        public async Task<IEnumerable<Order>> FetchAsync(string customerId)
         {
-            // Queries "Order-Index" with Id as the key and CustomerId as the filter, both matched
-            // against the same value. A null customerId is sent as an empty string.
+            // Queries "Order-Index" with CustomerId as the key. A null customerId is sent as an
+            // empty string.
             var table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Order");
-            var filter = new Expression()
-            { ExpressionStatement = "Id = :val" };
-            filter.ExpressionAttributeValues[":val"] = customerId ?? "";
-
             var filter2 = new Expression()
             { ExpressionStatement = "CustomerId = :val2" };
             filter2.ExpressionAttributeValues[":val2"] = customerId ?? "";
 
             var config = new QueryOperationConfig()
-            { IndexName = "Order-Index", KeyExpression = filter, FilterExpression = filter2 };
+            { IndexName = "Order-Index", KeyExpression = filter2 };
             var search = table.Query(config);
 
             Console.WriteLine("ScanAsync: printing query response");
             // Fetches every page of the query before completing.
-            await search.GetRemainingAsync();
+            var orders = new List<Order>();
+            foreach (Document doc in await search.GetRemainingAsync())
+            {
+                orders.Add(await FindByID((string)doc["Id"]));
+            }
+            return orders;
         }
     }
 }

@@ -18,7 +18,7 @@ namespace IxmeNex.Repository.AWS
         /// <summary>
         /// The Dynamodb table.
         /// </summary>
-        protected Table table;
+        protected ITable table;
 
         /// <summary>
         /// The aws configuration
@@ -208,7 +208,7 @@ namespace IxmeNex.Repository.AWS
         /// </returns>
         public async Task<Promotions> UpdateAsync(Promotions model)
         {
-            Table table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Adverts");
+            ITable table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Adverts");
 
             // Reads the stored advert by its Id so that only the fields given below are changed.
             Document document = await table.GetItemAsync(model.Id);

@@ -1,0 +1,8 @@
+using IxteNex.Users;
+
+namespace IxteNex.Repository
+{
+    public interface ICustomerRepository : IRepository<Customer>
+    {
+    }
+}

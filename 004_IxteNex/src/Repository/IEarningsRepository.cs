@@ -1,0 +1,8 @@
+using IxteNex.Monies;
+
+namespace IxteNex.Repository
+{
+    public interface IEarningsRepository : IRepository<Earnings>
+    {
+    }
+}

@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Amazon.DynamoDBv2.Model;
+using IxmeNex.Repository.AWS;
+using IxteNex.Delivery;
+using IxteNex.Monies;
+using IxteNex.Orders;
+using IxteNex.Promotion;
+using IxteNex.Users;
+using Xunit;
+
+namespace WeldeRio.Tests
+{
+    /// <summary>
+    /// The AWS repositories on dynalite and s3rver; run after `source stubs/start`.
+    /// </summary>
+    public class AwsRepositoryTests
+    {
+        static readonly AWSConfiguration Aws = new AWSConfiguration();
+
+        static string NewId() => Guid.NewGuid().ToString();
+
+        static string TempFile(string name, string text)
+        {
+            var dir = Path.Combine(Path.GetTempPath(), NewId());
+            Directory.CreateDirectory(dir);
+            var path = Path.Combine(dir, name);
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        [Fact]
+        public async Task OwnerIsCreatedFoundUpdatedAndKeepsItsDocuments()
+        {
+            var repository = new BusinessOwnerRepository(Aws);
+            var id = NewId();
+            var name = "Shop " + id;
+            await repository.CreateAsync(new BusinessOwners
+            {
+                Id = id, FirstName = "Ada", EmailAddress = "ada@shop.test", UserType = UserTypes.BusinessOwners,
+                BusinessRegisteredName = name, City = "Lagos", NumberOfRiders = 3,
+                BusinessPhoneNumber = "+2341000000", BusinessRegistrationType = "Ltd", WebLink = "https://shop.test"
+            });
+
+            var owner = await repository.FindByID(id);
+            Assert.Equal(("Ada", "Lagos", name, 3, UserTypes.BusinessOwners), (owner.FirstName, owner.City, owner.BusinessRegisteredName, owner.NumberOfRiders, owner.UserType));
+
+            var logo = TempFile("logo.png", "logo bytes");
+            await repository.UploadDocuments(owner, new[] { logo });
+            owner.Logo = name.ToLower() + "/documents/logo.png";
+            await repository.UpdateAsync(owner);
+
+            var updated = await repository.FindByID(id);
+            Assert.Equal((owner.Logo, 3, UserTypes.BusinessOwners), (updated.Logo, updated.NumberOfRiders, updated.UserType));
+            Assert.Equal(File.ReadAllBytes(logo), await repository.DownloadDocument(updated.Logo));
+        }
+
+        [Fact]
+        public async Task RiderIsCreatedWithPhotoFoundAndUpdated()
+        {
+            var repository = new RiderRepository(Aws);
+            var id = NewId();
+            var photo = TempFile("rider.jpg", "rider photo");
+            var rider = new Rider
+            {
+                Id = id, FullName = "Bola Ade", Owner = "Shop " + id, OwnerId = "owner-1", TransportType = "Bike",
+                UserType = UserTypes.Riders, City = "Abuja", ProfilePhoto = ("shop " + id) + "/documents/rider.jpg",
+                CreationDateTime = new DateTimeOffset(2024, 5, 6, 7, 8, 9, TimeSpan.FromHours(1))
+            };
+            await repository.UploadDocuments(rider, new List<string> { photo });
+            await repository.CreateAsync(rider);
+
+            var found = await repository.FindByID(id);
+            Assert.Equal(("Bola Ade", "owner-1", "Bike", "Abuja", UserTypes.Riders, rider.CreationDateTime),
+                (found.FullName, found.OwnerId, found.TransportType, found.City, found.UserType, found.CreationDateTime));
+            Assert.Equal(File.ReadAllBytes(photo), await repository.DownloadDocument(found.ProfilePhoto));
+
+            found.TransportColor = "Red";
+            await repository.UpdateAsync(found);
+            var updated = await repository.FindByID(id);
+            Assert.Equal(("Red", "Bike", UserTypes.Riders), (updated.TransportColor, updated.TransportType, updated.UserType));
+        }
+
+        [Fact]
+        public async Task OwnersRiderListIsReplacedOnUpdate()
+        {
+            var repository = new BusinessOwnerRidersRepository(Aws);
+            var id = NewId();
+            var first = new RiderDetails { RiderId = "r1", RiderFirstName = "Bola", RiderLastName = "Ade", RiderPhone = "1", RiderPhoto = "shop/documents/r1.jpg", RiderActive = "True" };
+            await repository.CreateAsync(new BusinessOwnerDrivers { Id = id, RiderDetailsList = new List<RiderDetails> { first } });
+
+            var list = await repository.FindByID(id);
+            list.RiderDetailsList.Add(new RiderDetails { RiderId = "r2", RiderFirstName = "Chidi", RiderLastName = "Obi", RiderPhone = "2", RiderPhoto = "shop/documents/r2.jpg", RiderActive = "False" });
+            await repository.UpdateAsync(list);
+
+            var found = await repository.FindByID(id);
+            Assert.Equal(new[] { "r1", "r2" }, found.RiderDetailsList.Select(r => r.RiderId));
+            Assert.Equal("Chidi", found.RiderDetailsList[1].RiderFirstName);
+        }
+
+        [Fact]
+        public async Task EarningsAreAppendedListedByOwnerAndDeleted()
+        {
+            var repository = new EarningsRepository(Aws);
+            var id = Guid.NewGuid();
+            var ownerId = NewId();
+            // No record yet: the first update starts the owner's earnings.
+            await repository.UpdateAsync(new Earnings
+            {
+                Id = id.ToString(), OwnerId = ownerId, BusinessRegisteredName = "Shop",
+                EarningDetailsList = new List<EarningDetails> { new EarningDetails { Earning = "500", DateEarned = "2024-05-06" } }
+            });
+            await repository.UpdateAsync(new Earnings
+            {
+                Id = id.ToString(), OwnerId = ownerId, BusinessRegisteredName = "Shop",
+                EarningDetailsList = new List<EarningDetails> { new EarningDetails { Earning = "700", DateEarned = "2024-05-07" } }
+            });
+
+            var earnings = Assert.Single(await repository.GetAllAsync(ownerId));
+            Assert.Equal(new[] { "500", "700" }, earnings.EarningDetailsList.Select(e => e.Earning));
+
+            Assert.True(await repository.DeleteAsync(id));
+            Assert.Empty(await repository.GetAllAsync(ownerId));
+        }
+
+        [Fact]
+        public async Task CustomerIsCreatedFoundUpdatedAndDeleted()
+        {
+            var repository = new CustomerRepository(Aws);
+            var id = Guid.NewGuid();
+            await repository.CreateAsync(new Customer
+            {
+                Id = id.ToString(), FullName = "Dayo Obi", EmailAddress = "dayo@mail.test", City = "Ibadan",
+                UserType = UserTypes.Customer, CustomerType = IxteNex.CustomerType.Business
+            });
+
+            var customer = await repository.FindByID(id.ToString());
+            Assert.Equal(("Dayo Obi", "Ibadan", UserTypes.Customer), (customer.FullName, customer.City, customer.UserType));
+
+            customer.PhoneNumber = "+2348000000000";
+            await repository.UpdateAsync(customer);
+            Assert.Equal("+2348000000000", Assert.Single(await repository.GetAllAsync(id.ToString())).PhoneNumber);
+
+            Assert.True(await repository.DeleteAsync(id));
+            Assert.Empty(await repository.GetAllAsync(id.ToString()));
+            Assert.False(await repository.DeleteAsync(id));
+        }
+
+        [Fact]
+        public async Task PromotionKeepsItsBanner()
+        {
+            var repository = new PromotionsRepository(Aws);
+            var id = NewId();
+            var banner = TempFile("banner.png", "banner bytes");
+            var promotion = new Promotions
+            {
+                Id = id, PromoName = "Summer " + id, PromoCode = "SUN10", PromoLink = "https://shop.test/summer",
+                Banner = ("summer " + id) + "/documents/banner.png", CreationDateTime = "2024-05-01", PromoExpiryDate = "2024-08-31"
+            };
+            await repository.UploadDocuments(promotion, new[] { banner });
+            await repository.CreateAsync(promotion);
+
+            promotion.PromoDiscount = "10";
+            await repository.UpdateAsync(promotion);
+
+            var found = await repository.FindByID(id);
+            Assert.Equal(("SUN10", "10", promotion.Banner), (found.PromoCode, found.PromoDiscount, found.Banner));
+            Assert.Equal(File.ReadAllBytes(banner), await repository.DownloadDocument(found.Banner));
+        }
+
+        [Fact]
+        public async Task OrderIsCreatedFoundUpdatedAndConditionallyUpdated()
+        {
+            var repository = new OrderRepository(Aws);
+            var customerId = NewId();
+            var created = new DateTimeOffset(2024, 5, 6, 14, 30, 0, TimeSpan.FromHours(1));
+            var order = new Order
+            {
+                CustomerId = customerId, OrderNumber = 1001, BarcodeId = "B-1", ServiceCharge = 10M, CreationDateTime = created,
+                SenderInfo = new DeliveryInfo { Name = "Ada", PhoneNumber = "1", Street = "Broad St", LandmarkOrHouseDetails = "Blue gate", Latitude = "6.45", Longitude = "3.39", BarcodeId = "B-1", ItemDescription = "Box" },
+                ReceiverInfo = new List<DeliveryInfo>
+                {
+                    new DeliveryInfo { Name = "Bola", PhoneNumber = "2", Street = "Marina", LandmarkOrHouseDetails = "Shop 4", Latitude = "6.44", Longitude = "3.40", BarcodeId = "R-1", ItemDescription = "Shoes" },
+                    new DeliveryInfo { Name = "Chidi", PhoneNumber = "3", Street = "Allen", LandmarkOrHouseDetails = "Flat 2", Latitude = "6.60", Longitude = "3.35", BarcodeId = "R-2", ItemDescription = "Phone" }
+                },
+                RiderInfo = new Rider { Id = "rider-1" }
+            };
+            await repository.CreateAsync(order);
+            Assert.NotEqual(Guid.Empty, order.Id);
+
+            var found = await repository.FindByID(order.Id.ToString());
+            Assert.Equal((order.Id, customerId, "Blue gate", "Box", "rider-1", created, 1001L),
+                (found.Id, found.CustomerId, found.SenderInfo.LandmarkOrHouseDetails, found.SenderInfo.ItemDescription, found.RiderInfo.Id, found.CreationDateTime, found.OrderNumber));
+            Assert.Equal(new[] { "Shop 4", "Flat 2" }, found.ReceiverInfo.Select(r => r.LandmarkOrHouseDetails));
+            Assert.Equal("6.60", found.ReceiverInfo[1].Latitude);
+
+            found.Status = DeliveryStatus.Completed;
+            found.CompletionDateTime = created.AddHours(2);
+            found.ReceiverInfo.RemoveAt(1);
+            await repository.UpdateAsync(found);
+            var updated = await repository.FindByID(order.Id.ToString());
+            Assert.Equal((DeliveryStatus.Completed, created.AddHours(2)), (updated.Status, updated.CompletionDateTime));
+            Assert.Equal("R-1", Assert.Single(updated.ReceiverInfo).BarcodeId);
+
+            // The order number changes only while the service charge is 10.00.
+            await repository.UpdateItemConditionallyAsync(new Order { Id = order.Id, OrderNumber = 2002 });
+            Assert.Equal(2002L, (await repository.FindByID(order.Id.ToString())).OrderNumber);
+            var other = new Order { CustomerId = customerId, OrderNumber = 3003, ServiceCharge = 5M };
+            await repository.CreateAsync(other);
+            await Assert.ThrowsAsync<ConditionalCheckFailedException>(() => repository.UpdateItemConditionallyAsync(new Order { Id = other.Id, OrderNumber = 4004 }));
+            Assert.Equal(3003L, (await repository.FindByID(other.Id.ToString())).OrderNumber);
+
+            var orders = await repository.FetchAsync(customerId);
+            Assert.Equal(new[] { 2002L, 3003L }, orders.Select(o => o.OrderNumber).OrderBy(n => n));
+        }
+
+        [Fact]
+        public async Task MissingIdEndsInAnExceptionAndAMissingDocumentInNull()
+        {
+            var repository = new BusinessOwnerRepository(Aws);
+            await Assert.ThrowsAsync<NullReferenceException>(() => repository.FindByID(NewId()));
+            Assert.Null(await repository.DownloadDocument("nobody/documents/" + NewId() + ".png"));
+        }
+    }
+}
