@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace WeldeRio
 {
-    [XamlFilePath("MainPage.xaml")]
     public partial class MainPage : ContentPage
     {
         MainPageViewModel _viewModel => BindingContext as MainPageViewModel;

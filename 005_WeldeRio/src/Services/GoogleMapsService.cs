@@ -20,9 +20,10 @@ namespace WeldeRio.Services
         private static string _googleMapsKey;
         /// <summary>
         /// The trailing slash matters: relative paths such as "api/place/..." are appended after
-        /// "maps/". Without it, that last segment would be replaced.
+        /// "maps/". Without it, that last segment would be replaced. GOOGLE_MAPS_BASE_URL, when set,
+        /// names another address.
         /// </summary>
-        private const string ApiBaseAddress = "https://maps.googleapis.com/maps/";
+        private static readonly string ApiBaseAddress = Environment.GetEnvironmentVariable("GOOGLE_MAPS_BASE_URL") ?? "https://maps.googleapis.com/maps/";
 
         /// <summary>
         /// A new client is made for every call and disposed by the caller's using block.

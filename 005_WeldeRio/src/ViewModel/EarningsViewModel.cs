@@ -1,7 +1,6 @@
 using IxmeNex.Services;
 using IxteNex.Monies;
 using IxteNex.Repository;
-using WeldeRio.Constants;
 using WeldeRio.Models;
 using WeldeRio.Services;
 using WeldeRio.ViewModel.Base;

@@ -1,6 +1,5 @@
 using WeldeRio.Services;
 using WeldeRio.ViewModel.Base;
-using IxteNex.UserManagement;
 using System;
 using Xamarin.Forms;
 

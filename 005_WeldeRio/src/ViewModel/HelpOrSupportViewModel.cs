@@ -1,7 +1,4 @@
 using System;
-using IxmeNex.Models.Helper;
-using IxmeNex.Models.Messages;
-using IxmeNex.Models.Requests;
 using IxmeNex.Services;
 using IxteNex.Repository;
 using WeldeRio.Models;

@@ -4,7 +4,7 @@ using IxteNex.Repository;
 using IxteNex.Users;
 using WeldeRio.Models;
 using WeldeRio.Services;
-using WeldeRio.Services.AWS;
+using BusinessRegisteredType = WeldeRio.Models.BusinessRegisteredType;
 using WeldeRio.ViewModel.Base;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,3 @@
-using IxmeNex.Models.Helper;
-using IxmeNex.Models.Messages;
-using IxmeNex.Models.Requests;
 using IxmeNex.Services;
 using IxteNex.Repository;
 using IxteNex.Users;

@@ -134,7 +134,7 @@ namespace WeldeRio.ViewModel
 
                         // A business owner with no logo goes to the information page instead of
                         // the home page.
-                        if (bod.UserType == UserTypes.BusinessOwner && string.IsNullOrWhiteSpace(bod.Logo))
+                        if (bod.UserType == UserTypes.BusinessOwners && string.IsNullOrWhiteSpace(bod.Logo))
                         {
                             await Navigation.NavigateTo<InformationPageViewModel>();
                         }

@@ -136,7 +136,7 @@ namespace WeldeRio.ViewModel
             NavigateBackCommand = new Command(GobackClicked);
             // Shares the App.PlacedOrder instance itself, so changes made anywhere to that
             // collection show here.
-            OrderPlaced = IxmeNex.App.PlacedOrder;
+            OrderPlaced = App.PlacedOrder;
             TempOrder = new TempOrder();
             GetOrderPlaced();
         }
@@ -148,7 +148,7 @@ namespace WeldeRio.ViewModel
         private void GetOrderPlaced()
         {
 
-            foreach (var order in IxmeNex.App.PlacedOrder)
+            foreach (var order in App.PlacedOrder)
             {
                 CreationDateTime = order.CreationDateTime;
                 // Status is a plain auto-property, so this change raises no notification.

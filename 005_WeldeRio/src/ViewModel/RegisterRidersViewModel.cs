@@ -10,7 +10,7 @@ using IxteNex.Repository;
 using IxteNex.Users;
 using WeldeRio.Models;
 using WeldeRio.Services;
-using WeldeRio.View.AddResturant;
+using BusinessRegisteredType = WeldeRio.Models.BusinessRegisteredType;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -256,7 +256,7 @@ namespace WeldeRio.ViewModel
                     _rider.ProfilePhoto = FolderPathRiderPhoto;
                     _rider.Password = string.Empty;
 
-                    _rider.UserType = UserTypes.Rider;
+                    _rider.UserType = UserTypes.Riders;
                     _rider.City = "";
                     _rider.Country = "";
                     _rider.State = "";
@@ -303,7 +303,7 @@ namespace WeldeRio.ViewModel
                         PhoneNumber = "",
                     };
 
-                    await _realtimeRepository.CreateAsync(item: rider, userId);
+                    await _realtimeRepository.CreateAsync(rider, userId);
 
                     if (CreateNew != null)
                     {

@@ -7,7 +7,6 @@ using IxteNex.Repository;
 using IxteNex.Users;
 using WeldeRio.Models;
 using WeldeRio.Services;
-using WeldeRio.View;
 using WeldeRio.ViewModel.Base;
 using SendGrid;
 using SendGrid.Helpers.Mail;

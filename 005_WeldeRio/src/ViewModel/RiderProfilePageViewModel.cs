@@ -2,7 +2,6 @@ using IxmeNex.Services;
 using IxteNex.Repository;
 using IxteNex.Users;
 using WeldeRio.Services;
-using WeldeRio.View.BusinessProfileDetails;
 using WeldeRio.ViewModel.Base;
 using System;
 using System.Linq;
@@ -291,6 +290,7 @@ namespace WeldeRio.ViewModel
                 string accountSId = "TWILIO_ACCOUNT_SID_PLACEHOLDER";
                 string authToken = "TWILIO_AUTH_TOKEN_PLACEHOLDER";
                 TwilioClient.Init(accountSId, authToken);
+                TwilioClient.SetRestClient(ServiceAddress.Twilio(accountSId, authToken));
 
                 var message = verifyMessage;
                 var from = new PhoneNumber("+15555550100");

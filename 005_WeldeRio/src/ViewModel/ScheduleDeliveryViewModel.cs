@@ -23,6 +23,7 @@ namespace WeldeRio.ViewModel
     using Xamarin.Forms.Internals;
     using Plugin.Permissions.Abstractions;
     using Plugin.Permissions;
+    using PermissionStatus = Plugin.Permissions.Abstractions.PermissionStatus;
 
     /// <summary>
     /// Drives the delivery screen. It loads accepted orders from App.TempOrderList, tracks the

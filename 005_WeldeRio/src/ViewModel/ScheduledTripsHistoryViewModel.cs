@@ -27,7 +27,7 @@ namespace WeldeRio.ViewModel
         private IRiderRealtimeRepository _riderRealtimeRepository;
         public Command GoBackCommand { get; set; }
         private IPushNotificationService _pushNotificationService;
-        private readonly GoogleMapsService _googleMapsService;
+        private readonly IGoogleMapsService _googleMapsService;
      
         private CancellationTokenSource cts;
         private ObservableCollection<TempOrder> _tempOrders;
@@ -57,7 +57,7 @@ namespace WeldeRio.ViewModel
             IOrderRealtimeRepository orderRealtimeRepository,
             IRiderRealtimeRepository riderRealtimeRepository,
             IPushNotificationService pushNotificationService,
-            GoogleMapsService googleMapsService,
+            IGoogleMapsService googleMapsService,
             IAnalyticsService analyticsService)
             : base(analyticsService)
         {

@@ -5,7 +5,6 @@ using System.Net.Mail;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using IxmeNex.Services;
-using IxmeNex.Views;
 using IxteNex.Payments;
 using IxteNex.Repository;
 using IxteNex.Users;
@@ -209,7 +208,7 @@ namespace WeldeRio.ViewModel
             _businessOwner.BrandName = BrandName;
             _businessOwner.Password = Password;
             _businessOwner.FullName = FirstName + " " + LastName;
-            _businessOwner.UserType = UserTypes.BusinessOwner;
+            _businessOwner.UserType = UserTypes.BusinessOwners;
             _businessOwner.ReferralCode = ReferralCode;
             _businessOwner.BankName = "";
             _businessOwner.BankAccountName = "";
@@ -240,7 +239,7 @@ namespace WeldeRio.ViewModel
             try
             {
                 var apiKey = Environment.GetEnvironmentVariable("IxmeNex");
-                var client = new SendGrid.SendGridClient(apiKey);
+                var client = new SendGrid.SendGridClient(apiKey, Environment.GetEnvironmentVariable("SENDGRID_HOST"));
                 var from = new SendGrid.Helpers.Mail.EmailAddress("support@mailer.example", "IxmeNex");
                 var subject = "Verify Your Email";
                 var plainTextContent = BrandName + ",\n" + "To activate your WeldeRio Account, \n Kindly verify your email." + "Your OTP is " + " \n" + randomotp;

@@ -12,7 +12,6 @@ using Acr.UserDialogs;
 using WeldeRio.ViewModel.Base;
 using System.IO;
 using Xamarin.Essentials;
-using IxteNex.Vendors;
 using WeldeRio.Views;
 
 namespace WeldeRio.ViewModel

@@ -1,5 +1,4 @@
 using WeldeRio.Converters;
-using WeldeRio.Utility;
 using WeldeRio.ViewModel;
 using WeldeRio.ViewModel.Base;
 using FFImageLoading.Forms;

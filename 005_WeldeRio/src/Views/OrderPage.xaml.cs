@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using IxmeNex.ViewModel;
+using WeldeRio.ViewModel.Base;
 using WeldeRio.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

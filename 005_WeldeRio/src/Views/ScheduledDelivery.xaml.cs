@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using WeldeRio.Models;
-using WeldeRio.Services.Navigation;
 using WeldeRio.ViewModel;
 using WeldeRio.ViewModel.Base;
 using Acr.UserDialogs;

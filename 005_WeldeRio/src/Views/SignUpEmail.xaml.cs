@@ -5,7 +5,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using BarcodeScanner.XF;
 using WeldeRio.ViewModel.Base;
 using Xamarin.Essentials;
 using Xamarin.Forms;

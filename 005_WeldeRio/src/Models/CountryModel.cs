@@ -1,0 +1,7 @@
+namespace WeldeRio.Models
+{
+    public class CountryModel
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WeldeRio.Models
+{
+    public class FuelType
+    {
+        public string Title { get; set; }
+    }
+}

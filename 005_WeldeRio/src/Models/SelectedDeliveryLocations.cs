@@ -1,0 +1,7 @@
+namespace WeldeRio.Models
+{
+    public class SelectedDeliveryLocations
+    {
+        public string Id { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using Xamarin.Forms;
+
+namespace WeldeRio.Models
+{
+    public class SelectedTransportColor
+    {
+        public Color VehicleColor { get; set; }
+        public string Title { get; set; }
+    }
+}

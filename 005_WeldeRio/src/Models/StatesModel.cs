@@ -1,0 +1,7 @@
+namespace WeldeRio.Models
+{
+    public class StatesModel
+    {
+        public string NameOfState { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace WeldeRio.Models
+{
+    public class VehicleBrands
+    {
+        public string Title { get; set; }
+    }
+}

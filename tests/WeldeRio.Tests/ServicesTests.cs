@@ -1,0 +1,85 @@
+using IxmeNex.Services;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json;
+using System.Threading.Tasks;
+using System.Web;
+using WeldeRio.Helpers;
+using WeldeRio.Services;
+using Xunit;
+
+namespace WeldeRio.Tests
+{
+    /// <summary>
+    /// Runs against stubs/Servers, as `source stubs/start` sets it up.
+    /// </summary>
+    public class ServicesTests
+    {
+        private static async Task<List<JsonElement>> Requests(string variable, string path)
+        {
+            using (var client = new HttpClient())
+            {
+                var json = await client.GetStringAsync(Environment.GetEnvironmentVariable(variable) + "/requests?path=" + Uri.EscapeDataString(path));
+                return JsonSerializer.Deserialize<List<JsonElement>>(json);
+            }
+        }
+
+        [Fact]
+        public async Task EachPushNotificationReachesItsTokenOrTopicWithItsData()
+        {
+            var run = Guid.NewGuid().ToString();
+            var data = new Dictionary<string, string> { { "order_number", run } };
+            var service = new PushNotificationService();
+
+            var name = await service.SendPushNotificationToToken("token-offer", data, "New order", "Pick up", File.OpenRead("obbeviafirebaseadminsdk.json"));
+            service.Accept("token-accept", data, "Accepted", "On the way", File.OpenRead("obbeviafirebaseadminsdk.json"));
+            service.Reject("token-reject", data, File.OpenRead("obbeviafirebaseadminsdk.json"));
+            service.Cancelled("token-cancelled", data, "Cancelled", "Order cancelled", File.OpenRead("obbeviafirebaseadminsdk.json"));
+            await service.SendPushNotificationToCompany("token-company", data, "Delivered", "Order delivered", File.OpenRead("obbeviafirebaseadminsdk.json"));
+            service.SendPushNotification(data);
+
+            Assert.StartsWith("projects/delivery-stand-in/messages/", name);
+            var sent = (await Requests("FCM_BASE_URL", "/messages:send"))
+                .Select(r => JsonDocument.Parse(r.GetProperty("body").GetString()).RootElement.GetProperty("message"))
+                .Where(m => m.GetProperty("data").GetProperty("order_number").GetString() == run)
+                .Select(m => m.TryGetProperty("topic", out var topic) ? "topic:" + topic.GetString() : m.GetProperty("token").GetString())
+                .ToList();
+            Assert.Equal(new[] { "token-offer", "token-accept", "token-reject", "token-cancelled", "token-company", "topic:all" }, sent);
+        }
+
+        [Fact]
+        public async Task VerificationSendsSmsAndWhatsAppToTheReceiver()
+        {
+            var code = "Your verification Code is " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var verification = new Verification();
+
+            await verification.VerifyPhoneSms("+2348031234567", code);
+            verification.VerifyPhoneWhatsApp("+2348097654321", code);
+
+            var receivers = (await Requests("TWILIO_BASE_URL", "/Messages.json"))
+                .Select(r => HttpUtility.ParseQueryString(r.GetProperty("body").GetString()))
+                .Where(form => form["Body"] == code)
+                .Select(form => form["To"])
+                .ToList();
+            Assert.Equal(new[] { "+2348031234567", "whatsapp:+2348097654321" }, receivers);
+        }
+
+        [Fact]
+        public async Task GoogleMapsGivesThePlaceAndTheRouteForTheCoordinates()
+        {
+            var maps = new GoogleMapsService();
+
+            var location = await maps.GetCurrentLga(6.6011, 3.3522);
+            var direction = await maps.GetDirection("6.6018", "3.3515", "6.4474", "3.4723");
+
+            var address = location.Results[0].AddressComponent;
+            Assert.Equal("Allen Avenue", address.Single(c => c.Types.Contains("route")).LongName);
+            Assert.Equal("Ikeja", address.Single(c => c.Types.Contains("administrative_area_level_2")).LongName);
+            var route = PolylineHelper.Decode(direction.Routes[0].OverviewPolyline.Points).Select(p => (p.Latitude, p.Longitude));
+            Assert.Equal(new[] { (6.6018, 3.3515), (6.4474, 3.4723) }, route);
+        }
+    }
+}
