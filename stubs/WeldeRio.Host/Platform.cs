@@ -34,6 +34,36 @@ namespace WeldeRio.Host
         public static List<Uri> OpenedUris { get; } = new List<Uri>();
 
         /// <summary>
+        /// What DisplayAlert answers (true: its accept button) and what DisplayActionSheet answers
+        /// (null: its cancel button), as a person would tap.
+        /// </summary>
+        public static bool AlertAnswer { get; set; }
+
+        public static string ActionSheetAnswer { get; set; }
+
+        /// <summary>
+        /// The alerts and action sheets the app showed, in order.
+        /// </summary>
+        public static List<object> Shown { get; } = new List<object>();
+
+        /// <summary>
+        /// Does what the phone does when it opens the app: the platform first, then a new App,
+        /// started. Tests start the app the same way.
+        /// </summary>
+        public static App Start()
+        {
+            Init();
+            var app = new App();
+            app.SendStart();
+            return app;
+        }
+
+        /// <summary>
+        /// The page on top of the app's navigation.
+        /// </summary>
+        public static Page TopPage => ((NavigationPage)Application.Current.MainPage).CurrentPage;
+
+        /// <summary>
         /// Sets Xamarin.Forms' platform services and registers the platform implementations. Safe
         /// to call more than once.
         /// </summary>
@@ -51,6 +81,16 @@ namespace WeldeRio.Host
                 DependencyService.RegisterSingleton<IAuthService>(Auth);
                 DependencyService.RegisterSingleton<ISettingsService>(Settings);
                 DependencyService.RegisterSingleton<ILocationConsent>(LocationConsent);
+                MessagingCenter.Subscribe<Page, AlertArguments>(Shown, Page.AlertSignalName, (page, alert) =>
+                {
+                    lock (Shown) Shown.Add(alert);
+                    alert.SetResult(AlertAnswer);
+                });
+                MessagingCenter.Subscribe<Page, ActionSheetArguments>(Shown, Page.ActionSheetSignalName, (page, sheet) =>
+                {
+                    lock (Shown) Shown.Add(sheet);
+                    sheet.SetResult(ActionSheetAnswer ?? sheet.Cancel);
+                });
                 _initialized = true;
             }
         }

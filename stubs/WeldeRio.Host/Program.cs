@@ -1,11 +1,14 @@
-// Stands in for the phone platform: starts Xamarin.Forms off-device.
+// Stands in for the phone platform: starts the app off-device and prints the page on top.
+using System;
+
 namespace WeldeRio.Host
 {
     public static class Program
     {
         public static void Main(string[] args)
         {
-            Platform.Init();
+            Platform.Start();
+            Console.WriteLine("WeldeRio started; page on top: " + Platform.TopPage.GetType().Name);
         }
     }
 }

@@ -15,8 +15,7 @@ namespace WeldeRio.Tests
         [Fact]
         public void EveryPageIsCreatedWithItsViewModel()
         {
-            Platform.Init();
-            Application.Current = new App { Resources = SharedResources() };
+            Platform.Start();
             var expected = new Dictionary<Type, Type>
             {
                 [typeof(MainPage)] = typeof(MainPageViewModel),
@@ -69,24 +68,6 @@ namespace WeldeRio.Tests
             Assert.True(failures.Count == 0, string.Join(Environment.NewLine, failures));
             Assert.Contains(typeof(BusyOverlay), pages);
             Assert.Equal(expected.OrderBy(p => p.Key.Name), actual.OrderBy(p => p.Key.Name));
-        }
-
-        // The app-wide resources the pages look up, until App.xaml holds them.
-        private static ResourceDictionary SharedResources()
-        {
-            var resources = new ResourceDictionary();
-            foreach (var key in new[] { "BackgroundColor", "BackgroundColorSecond", "BackgroundColorThird", "TextColor", "colorGrayE0", "colorGrayF4" })
-            {
-                resources[key] = Color.Gray;
-            }
-
-            resources["enabledColor"] = new SolidColorBrush(Color.Orange);
-            resources["disabledColor"] = new SolidColorBrush(Color.Gray);
-            resources["PagePadding"] = new Thickness(20);
-            resources["FrameBackGround"] = new Style(typeof(Frame));
-            resources["NormalTitleStyle"] = new Style(typeof(Label));
-            resources["PancakeStyle"] = new Style(typeof(Xamarin.Forms.PancakeView.PancakeView));
-            return resources;
         }
     }
 }

@@ -1,0 +1,61 @@
+using System;
+using System.Linq;
+using System.Threading;
+using WeldeRio.Host;
+using Xamarin.Forms;
+using Xunit;
+
+// The app's values live in statics, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace WeldeRio.Tests
+{
+    /// <summary>
+    /// Starts the app as the host does and uses its pages as a person would.
+    /// </summary>
+    public static class AppDriver
+    {
+        public static Page Top => Platform.TopPage;
+
+        public static App Start() => Platform.Start();
+
+        public static T Find<T>(string name) where T : Element
+            => Top.FindByName<T>(name) ?? throw new InvalidOperationException(name + " is not on " + Top.GetType().Name);
+
+        /// <summary>
+        /// Taps a button, or the first tap gesture of any other view.
+        /// </summary>
+        public static void Tap(View view)
+        {
+            if (view is Button button)
+            {
+                button.SendClicked();
+                return;
+            }
+
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+        }
+
+        public static void Tap(string name) => Tap(Find<View>(name));
+
+        /// <summary>
+        /// Waits up to ten seconds for what the app does in the background.
+        /// </summary>
+        public static void Until(Func<bool> condition, string what)
+        {
+            var until = DateTime.UtcNow.AddSeconds(10);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > until)
+                {
+                    throw new TimeoutException(what + "; page on top: " + Top.GetType().Name);
+                }
+
+                Thread.Sleep(50);
+            }
+        }
+
+        public static void UntilOn<TPage>() where TPage : Page
+            => Until(() => Top is TPage, "waiting for " + typeof(TPage).Name);
+    }
+}
