@@ -86,6 +86,10 @@ namespace IxmeNex.Repository.AWS
 
             BusinessOwnerDrivers modelObj = new BusinessOwnerDrivers();
 
+            // An owner who has registered no rider yet has no item.
+            if (doc == null)
+                return modelObj;
+
             if (doc["Id"] != null)
                 modelObj.Id = doc["Id"];
 

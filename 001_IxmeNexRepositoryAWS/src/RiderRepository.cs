@@ -76,14 +76,16 @@ namespace IxmeNex.Repository.AWS
 
             Document doc = await table.GetItemAsync(model.Id);
 
-            Dictionary<string, string> jsonDict = JObject.FromObject(model).ToObject<Dictionary<string, string>>();
+            // Only what the caller set is written: the pages send a rider holding just the fields
+            // they change.
+            var setOnly = JsonSerializer.Create(new JsonSerializerSettings { DefaultValueHandling = DefaultValueHandling.Ignore });
+            Dictionary<string, string> jsonDict = JObject.FromObject(model, setOnly).ToObject<Dictionary<string, string>>();
 
             foreach (var key in jsonDict.Keys)
             {
                 if (jsonDict[key] != null)
                     doc[key] = jsonDict[key];
             }
-            doc["UserType"] = model.UserType.ToString();
 
             await table.UpdateItemAsync(doc);
 

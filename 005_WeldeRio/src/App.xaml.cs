@@ -43,7 +43,8 @@ namespace WeldeRio
         public static string TotalDistanceOfJourney;
         public static string PushNotificationMessage;
         public static string RiderRating;
-        public static string RiderImageFullPath;
+        // The rider's photo is kept under RiderPhotoFullPath; both names read the same value.
+        public static string RiderImageFullPath { get => RiderPhotoFullPath; set => RiderPhotoFullPath = value; }
         public static string RiderLocationLat;
         public static string RiderLocationLng;
         public static string RiderPhotoFullPath;
@@ -100,8 +101,9 @@ namespace WeldeRio
             CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
             {
                 PushNotificationMessage = Value(p.Data, "Response");
-                // An order offer: its keys are TemporaryOrder's JSON names where one fits.
-                if (!p.Data.ContainsKey("order_number"))
+                // An order offer: its keys are TemporaryOrder's JSON names where one fits. Only the
+                // running app shows it, where a process has made more than one.
+                if (!p.Data.ContainsKey("order_number") || Current != this)
                 {
                     return;
                 }

@@ -55,6 +55,25 @@ namespace WeldeRio.Host
             Init();
             var app = new App();
             app.SendStart();
+            // The platform shows the main page, then each page pushed on it or uncovered by a pop.
+            var navigation = (NavigationPage)app.MainPage;
+            var shown = navigation.CurrentPage;
+            navigation.SendAppearing();
+            void Show(object sender, NavigationEventArgs e)
+            {
+                shown.SendDisappearing();
+                shown = navigation.CurrentPage;
+                shown.SendAppearing();
+            }
+
+            navigation.Pushed += Show;
+            navigation.Popped += Show;
+            navigation.PoppedToRoot += Show;
+            // The platform renders each page it shows, so what a page asks of it (an alert, an
+            // action sheet) reaches it instead of waiting for a renderer.
+            navigation.IsPlatformEnabled = true;
+            navigation.CurrentPage.IsPlatformEnabled = true;
+            navigation.Pushed += (sender, e) => e.Page.IsPlatformEnabled = true;
             return app;
         }
 

@@ -44,7 +44,7 @@ namespace WeldeRio.Tests
             Assert.StartsWith("projects/delivery-stand-in/messages/", name);
             var sent = (await Requests("FCM_BASE_URL", "/messages:send"))
                 .Select(r => JsonDocument.Parse(r.GetProperty("body").GetString()).RootElement.GetProperty("message"))
-                .Where(m => m.GetProperty("data").GetProperty("order_number").GetString() == run)
+                .Where(m => m.GetProperty("data").TryGetProperty("order_number", out var number) && number.GetString() == run)
                 .Select(m => m.TryGetProperty("topic", out var topic) ? "topic:" + topic.GetString() : m.GetProperty("token").GetString())
                 .ToList();
             Assert.Equal(new[] { "token-offer", "token-accept", "token-reject", "token-cancelled", "token-company", "topic:all" }, sent);

@@ -474,6 +474,7 @@ namespace WeldeRio.ViewModel
                 // with no message.
                 if (response != null)
                 {
+                    App.BusinessRegName = BusinessRegisteredName;
                     GotoBusinessOwnerMainPage();
                 }
             }

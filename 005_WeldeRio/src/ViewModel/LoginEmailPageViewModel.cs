@@ -136,7 +136,7 @@ namespace WeldeRio.ViewModel
                         // the home page.
                         if (bod.UserType == UserTypes.BusinessOwners && string.IsNullOrWhiteSpace(bod.Logo))
                         {
-                            await Navigation.NavigateTo<InformationPageViewModel>();
+                            await Navigation.NavigateTo<InformationPageViewModel, BusinessOwners>(bod);
                         }
                         else
                         {

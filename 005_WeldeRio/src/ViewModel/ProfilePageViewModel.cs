@@ -124,7 +124,7 @@ namespace WeldeRio.ViewModel
             _bOwnerRepository = bOwnerRepository ?? throw new ArgumentNullException(nameof(bOwnerRepository));
             GobackCommand = new Command(GobackClicked);
 
-            businessOwner = new BusinessOwners();
+            businessOwner = new BusinessOwners { UserType = UserTypes.BusinessOwners };
             BusinessOwnerDetails();
             
         }
@@ -196,6 +196,15 @@ namespace WeldeRio.ViewModel
 
         private async Task NameUpdate()
         {
+            // The name shown is the business's registered name.
+            if (string.IsNullOrWhiteSpace(Text))
+                return;
+            businessOwner.Id = App.CurrentUserId;
+            businessOwner.BusinessRegisteredName = Text;
+            await _bOwnerRepository.UpdateAsync(businessOwner);
+            App.BusinessRegName = Text;
+            Name = App.BusinessRegName;
+            Text = string.Empty;
         }
 
         private async Task PhoneNumberUpdate()
@@ -247,10 +256,14 @@ namespace WeldeRio.ViewModel
                 if (check)
                 {
                     businessOwner.Id = App.CurrentUserId;
-                    businessOwner.Password = check.ToString();
+                    businessOwner.Password = Text;
 
                     Password = "********";
                     IsEnabled = true;
+                }
+                else
+                {
+                    return;
                 }
 
                 // The auth update runs before the record update, so an auth failure leaves the
@@ -303,6 +316,7 @@ namespace WeldeRio.ViewModel
                 // unchanged.
                 await _authService.UpdateEmailAsync(Text);
                 await _bOwnerRepository.UpdateAsync(businessOwner);
+                App.BOwnerEmail = Email;
                 Text = string.Empty;
             }
             catch (Exception ex)

@@ -44,6 +44,7 @@ namespace WeldeRio.ViewModel
         private ObservableCollection<VehicleBrands> _busBrand;
 
         private IBusinessOwnersRepository _businessOwnersRepository;
+        private IBusinessOwnerRidersRepository _businessOwnerRidersRepository;
 
         private string _fileName;
         private ObservableCollection<VehicleBrands> _brandList;
@@ -206,7 +207,8 @@ namespace WeldeRio.ViewModel
 
 
         public RegisterRidersViewModel(INavigationService navigation, IRiderRepository riderRepository, IBusinessOwnersRepository businessOwnersRepository,
-             IAuthService authService, IRiderRealtimeRepository realtimeRepository, IAnalyticsService analyticsService) : base(analyticsService)
+             IAuthService authService, IRiderRealtimeRepository realtimeRepository, IAnalyticsService analyticsService,
+             IBusinessOwnerRidersRepository businessOwnerRidersRepository) : base(analyticsService)
         {
 
             _authService = authService ?? throw new ArgumentNullException(nameof(authService));
@@ -215,6 +217,7 @@ namespace WeldeRio.ViewModel
             _riderRepository = riderRepository ?? throw new ArgumentNullException(nameof(riderRepository));
             _businessOwnersRepository = businessOwnersRepository ?? throw new ArgumentNullException(nameof(businessOwnersRepository));
             _realtimeRepository = realtimeRepository ?? throw new ArgumentNullException(nameof(realtimeRepository));
+            _businessOwnerRidersRepository = businessOwnerRidersRepository ?? throw new ArgumentNullException(nameof(businessOwnerRidersRepository));
 
             _rider = new Rider();
 
@@ -266,6 +269,7 @@ namespace WeldeRio.ViewModel
                     _rider.Longitude = "";
                     _rider.Make = SelectedVehicleBrand;
                     _rider.TransportType = SelectedVehicleType;
+                    _rider.TransportColor = SelectedVehicleColor;
                     _rider.TransportRegisterationNumber = "";
                     _rider.YearOfManufacture = "";
                     _rider.VehicleImage = "";
@@ -304,6 +308,14 @@ namespace WeldeRio.ViewModel
                     };
 
                     await _realtimeRepository.CreateAsync(rider, userId);
+
+                    // The rider joins the owner's list, which ListOfRiders shows.
+                    var ownerRiders = await _businessOwnerRidersRepository.FindByID(App.CurrentUserId);
+                    ownerRiders.Id = App.CurrentUserId;
+                    ownerRiders.RiderDetailsList = ownerRiders.RiderDetailsList ?? new List<RiderDetails>();
+                    ownerRiders.RiderDetailsList.Add(new RiderDetails { RiderId = userId, RiderFirstName = firstName, RiderLastName = lastName,
+                        RiderPhone = DriversPhone, RiderPhoto = FolderPathRiderPhoto, RiderActive = "No" });
+                    await _businessOwnerRidersRepository.UpdateAsync(ownerRiders);
 
                     if (CreateNew != null)
                     {

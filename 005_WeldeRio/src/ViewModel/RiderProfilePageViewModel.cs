@@ -217,14 +217,14 @@ namespace WeldeRio.ViewModel
                 rider.FirstName = names[0];
                 rider.LastName = names[1];
                 await _riderRepository.UpdateAsync(rider);
-                App.UserName = names[0] + " " + names[1];
+                App.RiderFullName = names[0] + " " + names[1];
                 Text = string.Empty;
             }
             else
             {
                 rider.FirstName = names[0];
                 await _riderRepository.UpdateAsync(rider);
-                App.UserName = names[0];
+                App.RiderFullName = names[0];
                 Text = string.Empty;
             }
 
@@ -252,7 +252,7 @@ namespace WeldeRio.ViewModel
                     MyrecentOTP = number;
                     var verifyMessage = "Your verification Code is " + number;
 
-                    var countryCode = "+234" + Text;
+                    var countryCode = "+234" + Text.Remove(0, 1);
 
                     await Verify(verifyMessage, countryCode);
                     await Application.Current.MainPage.DisplayAlert("OTP Sent", "Your verification otp has been sent, please enter to verify your number", "ok");
@@ -339,7 +339,7 @@ namespace WeldeRio.ViewModel
             if (check)
             {
                 rider.Id = App.CurrentUserId;
-                rider.Password = check.ToString();
+                rider.Password = Text;
                 Password = "********";
                 IsEnabled = true;
             }
@@ -348,6 +348,7 @@ namespace WeldeRio.ViewModel
 
                 await Application.Current.MainPage.DisplayAlert("Error", "Password not updated", "ok");
                 Password = "****";
+                return;
             }
 
             await _authService.UpdatePasswordAsync(Text);

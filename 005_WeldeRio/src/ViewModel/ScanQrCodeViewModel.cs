@@ -161,15 +161,12 @@ namespace WeldeRio.ViewModel
         }
 
         /// <summary>
-        /// The object sent carries only OrderStatus. Which stored order it changes depends on the
-        /// repository's UpdateAsync.
+        /// Sends the accepted order with this barcode back with OrderStatus "Completed".
         /// </summary>
         private async void UpdateTempOrderStatus()
         {
-            TemporaryOrder order = new TemporaryOrder
-            {
-                OrderStatus = "Completed"
-            };
+            TemporaryOrder order = App.TempOrderList.Find(o => o.BarcodeId == BarcodeId);
+            order.OrderStatus = "Completed";
 
             await _orderRealtimeRepository.UpdateAsync(order, App.IdToken);
         }

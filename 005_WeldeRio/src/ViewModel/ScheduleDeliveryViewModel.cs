@@ -126,9 +126,6 @@ namespace WeldeRio.ViewModel
             this.CheckPushMessage();
             PickupBgColor = Color.FromHex("#E54433");
             TempOrders = new ObservableCollection<TempOrder>();
-            // Async void that awaits a location lookup first, so TempOrders fills only after the
-            // constructor has returned.
-            GetTempOrders();
             DropOffHistory = new ObservableCollection<TempOrder>();
 
             this.GobBackCommand = new Command(this.GobackClicked);
@@ -137,8 +134,11 @@ namespace WeldeRio.ViewModel
 
             OrderIds = new List<string>();
 
-            _earnings = new Earnings();
+            _earnings = new Earnings { EarningDetailsList = new List<EarningDetails>() };
             _earningsDetails = new EarningDetails();
+            // Async void that awaits a location lookup first; it fills OrderIds and
+            // _earningsDetails, so it starts once they exist.
+            GetTempOrders();
             this.CheckInternetAvailability();
 
             CompleteBttnVisible = false;
@@ -331,9 +331,8 @@ namespace WeldeRio.ViewModel
 
                 //Update Realtime Order
                 
+                temporaryOrder = App.TempOrderList.Find(o => o.Id == model.Id);
                 temporaryOrder.OrderStatus = "Started";
-                // temporaryOrder is the first entry of App.TempOrderList, set in GetTempOrders,
-                // whichever drop-off was tapped.
                 await _orderRealtimeRepository.UpdateAsync(temporaryOrder, App.IdToken);
             }
         }

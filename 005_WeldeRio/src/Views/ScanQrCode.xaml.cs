@@ -51,9 +51,8 @@ namespace WeldeRio.Views
             {
                 foreach (var result in e.BarcodeResults)
                 {
-                    // Each detected value is appended to the current OrderId after a space, and
-                    // confirmation runs once per result with the text accumulated so far.
-                    _viewModel.OrderId = _viewModel.OrderId + " " + result.DisplayValue;
+                    // Confirmation runs once per detected value.
+                    _viewModel.OrderId = result.DisplayValue;
                     _viewModel.ConfirmQrCodeInfo(_viewModel.OrderId);
                 }
             }

@@ -19,7 +19,13 @@ namespace WeldeRio.Views
 
         void StartJourney (object sender, EventArgs e)
         {
-
+            // The tapped label is in the row's template, so its BindingContext is the row's TempOrder.
+            if ((sender as BindableObject)?.BindingContext is Models.TempOrder dropOff)
+            {
+                HistoryViewModel.BarcodeIds.Clear();
+                HistoryViewModel.BarcodeIds.Add(dropOff.BarcodeId);
+                HistoryViewModel.ExecuteSelectedDropOff();
+            }
         }
 
         void HaveArrived (object sender, EventArgs e)

@@ -1,0 +1,245 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using IxmeNex.Repository.AWS;
+using IxmeNex.Repository.FirebaseRealTime;
+using IxteNex.Monies;
+using IxteNex.RealtimeDataModel;
+using IxteNex.Users;
+using WeldeRio.Host;
+using WeldeRio.ViewModel;
+using WeldeRio.Views;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+using static WeldeRio.Tests.AppDriver;
+
+namespace WeldeRio.Tests
+{
+    /// <summary>
+    /// Business-owner jobs J6-J9: register a rider, list riders, earnings, profile.
+    /// </summary>
+    public class OwnerRidersTests
+    {
+        static readonly AWSConfiguration Aws = new AWSConfiguration();
+
+        [Fact]
+        public void RegisterRiderRefusesATakenEmailThenCreatesTheRiderWithPhotoAndJoinsTheOwnersList()
+        {
+            var (ownerId, ownerEmail, name) = OwnerAtHome();
+            Open("Riders");
+            UntilOn<RegisterRiders>();
+            var form = (RegisterRidersViewModel)Top.BindingContext;
+
+            var photo = TempFile("rider.jpg", "rider photo");
+            MediaPicker.Result = new FileResult(photo);
+            Platform.ActionSheetAnswer = "Gallery";
+            Tap(Descendants<Label>(Top).Single(l => l.Text == "Upload Passport Photo"));
+            Until(() => form.FolderPathRiderPhoto != null, "the photo picked");
+            Platform.ActionSheetAnswer = null;
+
+            var riderEmail = "rider-" + Guid.NewGuid().ToString("N") + "@shop.test";
+            EntryBy("Rider's Full Name").Text = "Bola Ade";
+            EntryBy("Rider's Phone Number").Text = "08098765432";
+            EntryBy("Rider's Password").Text = "rider-pass1";
+            Pick(Find<Picker>("selectedTransportType"), "Car");
+            Pick(Find<Picker>("selectVehicleBrand"), Find<Picker>("selectVehicleBrand").Items[0]);
+            Pick(Find<Picker>("selectTransportColor"), "Red");
+
+            // The owner's own email is taken: told, and no rider joins the list.
+            var shown = Platform.Shown.Count;
+            EntryBy("Rider's Email").Text = ownerEmail;
+            Tap("createRiderButton");
+            Until(() => Platform.Shown.Skip(shown).OfType<AlertArguments>().Any(a => a.Message == "Something went wrong, try again"), "the taken email told");
+            Assert.IsType<RegisterRiders>(Top);
+            Assert.Null(new BusinessOwnerRidersRepository(Aws).FindByID(ownerId).Result.RiderDetailsList);
+
+            EntryBy("Rider's Email").Text = riderEmail;
+            Tap("createRiderButton");
+
+            UntilOn<BusinessOwnerHomePage>();
+            var listed = Assert.Single(new BusinessOwnerRidersRepository(Aws).FindByID(ownerId).Result.RiderDetailsList);
+            Assert.Equal(("Bola", "Ade", "08098765432"), (listed.RiderFirstName, listed.RiderLastName, listed.RiderPhone));
+            var riders = new RiderRepository(Aws);
+            var rider = riders.FindByID(listed.RiderId).Result;
+            Assert.Equal(("Bola Ade", riderEmail, ownerId, name, UserTypes.Riders, "Car", "Red"),
+                (rider.FullName, rider.EmailAddress, rider.OwnerId, rider.Owner, rider.UserType, rider.TransportType, rider.TransportColor));
+            Assert.Equal(name.ToLower() + "/documents/rider.jpg", rider.ProfilePhoto);
+            Assert.Equal(listed.RiderPhoto, rider.ProfilePhoto);
+            Assert.Equal(File.ReadAllBytes(photo), riders.DownloadDocument(rider.ProfilePhoto).Result);
+            Assert.NotNull(new RiderRealtimeRepository().GetAsync(new RiderRealtimeData { Id = rider.Id }, rider.Id).Result);
+            Assert.Equal(photo, App.RiderImageFullPath);
+            Assert.Equal(rider.Id, Platform.Auth.LoginEmailAsync(riderEmail, "rider-pass1").Result);
+        }
+
+        [Fact]
+        public void ListOfRidersShowsTheOwnersRidersWithTheirPhotos()
+        {
+            var (ownerId, _, name) = OwnerAtHome();
+            var photoKey = name.ToLower() + "/documents/bola.jpg";
+            var photo = TempFile("bola.jpg", "bola's photo");
+            new RiderRepository(Aws).UploadDocuments(new Rider { Owner = name }, new[] { photo }).Wait();
+            new BusinessOwnerRidersRepository(Aws).CreateAsync(new BusinessOwnerDrivers
+            {
+                Id = ownerId,
+                RiderDetailsList = new List<RiderDetails>
+                {
+                    new RiderDetails { RiderId = "r1", RiderFirstName = "Bola", RiderLastName = "Ade", RiderPhone = "0801", RiderPhoto = photoKey, RiderActive = "Yes" }
+                }
+            }).Wait();
+
+            // The card's label sits in the tappable card.
+            Tap((View)Descendants<Label>(Top).Single(l => l.Text == "View Riders").Parent);
+            UntilOn<ListOfRiders>();
+            var list = (ListOfRidersViewmodel)Top.BindingContext;
+            Until(() => list.RiderList.Count > 0, "the riders listed");
+
+            var shown = Assert.Single(list.RiderList);
+            Assert.Equal(("Bola", "Ade", "0801"), (shown.RiderFirstName, shown.RiderLastName, shown.RiderPhone));
+            using var stream = ((StreamImageSource)shown.RiderPhoto).Stream(default).Result;
+            using var bytes = new MemoryStream();
+            stream.CopyTo(bytes);
+            Assert.Equal(File.ReadAllBytes(photo), bytes.ToArray());
+        }
+
+        [Fact]
+        public void EarningsPageShowsTheOwnersEarningsAndTheirTotal()
+        {
+            var (ownerId, _, name) = OwnerAtHome();
+            new EarningsRepository(Aws).CreateAsync(new Earnings
+            {
+                Id = ownerId, OwnerId = ownerId, BusinessRegisteredName = name,
+                EarningDetailsList = new List<EarningDetails>
+                {
+                    new EarningDetails { Earning = "1500", DateEarned = "12/05/2024 10:30 AM" },
+                    new EarningDetails { Earning = "750.50", DateEarned = "13/05/2024 09:15 PM" }
+                }
+            }).Wait();
+
+            Open("Earnings");
+            UntilOn<EarningsPage>();
+            var earnings = (EarningsViewModel)Top.BindingContext;
+            Until(() => earnings.TotalPrice != null, "the total");
+
+            Assert.Equal(new[] { "1500", "750.50" }, earnings.EarningsList.Select(e => e.Earning));
+            Assert.Equal("12/05/2024 \n 10:30", earnings.EarningsList[0].DateEarned);
+            Assert.Equal(" 2250.50", earnings.TotalPrice);
+        }
+
+        [Fact]
+        public void ProfileRefusesAShortPasswordThenUpdatesEmailPasswordPhoneAndName()
+        {
+            var (ownerId, email, _) = OwnerAtHome();
+            Open("Profile");
+            UntilOn<ProfilePage>();
+            var profile = (ProfilePageViewModel)Top.BindingContext;
+            Assert.Equal(email, profile.Email);
+
+            // Too short: refused, and the sign-in password stays.
+            Update("Password", "short");
+            Assert.Equal(ownerId, Platform.Auth.LoginEmailAsync(email, "owner-pass1").Result);
+            Assert.Equal("owner-pass1", Owner(ownerId).Password);
+
+            Update("Password", "new-owner-pass2");
+            Until(() => Owner(ownerId).Password == "new-owner-pass2", "the password stored");
+            var newEmail = "new-" + email;
+            Update("Email", newEmail);
+            Until(() => Owner(ownerId).EmailAddress == newEmail, "the email stored");
+            Update("Phone Number", "08011112222");
+            Until(() => Owner(ownerId).PhoneNumber == "08011112222", "the phone stored");
+            var newName = "Renamed " + Guid.NewGuid().ToString("N");
+            Update("Name", newName);
+            Until(() => Owner(ownerId).BusinessRegisteredName == newName, "the name stored");
+
+            Assert.Equal((newEmail, "08011112222", newName), (profile.Email, profile.PhoneNumber, profile.Name));
+            Assert.Equal(UserTypes.BusinessOwners, Owner(ownerId).UserType);
+            Assert.Equal(ownerId, Platform.Auth.LoginEmailAsync(newEmail, "new-owner-pass2").Result);
+        }
+
+        /// <summary>
+        /// Creates an owner with a logo and logs in as a person would; ends on the owner's home.
+        /// </summary>
+        static (string Id, string Email, string Name) OwnerAtHome()
+        {
+            var email = "owner-" + Guid.NewGuid().ToString("N") + "@shop.test";
+            var id = Platform.Auth.SignUpEmailAsync(email, "owner-pass1").Result;
+            var name = "Rides " + Guid.NewGuid().ToString("N");
+            var logo = TempFile("logo.png", "logo bytes");
+            var owner = new BusinessOwners
+            {
+                Id = id, FirstName = "Ada", LastName = "Obi", FullName = "Ada Obi", EmailAddress = email, Password = "owner-pass1",
+                PhoneNumber = "08012345678", BrandName = "Ada's Rides", UserType = UserTypes.BusinessOwners, BusinessRegisteredName = name,
+                BusinessPhoneNumber = "08012345678", NumberOfRiders = 2, BusinessRegistrationType = "LIMITED LIABILITY = Ltd", WebLink = "https://rides.test"
+            };
+            var repository = new BusinessOwnerRepository(Aws);
+            repository.UploadDocuments(owner, new[] { logo }).Wait();
+            owner.Logo = name.ToLower() + "/documents/logo.png";
+            repository.CreateAsync(owner).Wait();
+
+            Start();
+            Tap("emailLoginButton");
+            UntilOn<LoginEmailPage>();
+            EntryBy("name@mail.example").Text = email;
+            EntryBy(" 8 alphanumeric letters").Text = "owner-pass1";
+            Tap(Descendants<Button>(Top).Single(b => b.Text == "Login"));
+            UntilOn<BusinessOwnerHomePage>();
+            return (id, email, name);
+        }
+
+        static void Open(string menuEntry)
+        {
+            Tap("menu");
+            Tap(Descendants<Label>(Top).Single(l => l.Text == menuEntry));
+        }
+
+        /// <summary>
+        /// Taps the arrow of a profile row, types the new value and taps Update.
+        /// </summary>
+        static void Update(string row, string value)
+        {
+            var arrow = Descendants<ImageButton>(Top).Single(b => b.Parent.Parent is StackLayout line
+                && line.Children.OfType<Label>().Any(l => l.Text == row));
+            ((IButtonController)arrow).SendClicked();
+            Descendants<Entry>(Descendants<UpdateEntry>(Top).Single()).Single().Text = value;
+            Tap(Descendants<Button>(Top).Single(b => b.Text == "Update"));
+        }
+
+        static BusinessOwners Owner(string id) => new BusinessOwnerRepository(Aws).FindByID(id).Result;
+
+        static Entry EntryBy(string placeholder) => Descendants<Entry>(Top).Single(e => e.Placeholder == placeholder);
+
+        static void Pick(Picker picker, string item)
+        {
+            var index = picker.Items.IndexOf(item);
+            Assert.True(index >= 0, item + " is not in " + picker.Title);
+            picker.SelectedIndex = index;
+        }
+
+        static IEnumerable<T> Descendants<T>(Element element) where T : Element
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                if (child is T found)
+                {
+                    yield return found;
+                }
+
+                foreach (var inner in Descendants<T>(child))
+                {
+                    yield return inner;
+                }
+            }
+        }
+
+        static string TempFile(string name, string text)
+        {
+            var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var path = Path.Combine(dir, name);
+            File.WriteAllText(path, text);
+            return path;
+        }
+    }
+}

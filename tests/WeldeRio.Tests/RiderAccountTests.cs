@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using IxmeNex.Repository.AWS;
+using IxmeNex.Repository.FirebaseRealTime;
+using IxteNex.RealtimeDataModel;
+using IxteNex.Users;
+using WeldeRio.Host;
+using WeldeRio.ViewModel;
+using WeldeRio.Views;
+using Xamarin.CommunityToolkit.UI.Views;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+using static WeldeRio.Tests.AppDriver;
+using StartPage = WeldeRio.Views.Start;
+
+namespace WeldeRio.Tests
+{
+    /// <summary>
+    /// A rider logs in and uses the pages of the rider's menu (J14-J18).
+    /// </summary>
+    public class RiderAccountTests
+    {
+        const string Password = "rider-pass-1";
+
+        static readonly RiderRepository Riders = new RiderRepository(new AWSConfiguration());
+
+        [Fact]
+        public void TripsHistoryListsTheAcceptedOrdersDropOffsAndOpensTheMapForOne()
+        {
+            var (_, email) = NewRider();
+            // The orders a customer placed, fetched as accepting the offer leaves them.
+            var orderNumber = Guid.NewGuid().ToString("N");
+            var orders = new OrderRealtimeRepository();
+            foreach (var (receiver, street, lat, lng) in new[] { ("Bola", "Allen Avenue", "6.6018", "3.3515"), ("Chidi", "Awolowo Road", "6.4474", "3.4203") })
+            {
+                orders.CreateAsync(new TemporaryOrder
+                {
+                    Id = Guid.NewGuid().ToString("N"), BarcodeId = Guid.NewGuid().ToString("N"), OrderNumber = orderNumber,
+                    SenderName = "Dayo", SenderStreet = "Broad Street", SenderLatitude = "6.4541", SenderLongitude = "3.3947",
+                    ReceiverName = receiver, ReceiverStreet = street, ReceiverLatitude = lat, ReceiverLongitude = lng, OrderStatus = "Pending"
+                }, null).Wait();
+            }
+            App.TempOrderList = orders.GetAllAsync(new TemporaryOrder { OrderNumber = orderNumber }, null).Result.ToList();
+            Launcher.CanOpen = true;
+            Launcher.Opened.Clear();
+
+            LogIn(email);
+            OpenMenuEntry("Trips History");
+            UntilOn<ScheduledTripsHistory>();
+
+            var rows = Find<StackLayout>("collection");
+            Until(() => rows.Children.Count == 2, "both drop-offs listed");
+            var second = All<Label>(rows.Children[1]).First(l => l.GestureRecognizers.Count > 0);
+            Assert.Contains("Awolowo Road", second.FormattedText.ToString());
+
+            Tap(second);
+
+            Until(() => Launcher.Opened.Contains("comgooglemaps://?q=6.4474,3.4203(Awolowo Road)"), "the map opened on the second drop-off");
+        }
+
+        [Fact]
+        public void TransportRegistrationSendsThePhotosToS3AndTheFieldsToTheRidersRecord()
+        {
+            var (id, email) = NewRider();
+            LogIn(email);
+            OpenMenuEntry("Transport Registration");
+            UntilOn<TransportRegistration>();
+            var page = Top;
+
+            var entries = All<Entry>(page).ToList();
+            entries[0].Text = "LND-123-AB";
+            entries[1].Text = "DL-98765";
+            var fuel = Find<Picker>("selectedFuelType");
+            fuel.SelectedIndex = 1;
+            Find<DatePicker>("dateOfManufacture").Date = new DateTime(2019, 5, 14);
+            Find<DatePicker>("dateOfRegistration").Date = new DateTime(2020, 1, 2);
+            var images = All<Image>(page).Where(i => i.GetType() == typeof(Image)).ToList();
+            var photos = new[] { "car", "front", "back" }.Select(TempPhoto).ToList();
+            for (var i = 0; i < 3; i++)
+            {
+                MediaPicker.Result = new FileResult(photos[i]);
+                Tap(images[i]);
+                var image = images[i];
+                Until(() => image.Source != null, "photo " + i + " shown");
+            }
+
+            Tap("updateButton");
+
+            Until(() => Riders.FindByID(id).Result.TransportRegisterationNumber == "LND-123-AB", "the rider's record updated");
+            var rider = Riders.FindByID(id).Result;
+            Assert.Equal(("DL-98765", fuel.Items[1], new DateTime(2019, 5, 14).ToString("Y"), new DateTime(2020, 1, 2).ToString("d")),
+                (rider.DriversLicense, rider.FuelType, rider.YearOfManufacture, rider.DateOfRegistration));
+            Assert.Equal(File.ReadAllBytes(photos[0]), Riders.DownloadDocument(rider.VehicleImage).Result);
+            Assert.Equal(File.ReadAllBytes(photos[1]), Riders.DownloadDocument(rider.DriversLicenseFrontImage).Result);
+            Assert.Equal(File.ReadAllBytes(photos[2]), Riders.DownloadDocument(rider.DriversLicenseBackImage).Result);
+        }
+
+        [Fact]
+        public void RiderProfileUpdatesEmailPasswordNameAndAPhoneConfirmedByTheSmsCode()
+        {
+            var (id, email) = NewRider();
+            LogIn(email);
+            OpenMenuEntry("Profile");
+            UntilOn<RiderProfilePage>();
+            var page = Top;
+
+            var newEmail = "moved-" + Guid.NewGuid().ToString("N") + "@mail.example";
+            Edit(page, "Email", newEmail);
+            Until(() => Riders.FindByID(id).Result.EmailAddress == newEmail, "the email in the record");
+            Assert.NotEqual("", Platform.Auth.LoginEmailAsync(newEmail, Password).Result);
+
+            // Too short: refused, and the old password still signs in.
+            Platform.Shown.Clear();
+            Edit(page, "Password", "short");
+            Until(() => Platform.Shown.OfType<AlertArguments>().Any(a => a.Message == "Password not updated"), "the short password refused");
+            Assert.NotEqual("", Platform.Auth.LoginEmailAsync(newEmail, Password).Result);
+            Edit(page, "Password", "longer-pass-2");
+            Until(() => Platform.Auth.LoginEmailAsync(newEmail, "longer-pass-2").Result != "", "the new password signs in");
+            Until(() => Riders.FindByID(id).Result.Password == "longer-pass-2", "the new password in the record");
+
+            Edit(page, "Name", "Ada Obi");
+            Until(() => Riders.FindByID(id).Result.FullName == "Ada Obi", "the name in the record");
+
+            Edit(page, "Phone Number", "08031112222");
+            Until(() => Popup.Open.OfType<VerifyOtp>().Any(), "the code asked for");
+            var sms = Sms("+2348031112222");
+            var code = Regex.Match(sms, @"Code\+is\+(\d{4})").Groups[1].Value;
+            var otp = Popup.Open.OfType<VerifyOtp>().Last();
+            var entry = otp.FindByName<Entry>("entryBx");
+            Platform.Shown.Clear();
+            entry.Text = code == "0000" ? "1111" : "0000";
+            entry.SendCompleted();
+            Until(() => Platform.Shown.OfType<AlertArguments>().Any(a => a.Message == "wrong OTP entered, try again"), "a wrong code told");
+            entry.Text = code;
+            entry.SendCompleted();
+            Until(() => Riders.FindByID(id).Result.PhoneNumber == "08031112222", "the phone in the record");
+            Assert.Equal(UserTypes.Riders, Riders.FindByID(id).Result.UserType);
+
+            // Opened again, the profile shows the new name and phone.
+            Tap("goback");
+            UntilOn<StartPage>();
+            OpenMenuEntry("Profile");
+            UntilOn<RiderProfilePage>();
+            var shown = (RiderProfilePageViewModel)Top.BindingContext;
+            Assert.Equal(("Ada Obi", "08031112222"), (shown.Name, shown.PhoneNumber));
+        }
+
+        [Fact]
+        public void GeneralSettingsSwitchesReachTheirCommands()
+        {
+            var (_, email) = NewRider();
+            LogIn(email);
+            OpenMenuEntry("Settings");
+            UntilOn<GeneralSettingsPage>();
+            var settings = (GeneralSettingsPageViewModel)Top.BindingContext;
+            var switches = All<Switch>(Top).ToList();
+
+            switches[0].IsToggled = true;
+            Assert.Equal("True", settings.SwitchValue);
+
+            // Clearing the cache empties the pages kept behind this one.
+            switches[1].IsToggled = true;
+            Assert.Single(Application.Current.MainPage.Navigation.NavigationStack);
+        }
+
+        [Fact]
+        public void WalletOpensAndGoesBackAndHelpDialsSupport()
+        {
+            var (_, email) = NewRider();
+            LogIn(email);
+            OpenMenuEntry("Wallet");
+            UntilOn<Wallets>();
+            Tap("goback");
+            UntilOn<StartPage>();
+
+            PhoneDialer.Dialed.Clear();
+            OpenMenuEntry("Help/Support");
+            Until(() => PhoneDialer.Dialed.Contains("+2348000000000"), "support dialled");
+            Assert.IsType<StartPage>(Top);
+        }
+
+        /// <summary>
+        /// The rider's sign-in account and record, as an owner registering a rider leaves them.
+        /// </summary>
+        static (string Id, string Email) NewRider()
+        {
+            var email = "rider-" + Guid.NewGuid().ToString("N") + "@mail.example";
+            var id = Platform.Auth.SignUpEmailAsync(email, Password).Result;
+            Riders.CreateAsync(new Rider
+            {
+                Id = id, FirstName = "Tunde", LastName = "Bello", FullName = "Tunde Bello", EmailAddress = email,
+                PhoneNumber = "08030000000", UserType = UserTypes.Riders, Owner = "Swift Wheels " + Guid.NewGuid().ToString("N").Substring(0, 8), OwnerId = Guid.NewGuid().ToString("N"),
+                TransportType = "Car", TransportColor = "Red", CreationDateTime = DateTimeOffset.UtcNow
+            }).Wait();
+            return (id, email);
+        }
+
+        static void LogIn(string email)
+        {
+            App.OrderNum = null;
+            Start();
+            Tap("emailLoginButton");
+            UntilOn<LoginEmailPage>();
+            var entries = All<Entry>(Top).ToList();
+            entries[0].Text = email;
+            entries[1].Text = Password;
+            Tap(All<Button>(Top).First(b => b.Text == "Login"));
+            UntilOn<StartPage>();
+        }
+
+        static void OpenMenuEntry(string text)
+        {
+            Tap("menu");
+            Tap(All<Button>(Top).First(b => b.Text == text));
+        }
+
+        /// <summary>
+        /// Taps a profile row, types the new value into the panel that opens and taps Update.
+        /// </summary>
+        static void Edit(Page page, string row, string value)
+        {
+            Element tapped = All<Label>(page).First(l => l.Text == row);
+            while (!(tapped is View view && view.GestureRecognizers.Count > 0))
+            {
+                tapped = tapped.Parent;
+            }
+
+            Tap((View)tapped);
+            All<Entry>(page).Single().Text = value;
+            Tap(All<Button>(page).First(b => b.Text == "Update"));
+        }
+
+        static string Sms(string to)
+        {
+            using var http = new HttpClient();
+            string found = null;
+            Until(() =>
+            {
+                var json = http.GetStringAsync("http://127.0.0.1:5080/requests?path=Messages").Result;
+                found = Regex.Matches(json, "\"body\":\"([^\"]*)\"").Select(m => m.Groups[1].Value)
+                    .LastOrDefault(b => b.StartsWith("To=" + Uri.EscapeDataString(to) + "&"));
+                return found != null;
+            }, "an SMS to " + to);
+            return found;
+        }
+
+        static string TempPhoto(string name)
+        {
+            var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var path = Path.Combine(dir, name + "-" + Guid.NewGuid().ToString("N") + ".jpg");
+            File.WriteAllText(path, name + " photo " + Guid.NewGuid());
+            return path;
+        }
+
+        static IEnumerable<T> All<T>(Element root) where T : Element
+        {
+            foreach (var child in ((IElementController)root).LogicalChildren)
+            {
+                if (child is T match)
+                {
+                    yield return match;
+                }
+
+                foreach (var below in All<T>(child))
+                {
+                    yield return below;
+                }
+            }
+        }
+    }
+}
