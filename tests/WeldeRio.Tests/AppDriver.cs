@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using WeldeRio.Host;
@@ -57,5 +59,43 @@ namespace WeldeRio.Tests
 
         public static void UntilOn<TPage>() where TPage : Page
             => Until(() => Top is TPage, "waiting for " + typeof(TPage).Name);
+
+        /// <summary>
+        /// Every element below one, as a person sees them on the screen.
+        /// </summary>
+        public static IEnumerable<T> Descendants<T>(Element element) where T : Element
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                if (child is T found)
+                {
+                    yield return found;
+                }
+
+                foreach (var inner in Descendants<T>(child))
+                {
+                    yield return inner;
+                }
+            }
+        }
+
+        public static void Pick(Picker picker, string item)
+        {
+            var index = picker.Items.IndexOf(item);
+            Assert.True(index >= 0, item + " is not in " + picker.Title);
+            picker.SelectedIndex = index;
+        }
+
+        /// <summary>
+        /// A file of the given name and text, as a picker would hand it over.
+        /// </summary>
+        public static string TempFile(string name, string text)
+        {
+            var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var path = Path.Combine(dir, name);
+            File.WriteAllText(path, text);
+            return path;
+        }
     }
 }

@@ -23,15 +23,6 @@ namespace WeldeRio.Tests
 
         static string NewId() => Guid.NewGuid().ToString();
 
-        static string TempFile(string name, string text)
-        {
-            var dir = Path.Combine(Path.GetTempPath(), NewId());
-            Directory.CreateDirectory(dir);
-            var path = Path.Combine(dir, name);
-            File.WriteAllText(path, text);
-            return path;
-        }
-
         [Fact]
         public async Task OwnerIsCreatedFoundUpdatedAndKeepsItsDocuments()
         {
@@ -48,7 +39,7 @@ namespace WeldeRio.Tests
             var owner = await repository.FindByID(id);
             Assert.Equal(("Ada", "Lagos", name, 3, UserTypes.BusinessOwners), (owner.FirstName, owner.City, owner.BusinessRegisteredName, owner.NumberOfRiders, owner.UserType));
 
-            var logo = TempFile("logo.png", "logo bytes");
+            var logo = AppDriver.TempFile("logo.png", "logo bytes");
             await repository.UploadDocuments(owner, new[] { logo });
             owner.Logo = name.ToLower() + "/documents/logo.png";
             await repository.UpdateAsync(owner);
@@ -63,7 +54,7 @@ namespace WeldeRio.Tests
         {
             var repository = new RiderRepository(Aws);
             var id = NewId();
-            var photo = TempFile("rider.jpg", "rider photo");
+            var photo = AppDriver.TempFile("rider.jpg", "rider photo");
             var rider = new Rider
             {
                 Id = id, FullName = "Bola Ade", Owner = "Shop " + id, OwnerId = "owner-1", TransportType = "Bike",
@@ -154,7 +145,7 @@ namespace WeldeRio.Tests
         {
             var repository = new PromotionsRepository(Aws);
             var id = NewId();
-            var banner = TempFile("banner.png", "banner bytes");
+            var banner = AppDriver.TempFile("banner.png", "banner bytes");
             var promotion = new Promotions
             {
                 Id = id, PromoName = "Summer " + id, PromoCode = "SUN10", PromoLink = "https://shop.test/summer",

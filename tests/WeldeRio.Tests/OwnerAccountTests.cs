@@ -318,38 +318,6 @@ namespace WeldeRio.Tests
             Tap((View)view);
         }
 
-        static void Pick(Picker picker, string item)
-        {
-            var index = picker.Items.IndexOf(item);
-            Assert.True(index >= 0, item + " is not in " + picker.Title);
-            picker.SelectedIndex = index;
-        }
-
-        static IEnumerable<T> Descendants<T>(Element element) where T : Element
-        {
-            foreach (var child in ((IElementController)element).LogicalChildren)
-            {
-                if (child is T found)
-                {
-                    yield return found;
-                }
-
-                foreach (var inner in Descendants<T>(child))
-                {
-                    yield return inner;
-                }
-            }
-        }
-
         static string NewEmail() => "owner-" + Guid.NewGuid().ToString("N") + "@shop.test";
-
-        static string TempFile(string name, string text)
-        {
-            var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            var path = Path.Combine(dir, name);
-            File.WriteAllText(path, text);
-            return path;
-        }
     }
 }

@@ -56,7 +56,7 @@ namespace WeldeRio.Tests
 
             var rows = Find<StackLayout>("collection");
             Until(() => rows.Children.Count == 2, "both drop-offs listed");
-            var second = All<Label>(rows.Children[1]).First(l => l.GestureRecognizers.Count > 0);
+            var second = Descendants<Label>(rows.Children[1]).First(l => l.GestureRecognizers.Count > 0);
             Assert.Contains("Awolowo Road", second.FormattedText.ToString());
 
             Tap(second);
@@ -73,14 +73,14 @@ namespace WeldeRio.Tests
             UntilOn<TransportRegistration>();
             var page = Top;
 
-            var entries = All<Entry>(page).ToList();
+            var entries = Descendants<Entry>(page).ToList();
             entries[0].Text = "LND-123-AB";
             entries[1].Text = "DL-98765";
             var fuel = Find<Picker>("selectedFuelType");
             fuel.SelectedIndex = 1;
             Find<DatePicker>("dateOfManufacture").Date = new DateTime(2019, 5, 14);
             Find<DatePicker>("dateOfRegistration").Date = new DateTime(2020, 1, 2);
-            var images = All<Image>(page).Where(i => i.GetType() == typeof(Image)).ToList();
+            var images = Descendants<Image>(page).Where(i => i.GetType() == typeof(Image)).ToList();
             var photos = new[] { "car", "front", "back" }.Select(TempPhoto).ToList();
             for (var i = 0; i < 3; i++)
             {
@@ -159,7 +159,7 @@ namespace WeldeRio.Tests
             OpenMenuEntry("Settings");
             UntilOn<GeneralSettingsPage>();
             var settings = (GeneralSettingsPageViewModel)Top.BindingContext;
-            var switches = All<Switch>(Top).ToList();
+            var switches = Descendants<Switch>(Top).ToList();
 
             switches[0].IsToggled = true;
             Assert.Equal("True", settings.SwitchValue);
@@ -207,17 +207,17 @@ namespace WeldeRio.Tests
             Start();
             Tap("emailLoginButton");
             UntilOn<LoginEmailPage>();
-            var entries = All<Entry>(Top).ToList();
+            var entries = Descendants<Entry>(Top).ToList();
             entries[0].Text = email;
             entries[1].Text = Password;
-            Tap(All<Button>(Top).First(b => b.Text == "Login"));
+            Tap(Descendants<Button>(Top).First(b => b.Text == "Login"));
             UntilOn<StartPage>();
         }
 
         static void OpenMenuEntry(string text)
         {
             Tap("menu");
-            Tap(All<Button>(Top).First(b => b.Text == text));
+            Tap(Descendants<Button>(Top).First(b => b.Text == text));
         }
 
         /// <summary>
@@ -225,15 +225,15 @@ namespace WeldeRio.Tests
         /// </summary>
         static void Edit(Page page, string row, string value)
         {
-            Element tapped = All<Label>(page).First(l => l.Text == row);
+            Element tapped = Descendants<Label>(page).First(l => l.Text == row);
             while (!(tapped is View view && view.GestureRecognizers.Count > 0))
             {
                 tapped = tapped.Parent;
             }
 
             Tap((View)tapped);
-            All<Entry>(page).Single().Text = value;
-            Tap(All<Button>(page).First(b => b.Text == "Update"));
+            Descendants<Entry>(page).Single().Text = value;
+            Tap(Descendants<Button>(page).First(b => b.Text == "Update"));
         }
 
         static string Sms(string to)
@@ -257,22 +257,6 @@ namespace WeldeRio.Tests
             var path = Path.Combine(dir, name + "-" + Guid.NewGuid().ToString("N") + ".jpg");
             File.WriteAllText(path, name + " photo " + Guid.NewGuid());
             return path;
-        }
-
-        static IEnumerable<T> All<T>(Element root) where T : Element
-        {
-            foreach (var child in ((IElementController)root).LogicalChildren)
-            {
-                if (child is T match)
-                {
-                    yield return match;
-                }
-
-                foreach (var below in All<T>(child))
-                {
-                    yield return below;
-                }
-            }
         }
     }
 }

@@ -33,11 +33,8 @@ namespace WeldeRio.Tests
         // geocoding stand-in knows.
         static readonly Location Ikeja = new Location(6.6011, 3.3522);
 
-        static IEnumerable<Element> All(Element element)
-            => new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(All));
-
         static T One<T>(Func<T, bool> which) where T : Element
-            => All(Top).OfType<T>().First(which);
+            => Descendants<T>(Top).First(which);
 
         static JsonElement[] Requests(string path)
         {
@@ -273,7 +270,7 @@ namespace WeldeRio.Tests
             Assert.Equal("Receiver 2", StoredOrder(orders[1]).ReceiverName);
             Until(() => Find<Map>("map").Polylines.SingleOrDefault()?.Positions.LastOrDefault().Latitude == 6.5095, "the route to the drop-off");
 
-            Tap(All(DropOff(1)).OfType<FFImageLoading.Svg.Forms.SvgCachedImage>().Single());
+            Tap(Descendants<FFImageLoading.Svg.Forms.SvgCachedImage>(DropOff(1)).Single());
             Assert.Equal("+2348022222222", PhoneDialer.Dialed.Last());
 
             Tap("Buttn");
