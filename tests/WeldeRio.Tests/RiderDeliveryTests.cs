@@ -4,6 +4,8 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
 using Acr.UserDialogs;
+using Firebase.Database;
+using Firebase.Database.Query;
 using IxmeNex.Repository.AWS;
 using IxmeNex.Repository.FirebaseRealTime;
 using IxteNex.RealtimeDataModel;
@@ -245,13 +247,18 @@ namespace WeldeRio.Tests
             Assert.IsType<Start>(Top);
 
             Offer(orders[0]);
+            // The offer's own location lookup may land after Accept and write the rider off the
+            // job again, so every write to the rider is watched.
+            var onAJob = false;
+            using var riderWrites = new FirebaseClient("https://rider-tracking-rtdb.example/").Child("RealtimeRiders")
+                .AsObservable<RiderRealtimeData>().Subscribe(e => onAJob |= e.Object?.Id == rider.Id && e.Object.OnAJob);
             Tap("acceptButton");
 
             UntilOn<ScheduledDelivery>();
             var accept = PushesTo(sender)[1];
             Assert.Equal(("Accept", rider.Id, "Tunde Bello"), (accept.GetProperty("Response").GetString(), accept.GetProperty("RiderId").GetString(), accept.GetProperty("RiderName").GetString()));
             Assert.Equal(orders.Select(o => o.Id).OrderBy(i => i), App.TempOrderList.Select(o => o.Id).OrderBy(i => i));
-            Until(() => RealtimeRider(rider.Id).OnAJob, "the rider on a job");
+            Until(() => onAJob, "the rider on a job");
         }
 
         [Fact]
