@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Text.Json;
 using System.Threading;
 using WeldeRio.Host;
 using Xamarin.Forms;
@@ -96,6 +98,19 @@ namespace WeldeRio.Tests
             var path = Path.Combine(dir, name);
             File.WriteAllText(path, text);
             return path;
+        }
+
+        /// <summary>
+        /// The requests that the stand-in server behind a setting has received, whose path holds
+        /// the part given.
+        /// </summary>
+        public static JsonElement[] Requests(string variable, string path)
+        {
+            using (var client = new HttpClient())
+            {
+                var json = client.GetStringAsync(Environment.GetEnvironmentVariable(variable) + "/requests?path=" + Uri.EscapeDataString(path)).Result;
+                return JsonSerializer.Deserialize<JsonElement[]>(json);
+            }
         }
     }
 }

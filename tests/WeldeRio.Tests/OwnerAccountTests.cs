@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Acr.UserDialogs;
@@ -269,9 +268,7 @@ namespace WeldeRio.Tests
             string code = null;
             Until(() =>
             {
-                using var http = new HttpClient();
-                var json = http.GetStringAsync(Environment.GetEnvironmentVariable("SENDGRID_HOST") + "/requests?path=/v3/mail/send").Result;
-                foreach (var request in JsonDocument.Parse(json).RootElement.EnumerateArray())
+                foreach (var request in Requests("SENDGRID_HOST", "/v3/mail/send"))
                 {
                     var mail = JsonDocument.Parse(request.GetProperty("body").GetString()).RootElement;
                     if (mail.GetProperty("personalizations")[0].GetProperty("to")[0].GetProperty("email").GetString() == email)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text.RegularExpressions;
 using IxmeNex.Repository.AWS;
 using IxmeNex.Repository.FirebaseRealTime;
@@ -238,12 +237,10 @@ namespace WeldeRio.Tests
 
         static string Sms(string to)
         {
-            using var http = new HttpClient();
             string found = null;
             Until(() =>
             {
-                var json = http.GetStringAsync("http://127.0.0.1:5080/requests?path=Messages").Result;
-                found = Regex.Matches(json, "\"body\":\"([^\"]*)\"").Select(m => m.Groups[1].Value)
+                found = Requests("TWILIO_BASE_URL", "Messages").Select(r => r.GetProperty("body").GetString())
                     .LastOrDefault(b => b.StartsWith("To=" + Uri.EscapeDataString(to) + "&"));
                 return found != null;
             }, "an SMS to " + to);

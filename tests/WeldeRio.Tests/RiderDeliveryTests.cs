@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json;
 using Acr.UserDialogs;
 using Firebase.Database;
@@ -38,20 +37,11 @@ namespace WeldeRio.Tests
         static T One<T>(Func<T, bool> which) where T : Element
             => Descendants<T>(Top).First(which);
 
-        static JsonElement[] Requests(string path)
-        {
-            using (var client = new HttpClient())
-            {
-                var json = client.GetStringAsync(Environment.GetEnvironmentVariable("FCM_BASE_URL") + "/requests?path=" + Uri.EscapeDataString(path)).Result;
-                return JsonSerializer.Deserialize<JsonElement[]>(json);
-            }
-        }
-
         /// <summary>
         /// The data of each push the app sent to the device token.
         /// </summary>
         static List<JsonElement> PushesTo(string token)
-            => Requests("/messages:send")
+            => Requests("FCM_BASE_URL", "/messages:send")
                 .Select(r => JsonDocument.Parse(r.GetProperty("body").GetString()).RootElement.GetProperty("message"))
                 .Where(m => m.TryGetProperty("token", out var t) && t.GetString() == token)
                 .Select(m => m.GetProperty("data"))

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json;
 using System.Threading.Tasks;
 using System.Web;
@@ -18,15 +17,6 @@ namespace WeldeRio.Tests
     /// </summary>
     public class ServicesTests
     {
-        private static async Task<List<JsonElement>> Requests(string variable, string path)
-        {
-            using (var client = new HttpClient())
-            {
-                var json = await client.GetStringAsync(Environment.GetEnvironmentVariable(variable) + "/requests?path=" + Uri.EscapeDataString(path));
-                return JsonSerializer.Deserialize<List<JsonElement>>(json);
-            }
-        }
-
         [Fact]
         public async Task EachPushNotificationReachesItsTokenOrTopicWithItsData()
         {
@@ -42,7 +32,7 @@ namespace WeldeRio.Tests
             service.SendPushNotification(data);
 
             Assert.StartsWith("projects/delivery-stand-in/messages/", name);
-            var sent = (await Requests("FCM_BASE_URL", "/messages:send"))
+            var sent = (AppDriver.Requests("FCM_BASE_URL", "/messages:send"))
                 .Select(r => JsonDocument.Parse(r.GetProperty("body").GetString()).RootElement.GetProperty("message"))
                 .Where(m => m.GetProperty("data").TryGetProperty("order_number", out var number) && number.GetString() == run)
                 .Select(m => m.TryGetProperty("topic", out var topic) ? "topic:" + topic.GetString() : m.GetProperty("token").GetString())
@@ -59,7 +49,7 @@ namespace WeldeRio.Tests
             await verification.VerifyPhoneSms("+2348031234567", code);
             verification.VerifyPhoneWhatsApp("+2348097654321", code);
 
-            var receivers = (await Requests("TWILIO_BASE_URL", "/Messages.json"))
+            var receivers = (AppDriver.Requests("TWILIO_BASE_URL", "/Messages.json"))
                 .Select(r => HttpUtility.ParseQueryString(r.GetProperty("body").GetString()))
                 .Where(form => form["Body"] == code)
                 .Select(form => form["To"])
