@@ -4,6 +4,7 @@ using Amazon.DynamoDBv2.DocumentModel;
 using Amazon.S3.Model;
 using IxteNex.Repository;
 using IxteNex.Users;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -164,7 +165,9 @@ namespace IxmeNex.Repository.AWS
 
             Document doc = await table.GetItemAsync(model.Id);
 
-            Dictionary<string, string> jsonDict = JObject.FromObject(model).ToObject<Dictionary<string, string>>();
+            // Only what the caller set is written, value-type defaults included.
+            var setOnly = JsonSerializer.Create(new JsonSerializerSettings { DefaultValueHandling = DefaultValueHandling.Ignore });
+            Dictionary<string, string> jsonDict = JObject.FromObject(model, setOnly).ToObject<Dictionary<string, string>>();
 
             foreach (var key in jsonDict.Keys)
             {

@@ -1,7 +1,10 @@
 using Amazon.DynamoDBv2.DocumentModel;
 using Amazon.S3.Model;
+using IxteNex;
+using IxteNex.Payments;
 using IxteNex.Repository;
 using IxteNex.Users;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -145,6 +148,20 @@ namespace IxmeNex.Repository.AWS
             ITable table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "User");
             Document item = await table.GetItemAsync(model.Id);
             JObject jObj = JObject.FromObject(model);
+            // The nested objects are written as the maps CreateAsync writes.
+            foreach (var nested in new[] { "ShippingAddress", "CardDetails" })
+            {
+                if (jObj[nested] is JObject fields)
+                {
+                    Document map = new Document();
+                    foreach (var field in fields.ToObject<Dictionary<string, string>>())
+                    {
+                        map.Add(field.Key, field.Value);
+                    }
+                    item[nested] = map;
+                }
+                jObj.Remove(nested);
+            }
             var dictional = jObj.ToObject<Dictionary<string, string>>();
             foreach (var key in dictional.Keys)
             {
@@ -317,6 +334,39 @@ namespace IxmeNex.Repository.AWS
             if (item["UserType"] != null)
             {
                 customer.UserType = (UserTypes)Enum.Parse(typeof(UserTypes), (string)item["UserType"]);
+            }
+            try
+            {
+                if (item["CustomerType"] != null)
+                {
+                    customer.CustomerType = (CustomerType)Enum.Parse(typeof(CustomerType), (string)item["CustomerType"]);
+                }
+            }
+            catch (Exception e)
+            {
+                //Empty on Purpose
+            }
+            try
+            {
+                if (item["ShippingAddress"] != null)
+                {
+                    customer.ShippingAddress = JsonConvert.DeserializeObject<Address>(item["ShippingAddress"].AsDocument().ToJson());
+                }
+            }
+            catch (Exception e)
+            {
+                //Empty on Purpose
+            }
+            try
+            {
+                if (item["CardDetails"] != null)
+                {
+                    customer.CardDetails = JsonConvert.DeserializeObject<CardDetails>(item["CardDetails"].AsDocument().ToJson());
+                }
+            }
+            catch (Exception e)
+            {
+                //Empty on Purpose
             }
             try
             {

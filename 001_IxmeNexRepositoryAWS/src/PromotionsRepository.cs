@@ -256,12 +256,12 @@ namespace IxmeNex.Repository.AWS
                 model.Banner = (string)document["Banner"];
             }
 
-            if (document["PromoCode"] != null)
+            if (document.ContainsKey("PromoCode"))
             {
                 model.PromoCode = (string)document["PromoCode"];
             }
 
-            if (document["PromoDiscount"] != null)
+            if (document.ContainsKey("PromoDiscount"))
             {
                 model.PromoDiscount = (string)document["PromoDiscount"];
             }
@@ -271,17 +271,17 @@ namespace IxmeNex.Repository.AWS
                 model.PromoLink = (string)document["PromoLink"];
             }
 
-            if (document["PromoName"] != null)
+            if (document.ContainsKey("PromoName"))
             {
                 model.PromoName = (string)document["PromoName"];
             }
 
-            if (document["CreationDateTime"] != null)
+            if (document.ContainsKey("CreationDateTime"))
             {
                 model.CreationDateTime = (string)document["CreationDateTime"];
             }
 
-            if (document["PromoExpiryDate"] != null)
+            if (document.ContainsKey("PromoExpiryDate"))
             {
                 model.PromoExpiryDate = (string)document["PromoExpiryDate"];
             }

@@ -43,8 +43,7 @@ namespace WeldeRio
         public static string TotalDistanceOfJourney;
         public static string PushNotificationMessage;
         public static string RiderRating;
-        // The rider's photo is kept under RiderPhotoFullPath; both names read the same value.
-        public static string RiderImageFullPath { get => RiderPhotoFullPath; set => RiderPhotoFullPath = value; }
+        public static string RiderImageFullPath;
         public static string RiderLocationLat;
         public static string RiderLocationLng;
         public static string RiderPhotoFullPath;

@@ -125,15 +125,21 @@ namespace WeldeRio.Tests
             await repository.CreateAsync(new Customer
             {
                 Id = id.ToString(), FullName = "Dayo Obi", EmailAddress = "dayo@mail.test", City = "Ibadan",
-                UserType = UserTypes.Customer, CustomerType = IxteNex.CustomerType.Business
+                UserType = UserTypes.Customer, CustomerType = IxteNex.CustomerType.Agent,
+                ShippingAddress = new Address { Country = "Nigeria", HouseNumber = "4", LocalGovernmentArea = "Ibadan North", Street = "Ring Road", State = "Oyo" },
+                CardDetails = new IxteNex.Payments.CardDetails { NameOnCard = "Dayo Obi", Number = "5399", ExpiryMonth = "09", ExpiryYear = "2027", Cvv = "123" }
             });
 
             var customer = await repository.FindByID(id.ToString());
-            Assert.Equal(("Dayo Obi", "Ibadan", UserTypes.Customer), (customer.FullName, customer.City, customer.UserType));
+            Assert.Equal(("Dayo Obi", "Ibadan", UserTypes.Customer, IxteNex.CustomerType.Agent, "Ring Road", "5399"),
+                (customer.FullName, customer.City, customer.UserType, customer.CustomerType, customer.ShippingAddress.Street, customer.CardDetails.Number));
 
             customer.PhoneNumber = "+2348000000000";
+            customer.ShippingAddress.Street = "Dugbe Road";
             await repository.UpdateAsync(customer);
-            Assert.Equal("+2348000000000", Assert.Single(await repository.GetAllAsync(id.ToString())).PhoneNumber);
+            var updated = Assert.Single(await repository.GetAllAsync(id.ToString()));
+            Assert.Equal(("+2348000000000", IxteNex.CustomerType.Agent, "Dugbe Road", "Oyo", "Dayo Obi"),
+                (updated.PhoneNumber, updated.CustomerType, updated.ShippingAddress.Street, updated.ShippingAddress.State, updated.CardDetails.NameOnCard));
 
             Assert.True(await repository.DeleteAsync(id));
             Assert.Empty(await repository.GetAllAsync(id.ToString()));
@@ -148,12 +154,15 @@ namespace WeldeRio.Tests
             var banner = AppDriver.TempFile("banner.png", "banner bytes");
             var promotion = new Promotions
             {
-                Id = id, PromoName = "Summer " + id, PromoCode = "SUN10", PromoLink = "https://shop.test/summer",
-                Banner = ("summer " + id) + "/documents/banner.png", CreationDateTime = "2024-05-01", PromoExpiryDate = "2024-08-31"
+                Id = id, PromoName = "Summer " + id, PromoLink = "https://shop.test/summer", Banner = ("summer " + id) + "/documents/banner.png"
             };
             await repository.UploadDocuments(promotion, new[] { banner });
             await repository.CreateAsync(promotion);
+            // Stored without its optional fields, it is found all the same.
+            var stored = await repository.FindByID(id);
+            Assert.Equal((promotion.PromoName, null, null), (stored.PromoName, stored.PromoCode, stored.PromoExpiryDate));
 
+            promotion.PromoCode = "SUN10";
             promotion.PromoDiscount = "10";
             await repository.UpdateAsync(promotion);
 

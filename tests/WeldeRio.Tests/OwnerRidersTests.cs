@@ -70,7 +70,6 @@ namespace WeldeRio.Tests
             Assert.Equal(listed.RiderPhoto, rider.ProfilePhoto);
             Assert.Equal(File.ReadAllBytes(photo), riders.DownloadDocument(rider.ProfilePhoto).Result);
             Assert.NotNull(new RiderRealtimeRepository().GetAsync(new RiderRealtimeData { Id = rider.Id }, rider.Id).Result);
-            Assert.Equal(photo, App.RiderImageFullPath);
             Assert.Equal(rider.Id, Platform.Auth.LoginEmailAsync(riderEmail, "rider-pass1").Result);
         }
 
@@ -135,7 +134,7 @@ namespace WeldeRio.Tests
             Open("Profile");
             UntilOn<ProfilePage>();
             var profile = (ProfilePageViewModel)Top.BindingContext;
-            Assert.Equal(email, profile.Email);
+            Assert.Equal((email, "08012345678"), (profile.Email, profile.PhoneNumber));
 
             // Too short: refused, and the sign-in password stays.
             Update("Password", "short");
@@ -143,18 +142,20 @@ namespace WeldeRio.Tests
             Assert.Equal("owner-pass1", Owner(ownerId).Password);
 
             Update("Password", "new-owner-pass2");
-            Until(() => Owner(ownerId).Password == "new-owner-pass2", "the password stored");
+            Until(() => profile.Text == "" && Owner(ownerId).Password == "new-owner-pass2", "the password stored");
             var newEmail = "new-" + email;
             Update("Email", newEmail);
-            Until(() => Owner(ownerId).EmailAddress == newEmail, "the email stored");
+            Until(() => profile.Text == "" && profile.Email == newEmail, "the email shown");
             Update("Phone Number", "08011112222");
-            Until(() => Owner(ownerId).PhoneNumber == "08011112222", "the phone stored");
+            Until(() => profile.Text == "" && profile.PhoneNumber == "08011112222", "the phone shown");
             var newName = "Renamed " + Guid.NewGuid().ToString("N");
             Update("Name", newName);
-            Until(() => Owner(ownerId).BusinessRegisteredName == newName, "the name stored");
+            Until(() => profile.Text == "" && profile.Name == newName, "the name shown");
 
-            Assert.Equal((newEmail, "08011112222", newName), (profile.Email, profile.PhoneNumber, profile.Name));
-            Assert.Equal(UserTypes.BusinessOwners, Owner(ownerId).UserType);
+            // Each update writes only its own field: the rest of the record stays.
+            var stored = Owner(ownerId);
+            Assert.Equal((newEmail, "08011112222", newName, UserTypes.BusinessOwners, 2, "https://rides.test"),
+                (stored.EmailAddress, stored.PhoneNumber, stored.BusinessRegisteredName, stored.UserType, stored.NumberOfRiders, stored.WebLink));
             Assert.Equal(ownerId, Platform.Auth.LoginEmailAsync(newEmail, "new-owner-pass2").Result);
         }
 

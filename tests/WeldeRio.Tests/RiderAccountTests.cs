@@ -108,10 +108,12 @@ namespace WeldeRio.Tests
             OpenMenuEntry("Profile");
             UntilOn<RiderProfilePage>();
             var page = Top;
+            var profile = (RiderProfilePageViewModel)page.BindingContext;
 
             var newEmail = "moved-" + Guid.NewGuid().ToString("N") + "@mail.example";
             Edit(page, "Email", newEmail);
-            Until(() => Riders.FindByID(id).Result.EmailAddress == newEmail, "the email in the record");
+            Until(() => profile.Text == "" && profile.Email == newEmail, "the email shown");
+            Assert.Equal(newEmail, Riders.FindByID(id).Result.EmailAddress);
             Assert.NotEqual("", Platform.Auth.LoginEmailAsync(newEmail, Password).Result);
 
             // Too short: refused, and the old password still signs in.
@@ -120,11 +122,13 @@ namespace WeldeRio.Tests
             Until(() => Platform.Shown.OfType<AlertArguments>().Any(a => a.Message == "Password not updated"), "the short password refused");
             Assert.NotEqual("", Platform.Auth.LoginEmailAsync(newEmail, Password).Result);
             Edit(page, "Password", "longer-pass-2");
-            Until(() => Platform.Auth.LoginEmailAsync(newEmail, "longer-pass-2").Result != "", "the new password signs in");
-            Until(() => Riders.FindByID(id).Result.Password == "longer-pass-2", "the new password in the record");
+            Until(() => profile.Text == "", "the new password sent");
+            Assert.NotEqual("", Platform.Auth.LoginEmailAsync(newEmail, "longer-pass-2").Result);
+            Assert.Equal("longer-pass-2", Riders.FindByID(id).Result.Password);
 
             Edit(page, "Name", "Ada Obi");
-            Until(() => Riders.FindByID(id).Result.FullName == "Ada Obi", "the name in the record");
+            Until(() => profile.Text == "" && profile.Name == "Ada Obi", "the name shown");
+            Assert.Equal("Ada Obi", Riders.FindByID(id).Result.FullName);
 
             Edit(page, "Phone Number", "08031112222");
             Until(() => Popup.Open.OfType<VerifyOtp>().Any(), "the code asked for");
@@ -138,16 +142,17 @@ namespace WeldeRio.Tests
             Until(() => Platform.Shown.OfType<AlertArguments>().Any(a => a.Message == "wrong OTP entered, try again"), "a wrong code told");
             entry.Text = code;
             entry.SendCompleted();
-            Until(() => Riders.FindByID(id).Result.PhoneNumber == "08031112222", "the phone in the record");
-            Assert.Equal(UserTypes.Riders, Riders.FindByID(id).Result.UserType);
+            Until(() => profile.Text == "" && profile.PhoneNumber == "08031112222", "the phone shown");
+            var stored = Riders.FindByID(id).Result;
+            Assert.Equal(("08031112222", UserTypes.Riders), (stored.PhoneNumber, stored.UserType));
 
-            // Opened again, the profile shows the new name and phone.
+            // Opened again, the profile shows the new email, name and phone.
             Tap("goback");
             UntilOn<StartPage>();
             OpenMenuEntry("Profile");
             UntilOn<RiderProfilePage>();
             var shown = (RiderProfilePageViewModel)Top.BindingContext;
-            Assert.Equal(("Ada Obi", "08031112222"), (shown.Name, shown.PhoneNumber));
+            Assert.Equal((newEmail, "Ada Obi", "08031112222"), (shown.Email, shown.Name, shown.PhoneNumber));
         }
 
         [Fact]

@@ -85,8 +85,9 @@ namespace WeldeRio.Tests
                 Id = id, FirstName = "Tunde", LastName = "Bello", FullName = "Tunde Bello", EmailAddress = email,
                 PhoneNumber = "08031234567", UserType = UserTypes.Riders, Owner = "Swift Ltd", OwnerId = Guid.NewGuid().ToString(),
                 TransportType = "MotorCycle", TransportRegisterationNumber = "LAG-123-XY", TransportColor = "Red",
-                CreationDateTime = DateTimeOffset.UtcNow
+                ProfilePhoto = "swift ltd/documents/tunde.jpg", CreationDateTime = DateTimeOffset.UtcNow
             };
+            new RiderRepository(Aws).UploadDocuments(rider, new[] { TempFile("tunde.jpg", "tunde's photo") }).Wait();
             new RiderRepository(Aws).CreateAsync(rider).Wait();
             new RiderRealtimeRepository().CreateAsync(new RiderRealtimeData { Id = id, TransportType = rider.TransportType }, null).Wait();
 
@@ -246,7 +247,9 @@ namespace WeldeRio.Tests
 
             UntilOn<ScheduledDelivery>();
             var accept = PushesTo(sender)[1];
-            Assert.Equal(("Accept", rider.Id, "Tunde Bello"), (accept.GetProperty("Response").GetString(), accept.GetProperty("RiderId").GetString(), accept.GetProperty("RiderName").GetString()));
+            Assert.Equal(("Accept", rider.Id, "Tunde Bello", rider.ProfilePhoto, "6.6011", "3.3522"),
+                (accept.GetProperty("Response").GetString(), accept.GetProperty("RiderId").GetString(), accept.GetProperty("RiderName").GetString(),
+                 accept.GetProperty("RiderPicture").GetString(), accept.GetProperty("RiderLocationLat").GetString(), accept.GetProperty("RiderLocationLng").GetString()));
             Assert.Equal(orders.Select(o => o.Id).OrderBy(i => i), App.TempOrderList.Select(o => o.Id).OrderBy(i => i));
             Until(() => onAJob, "the rider on a job");
         }
@@ -256,10 +259,6 @@ namespace WeldeRio.Tests
         {
             var (rider, orders) = AcceptedOrder();
             PickUp();
-
-            Tap("CompleteBttn");
-            Until(() => Earned(rider.OwnerId) != null, "the earnings record");
-            Assert.Single(Earned(rider.OwnerId));
 
             SelectDropOff(1);
             Until(() => StoredOrder(orders[1]).OrderStatus == "Started", "the second drop-off started");
@@ -274,6 +273,13 @@ namespace WeldeRio.Tests
             UntilOn<ScanQrCode>();
             Assert.Equal("ItemPicked", PushesTo(orders[0].DeviceToken).Last().GetProperty("Response").GetString());
             Assert.Equal(orders[1].BarcodeId, ((ScanQrCodeViewModel)Top.BindingContext).BarcodeId);
+
+            // Delivered and confirmed, the order is completed: the owner earns from it.
+            GoogleVisionBarCodeScanner.CameraView.Detect(orders[1].BarcodeId);
+            UntilOn<ScheduledDelivery>();
+            Tap("CompleteBttn");
+            Until(() => Earned(rider.OwnerId) != null, "the earnings record");
+            Assert.Single(Earned(rider.OwnerId));
         }
 
         [Fact]

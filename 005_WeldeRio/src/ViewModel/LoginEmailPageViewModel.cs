@@ -127,6 +127,7 @@ namespace WeldeRio.ViewModel
                         App.BrandName = bod.BrandName;
                         App.BusinessRegName = bod.BusinessRegisteredName;
                         App.BOwnerEmail = bod.EmailAddress;
+                        App.UserPhoneNumber = bod.PhoneNumber;
 
                         // Runs before the rider branch. Rider values assigned below, such as
                         // UserEmail, are not persisted by this call.
@@ -163,6 +164,7 @@ namespace WeldeRio.ViewModel
                                 App.UserPhoneNumber = rider.PhoneNumber;
                                  App.VehicleRegNumber = rider.TransportRegisterationNumber;
                                 App.TransportColor = rider.TransportColor;
+                                App.RiderImageFullPath = rider.ProfilePhoto;
                                 string url = rider.ProfilePhoto;
                                 // The photo download and the realtime update share one try. A
                                 // failure is only sent to analytics, and the rider still reaches

@@ -124,7 +124,7 @@ namespace WeldeRio.ViewModel
             _bOwnerRepository = bOwnerRepository ?? throw new ArgumentNullException(nameof(bOwnerRepository));
             GobackCommand = new Command(GobackClicked);
 
-            businessOwner = new BusinessOwners { UserType = UserTypes.BusinessOwners };
+            businessOwner = new BusinessOwners();
             BusinessOwnerDetails();
             
         }

@@ -227,6 +227,7 @@ namespace WeldeRio.ViewModel
                 App.RiderFullName = names[0];
                 Text = string.Empty;
             }
+            Name = App.RiderFullName;
 
 
         }
@@ -391,6 +392,7 @@ namespace WeldeRio.ViewModel
             Email = addr.Address;
             await _authService.UpdateEmailAsync(Text);
             await _riderRepository.UpdateAsync(rider);
+            App.UserEmail = Email;
             Text = string.Empty;
         }
 

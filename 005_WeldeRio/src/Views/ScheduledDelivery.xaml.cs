@@ -324,9 +324,8 @@ namespace WeldeRio.Views
         }
         void ConfirmOrderComplete(object sender, EventArgs e)
         {
-            // GoToDroppOff resets pickuptapped, so this does nothing after a drop-off is chosen
-            // until the pick-up route is opened again.
-            if(pickuptapped)
+            // Completes once a drop-off has been chosen, as ConfirmOrderCompleted expects.
+            if(dropOffTapped)
             _viewModel.ConfirmOrderCompleted();
 
         }

@@ -331,6 +331,8 @@ namespace WeldeRio.Views
                         {
                             _viewModel.Latitude = location.Latitude;
                             _viewModel.Longitude = location.Longitude;
+                            App.RiderLocationLat = location.Latitude.ToString();
+                            App.RiderLocationLng = location.Longitude.ToString();
 
                         }
 
