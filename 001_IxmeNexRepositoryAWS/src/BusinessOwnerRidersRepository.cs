@@ -56,10 +56,8 @@ namespace IxmeNex.Repository.AWS
         {
             ITable table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "BusinessOwnerDrivers");
 
-            var document = await table.GetItemAsync(model.Id) ?? new Document { ["Id"] = model.Id };
+            var document = await table.GetItemAsync(model.Id);
 
-            // The stored list is replaced by the model's riders.
-            document["RiderDetailsList"] = new DynamoDBList();
             foreach (var item in model.RiderDetailsList)
             {
                 Dictionary<string, string> jsonDict = JObject.FromObject(item).ToObject<Dictionary<string, string>>();

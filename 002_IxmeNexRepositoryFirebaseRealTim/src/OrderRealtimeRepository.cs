@@ -291,11 +291,11 @@ namespace IxmeNex.Repository.FirebaseRealTime
                     AuthTokenAsyncFactory = () => FromResult(idToken)
                 });
 
-            // FirstOrDefault returns null when no barcode matches, and then nothing is deleted.
-            // When several orders share a barcode, only the first one is deleted.
+            // FirstOrDefault returns null when no barcode matches, so the Key access on the next
+            // line would throw NullReferenceException. When several orders share a barcode, only
+            // the first one is deleted.
             var getDataFromFirebase = (await fClient.Child(ChildName).OnceAsync<TemporaryOrder>()).FirstOrDefault(a => a.Object.BarcodeId == model.BarcodeId);
-            if (getDataFromFirebase != null)
-                await fClient.Child(ChildName).Child(getDataFromFirebase.Key).DeleteAsync();
+            await fClient.Child(ChildName).Child(getDataFromFirebase.Key).DeleteAsync();
         }
 
         /// <summary>
@@ -311,10 +311,9 @@ namespace IxmeNex.Repository.FirebaseRealTime
 
             var source = model.BarcodeId;
 
-            // A missing order is reported as null.
+            // An empty result makes every FirstOrDefault() below null, so the first property read
+            // throws NullReferenceException.
             var item = await fClient.Child(ChildName).OrderBy("barcode_id").EqualTo(source).OnceAsync<TemporaryOrder>();
-            if (item.Count == 0)
-                return null;
             // FirstOrDefault() is evaluated again for each property, but since item is already
             // materialized, every read returns the same record.
             return new TemporaryOrder()

@@ -8,7 +8,6 @@ using System.Linq;
 
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 
 namespace IxmeNex.Repository.FirebaseRealTime
 {
@@ -141,18 +140,11 @@ namespace IxmeNex.Repository.FirebaseRealTime
         }
 
         /// <summary>
-        /// Returns at once; from then on each stored rider with model's Id is copied into model, so
-        /// the caller's instance follows the rider.
+        /// Not available on this repository; any call throws.
         /// </summary>
         public void GetbyOrderId(RiderRealtimeData model, string idtoken)
         {
-            new FirebaseClient(Url, new FirebaseOptions { AuthTokenAsyncFactory = () => FromResult(idtoken) })
-                .Child(ChildName).AsObservable<RiderRealtimeData>()
-                .Subscribe(dbevent =>
-                {
-                    if (dbevent.Object != null && dbevent.Object.Id == model.Id)
-                        JsonConvert.PopulateObject(JsonConvert.SerializeObject(dbevent.Object), model);
-                });
+            throw new NotSupportedException();
         }
 
         public async Task<IEnumerable<RiderRealtimeData>> GetAllAsync(RiderRealtimeData model, string idToken)
@@ -194,13 +186,11 @@ namespace IxmeNex.Repository.FirebaseRealTime
         }
 
         /// <summary>
-        /// Every stored rider whose "id" equals model.Id.
+        /// Not available on this repository; any call throws.
         /// </summary>
-        public async Task<IEnumerable<RiderRealtimeData>> GetById(RiderRealtimeData model, string idtoken)
+        public Task<IEnumerable<RiderRealtimeData>> GetById(RiderRealtimeData model, string idtoken)
         {
-            return (await new FirebaseClient(Url, new FirebaseOptions { AuthTokenAsyncFactory = () => FromResult(idtoken) })
-                .Child(ChildName).OrderBy("id").EqualTo(model.Id).OnceAsync<RiderRealtimeData>())
-                .Select(item => item.Object).ToList();
+            throw new NotSupportedException();
         }
 
         public async Task<RiderRealtimeData> GetAsync(RiderRealtimeData model, string idToken)

@@ -24,7 +24,6 @@ namespace WeldeRio
         public static string BusinessOwnerId;
         public static string RiderFullName;
         public static string UserEmail;
-        public static string UserName;
         public static string UserPhoneNumber;
         public static string TransportType;
         public static string TransportColor;

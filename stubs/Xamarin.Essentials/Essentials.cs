@@ -206,10 +206,11 @@ namespace Xamarin.Essentials
 
         public static Task<Location> GetLocationAsync(GeolocationRequest request) => Task.FromResult(Location);
 
-        public static Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken)
+        // A fix takes a moment on a device: it comes after the call has returned.
+        public static async Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken)
         {
-            cancelToken.ThrowIfCancellationRequested();
-            return Task.FromResult(Location);
+            await Task.Delay(100, cancelToken);
+            return Location;
         }
     }
 

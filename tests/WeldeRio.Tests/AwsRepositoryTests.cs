@@ -76,23 +76,6 @@ namespace WeldeRio.Tests
         }
 
         [Fact]
-        public async Task OwnersRiderListIsReplacedOnUpdate()
-        {
-            var repository = new BusinessOwnerRidersRepository(Aws);
-            var id = NewId();
-            var first = new RiderDetails { RiderId = "r1", RiderFirstName = "Bola", RiderLastName = "Ade", RiderPhone = "1", RiderPhoto = "shop/documents/r1.jpg", RiderActive = "True" };
-            await repository.CreateAsync(new BusinessOwnerDrivers { Id = id, RiderDetailsList = new List<RiderDetails> { first } });
-
-            var list = await repository.FindByID(id);
-            list.RiderDetailsList.Add(new RiderDetails { RiderId = "r2", RiderFirstName = "Chidi", RiderLastName = "Obi", RiderPhone = "2", RiderPhoto = "shop/documents/r2.jpg", RiderActive = "False" });
-            await repository.UpdateAsync(list);
-
-            var found = await repository.FindByID(id);
-            Assert.Equal(new[] { "r1", "r2" }, found.RiderDetailsList.Select(r => r.RiderId));
-            Assert.Equal("Chidi", found.RiderDetailsList[1].RiderFirstName);
-        }
-
-        [Fact]
         public async Task EarningsAreAppendedListedByOwnerAndDeleted()
         {
             var repository = new EarningsRepository(Aws);

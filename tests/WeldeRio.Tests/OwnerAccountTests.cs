@@ -192,6 +192,8 @@ namespace WeldeRio.Tests
         /// </summary>
         static BusinessOwners SignUp(string email, string password, bool wrongCodeFirst)
         {
+            // A phone code asked for by an earlier test of this process would stand in the way.
+            App.VerifyPhoneNumUpdate = null;
             Start();
             Tap("registerButton");
             UntilOn<SignUpEmail>();

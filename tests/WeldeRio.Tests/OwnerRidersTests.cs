@@ -31,31 +31,16 @@ namespace WeldeRio.Tests
             var (ownerId, ownerEmail, name) = OwnerAtHome();
             Open("Riders");
             UntilOn<RegisterRiders>();
-            var form = (RegisterRidersViewModel)Top.BindingContext;
-
             var photo = TempFile("rider.jpg", "rider photo");
-            MediaPicker.Result = new FileResult(photo);
-            Platform.ActionSheetAnswer = "Gallery";
-            Tap(Descendants<Label>(Top).Single(l => l.Text == "Upload Passport Photo"));
-            Until(() => form.FolderPathRiderPhoto != null, "the photo picked");
-            Platform.ActionSheetAnswer = null;
-
-            var riderEmail = "rider-" + Guid.NewGuid().ToString("N") + "@shop.test";
-            EntryBy("Rider's Full Name").Text = "Bola Ade";
-            EntryBy("Rider's Phone Number").Text = "08098765432";
-            EntryBy("Rider's Password").Text = "rider-pass1";
-            Pick(Find<Picker>("selectedTransportType"), "Car");
-            Pick(Find<Picker>("selectVehicleBrand"), Find<Picker>("selectVehicleBrand").Items[0]);
-            Pick(Find<Picker>("selectTransportColor"), "Red");
 
             // The owner's own email is taken: told, and no rider joins the list.
             var shown = Platform.Shown.Count;
-            EntryBy("Rider's Email").Text = ownerEmail;
-            Tap("createRiderButton");
+            FillRiderForm(ownerEmail, photo);
             Until(() => Platform.Shown.Skip(shown).OfType<AlertArguments>().Any(a => a.Message == "Something went wrong, try again"), "the taken email told");
             Assert.IsType<RegisterRiders>(Top);
             Assert.Null(new BusinessOwnerRidersRepository(Aws).FindByID(ownerId).Result.RiderDetailsList);
 
+            var riderEmail = "rider-" + Guid.NewGuid().ToString("N") + "@shop.test";
             EntryBy("Rider's Email").Text = riderEmail;
             Tap("createRiderButton");
 
@@ -71,6 +56,15 @@ namespace WeldeRio.Tests
             Assert.Equal(File.ReadAllBytes(photo), riders.DownloadDocument(rider.ProfilePhoto).Result);
             Assert.NotNull(new RiderRealtimeRepository().GetAsync(new RiderRealtimeData { Id = rider.Id }, rider.Id).Result);
             Assert.Equal(rider.Id, Platform.Auth.LoginEmailAsync(riderEmail, "rider-pass1").Result);
+
+            // A second rider joins the list after the first, each listed once.
+            Open("Riders");
+            UntilOn<RegisterRiders>();
+            var secondEmail = "rider-" + Guid.NewGuid().ToString("N") + "@shop.test";
+            FillRiderForm(secondEmail, TempFile("second.jpg", "second photo"));
+            UntilOn<BusinessOwnerHomePage>();
+            Assert.Equal(new[] { rider.Id, Platform.Auth.LoginEmailAsync(secondEmail, "rider-pass1").Result },
+                new BusinessOwnerRidersRepository(Aws).FindByID(ownerId).Result.RiderDetailsList.Select(r => r.RiderId));
         }
 
         [Fact]
@@ -187,6 +181,28 @@ namespace WeldeRio.Tests
             Tap(Descendants<Button>(Top).Single(b => b.Text == "Login"));
             UntilOn<BusinessOwnerHomePage>();
             return (id, email, name);
+        }
+
+        /// <summary>
+        /// Fills RegisterRiders as an owner does, picking the photo from the gallery, and taps create.
+        /// </summary>
+        static void FillRiderForm(string email, string photo)
+        {
+            var form = (RegisterRidersViewModel)Top.BindingContext;
+            MediaPicker.Result = new FileResult(photo);
+            Platform.ActionSheetAnswer = "Gallery";
+            Tap(Descendants<Label>(Top).Single(l => l.Text == "Upload Passport Photo"));
+            Until(() => form.FolderPathRiderPhoto != null, "the photo picked");
+            Platform.ActionSheetAnswer = null;
+
+            EntryBy("Rider's Full Name").Text = "Bola Ade";
+            EntryBy("Rider's Phone Number").Text = "08098765432";
+            EntryBy("Rider's Password").Text = "rider-pass1";
+            Pick(Find<Picker>("selectedTransportType"), "Car");
+            Pick(Find<Picker>("selectVehicleBrand"), Find<Picker>("selectVehicleBrand").Items[0]);
+            Pick(Find<Picker>("selectTransportColor"), "Red");
+            EntryBy("Rider's Email").Text = email;
+            Tap("createRiderButton");
         }
 
         static void Open(string menuEntry)

@@ -48,7 +48,7 @@ namespace WeldeRio.Tests
                 .ToList();
 
         static RiderRealtimeData RealtimeRider(string id)
-            => new RiderRealtimeRepository().GetById(new RiderRealtimeData { Id = id }, null).Result.Single();
+            => new RiderRealtimeRepository().GetAsync(new RiderRealtimeData { Id = id }, null).Result;
 
         /// <summary>
         /// The amounts in the earnings record with the id, or null while there is none.

@@ -1,23 +1,25 @@
-// Stands in for App Center analytics (Microsoft.AppCenter is not served here): events and errors
-// are written to the console.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.AppCenter.Analytics;
+using Microsoft.AppCenter.Crashes;
 using Xamarin.Essentials;
 
 namespace WeldeRio.Services
 {
+    /// <summary>
+    /// Events go to App Center's analytics and errors to its crash reports.
+    /// </summary>
     public class AppCenterAnalyticsService : IAnalyticsService
     {
         public void TrackError(Exception exception, Dictionary<string, string> properties = null)
         {
-            Console.WriteLine("Error: " + exception + Describe(properties));
+            Crashes.TrackError(exception, properties);
         }
 
         public void TrackEvent(string eventName, Dictionary<string, string> properties = null)
         {
-            Console.WriteLine("Event: " + eventName + Describe(properties));
+            Analytics.TrackEvent(eventName, properties);
         }
 
         public Task<string> TrackInternetAvailability()
@@ -27,10 +29,5 @@ namespace WeldeRio.Services
             TrackEvent(answer, new Dictionary<string, string> { { "NetworkAccess", access.ToString() } });
             return Task.FromResult(answer);
         }
-
-        private static string Describe(Dictionary<string, string> properties)
-            => properties == null || properties.Count == 0
-                ? string.Empty
-                : " " + string.Join(", ", properties.Select(p => p.Key + "=" + p.Value));
     }
 }

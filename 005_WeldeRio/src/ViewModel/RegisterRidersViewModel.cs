@@ -309,13 +309,14 @@ namespace WeldeRio.ViewModel
 
                     await _realtimeRepository.CreateAsync(rider, userId);
 
-                    // The rider joins the owner's list, which ListOfRiders shows.
-                    var ownerRiders = await _businessOwnerRidersRepository.FindByID(App.CurrentUserId);
-                    ownerRiders.Id = App.CurrentUserId;
-                    ownerRiders.RiderDetailsList = ownerRiders.RiderDetailsList ?? new List<RiderDetails>();
-                    ownerRiders.RiderDetailsList.Add(new RiderDetails { RiderId = userId, RiderFirstName = firstName, RiderLastName = lastName,
-                        RiderPhone = DriversPhone, RiderPhoto = FolderPathRiderPhoto, RiderActive = "No" });
-                    await _businessOwnerRidersRepository.UpdateAsync(ownerRiders);
+                    // The rider joins the owner's list, which ListOfRiders shows: an update adds it to
+                    // the stored list, and an owner with no list yet starts one.
+                    var ownerRiders = new BusinessOwnerDrivers { Id = App.CurrentUserId, RiderDetailsList = new List<RiderDetails> { new RiderDetails { RiderId = userId,
+                        RiderFirstName = firstName, RiderLastName = lastName, RiderPhone = DriversPhone, RiderPhoto = FolderPathRiderPhoto, RiderActive = "No" } } };
+                    if ((await _businessOwnerRidersRepository.FindByID(App.CurrentUserId)).Id == null)
+                        await _businessOwnerRidersRepository.CreateAsync(ownerRiders);
+                    else
+                        await _businessOwnerRidersRepository.UpdateAsync(ownerRiders);
 
                     if (CreateNew != null)
                     {

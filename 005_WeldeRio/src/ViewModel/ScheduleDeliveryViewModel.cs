@@ -126,6 +126,9 @@ namespace WeldeRio.ViewModel
             this.CheckPushMessage();
             PickupBgColor = Color.FromHex("#E54433");
             TempOrders = new ObservableCollection<TempOrder>();
+            // Async void that awaits a location lookup first, so TempOrders fills only after the
+            // constructor has returned.
+            GetTempOrders();
             DropOffHistory = new ObservableCollection<TempOrder>();
 
             this.GobBackCommand = new Command(this.GobackClicked);
@@ -136,9 +139,6 @@ namespace WeldeRio.ViewModel
 
             _earnings = new Earnings { EarningDetailsList = new List<EarningDetails>() };
             _earningsDetails = new EarningDetails();
-            // Async void that awaits a location lookup first; it fills OrderIds and
-            // _earningsDetails, so it starts once they exist.
-            GetTempOrders();
             this.CheckInternetAvailability();
 
             CompleteBttnVisible = false;

@@ -235,7 +235,6 @@ namespace WeldeRio.ViewModel
         {
             var randomotp = RandomNumberGenerator.GetInt32(0, 9999).ToString("D4");
             App.VerifyEmailOtp = randomotp;
-            App.VerifyPhoneNumUpdate = string.Empty;
             App.ResetPasswordOtp = string.Empty;
             try
             {
