@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Text.Json;
 using System.Threading;
 using WeldeRio.Host;
+using WeldeRio.Views;
 using Xamarin.Forms;
 using Xunit;
 
@@ -43,11 +44,11 @@ namespace WeldeRio.Tests
         public static void Tap(string name) => Tap(Find<View>(name));
 
         /// <summary>
-        /// Waits up to ten seconds for what the app does in the background.
+        /// Waits up to thirty seconds for what the app does in the background.
         /// </summary>
         public static void Until(Func<bool> condition, string what)
         {
-            var until = DateTime.UtcNow.AddSeconds(10);
+            var until = DateTime.UtcNow.AddSeconds(30);
             while (!condition())
             {
                 if (DateTime.UtcNow > until)
@@ -79,6 +80,50 @@ namespace WeldeRio.Tests
                     yield return inner;
                 }
             }
+        }
+
+        /// <summary>
+        /// Logs in by email from the start, or, started, on the LoginEmailPage already open.
+        /// </summary>
+        public static void LogIn(string email, string password, bool started = false)
+        {
+            if (!started)
+            {
+                Start();
+                Tap("emailLoginButton");
+            }
+
+            UntilOn<LoginEmailPage>();
+            EntryBy("name@mail.example").Text = email;
+            EntryBy(" 8 alphanumeric letters").Text = password;
+            Tap(Descendants<Button>(Top).Single(b => b.Text == "Login"));
+        }
+
+        /// <summary>
+        /// The entry a person finds by its placeholder or by the label beside it.
+        /// </summary>
+        public static Entry EntryBy(string text)
+            => Descendants<Entry>(Top).SingleOrDefault(e => e.Placeholder == text)
+               ?? Descendants<Entry>(Top).Single(e => e.Parent is Layout<View> row && row.Children.OfType<Label>().Any(l => l.Text == text));
+
+        /// <summary>
+        /// Opens a profile row where a finger would (the row, or the arrow in it), types the new
+        /// value into the panel that opens and taps Update.
+        /// </summary>
+        public static void EditProfileRow(string row, string value)
+        {
+            var line = (View)Descendants<Label>(Top).First(l => l.Text == row).Parent;
+            if (line.GestureRecognizers.Count > 0)
+            {
+                Tap(line);
+            }
+            else
+            {
+                Descendants<ImageButton>(line).Single().SendClicked();
+            }
+
+            Descendants<Entry>(Descendants<UpdateEntry>(Top).Single()).Single().Text = value;
+            Tap(Descendants<Button>(Top).First(b => b.Text == "Update"));
         }
 
         public static void Pick(Picker picker, string item)

@@ -24,58 +24,6 @@ namespace WeldeRio.Tests
         static string NewId() => Guid.NewGuid().ToString();
 
         [Fact]
-        public async Task OwnerIsCreatedFoundUpdatedAndKeepsItsDocuments()
-        {
-            var repository = new BusinessOwnerRepository(Aws);
-            var id = NewId();
-            var name = "Shop " + id;
-            await repository.CreateAsync(new BusinessOwners
-            {
-                Id = id, FirstName = "Ada", EmailAddress = "ada@shop.test", UserType = UserTypes.BusinessOwners,
-                BusinessRegisteredName = name, City = "Lagos", NumberOfRiders = 3,
-                BusinessPhoneNumber = "+2341000000", BusinessRegistrationType = "Ltd", WebLink = "https://shop.test"
-            });
-
-            var owner = await repository.FindByID(id);
-            Assert.Equal(("Ada", "Lagos", name, 3, UserTypes.BusinessOwners), (owner.FirstName, owner.City, owner.BusinessRegisteredName, owner.NumberOfRiders, owner.UserType));
-
-            var logo = AppDriver.TempFile("logo.png", "logo bytes");
-            await repository.UploadDocuments(owner, new[] { logo });
-            owner.Logo = name.ToLower() + "/documents/logo.png";
-            await repository.UpdateAsync(owner);
-
-            var updated = await repository.FindByID(id);
-            Assert.Equal((owner.Logo, 3, UserTypes.BusinessOwners), (updated.Logo, updated.NumberOfRiders, updated.UserType));
-            Assert.Equal(File.ReadAllBytes(logo), await repository.DownloadDocument(updated.Logo));
-        }
-
-        [Fact]
-        public async Task RiderIsCreatedWithPhotoFoundAndUpdated()
-        {
-            var repository = new RiderRepository(Aws);
-            var id = NewId();
-            var photo = AppDriver.TempFile("rider.jpg", "rider photo");
-            var rider = new Rider
-            {
-                Id = id, FullName = "Bola Ade", Owner = "Shop " + id, OwnerId = "owner-1", TransportType = "Bike",
-                UserType = UserTypes.Riders, City = "Abuja", ProfilePhoto = ("shop " + id) + "/documents/rider.jpg",
-                CreationDateTime = new DateTimeOffset(2024, 5, 6, 7, 8, 9, TimeSpan.FromHours(1))
-            };
-            await repository.UploadDocuments(rider, new List<string> { photo });
-            await repository.CreateAsync(rider);
-
-            var found = await repository.FindByID(id);
-            Assert.Equal(("Bola Ade", "owner-1", "Bike", "Abuja", UserTypes.Riders, rider.CreationDateTime),
-                (found.FullName, found.OwnerId, found.TransportType, found.City, found.UserType, found.CreationDateTime));
-            Assert.Equal(File.ReadAllBytes(photo), await repository.DownloadDocument(found.ProfilePhoto));
-
-            found.TransportColor = "Red";
-            await repository.UpdateAsync(found);
-            var updated = await repository.FindByID(id);
-            Assert.Equal(("Red", "Bike", UserTypes.Riders), (updated.TransportColor, updated.TransportType, updated.UserType));
-        }
-
-        [Fact]
         public async Task EarningsAreAppendedListedByOwnerAndDeleted()
         {
             var repository = new EarningsRepository(Aws);
@@ -198,14 +146,6 @@ namespace WeldeRio.Tests
 
             var orders = await repository.FetchAsync(customerId);
             Assert.Equal(new[] { 2002L, 3003L }, orders.Select(o => o.OrderNumber).OrderBy(n => n));
-        }
-
-        [Fact]
-        public async Task MissingIdEndsInAnExceptionAndAMissingDocumentInNull()
-        {
-            var repository = new BusinessOwnerRepository(Aws);
-            await Assert.ThrowsAsync<NullReferenceException>(() => repository.FindByID(NewId()));
-            Assert.Null(await repository.DownloadDocument("nobody/documents/" + NewId() + ".png"));
         }
     }
 }

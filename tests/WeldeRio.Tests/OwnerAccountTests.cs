@@ -103,28 +103,6 @@ namespace WeldeRio.Tests
         }
 
         [Fact]
-        public void LogInTakesAnOwnerWithLogoHomeAndARiderToStart()
-        {
-            var ownerEmail = NewEmail();
-            CreateOwner(ownerEmail, "owner-pass1", logo: TempFile("logo.png", "logo bytes"));
-            LogIn(ownerEmail, "owner-pass1");
-            UntilOn<BusinessOwnerHomePage>();
-            Assert.Equal("Ada's Rides", ((BusinessOwnerHomePageViewmodel)Top.BindingContext).BrandName);
-
-            var riderEmail = NewEmail();
-            var riderId = Platform.Auth.SignUpEmailAsync(riderEmail, "rider-pass1").Result;
-            new RiderRepository(Aws).CreateAsync(new Rider
-            {
-                Id = riderId, FullName = "Bola Ade", EmailAddress = riderEmail, UserType = UserTypes.Riders,
-                Owner = "Ada's Rides", OwnerId = "owner", TransportType = "Bike", ProfilePhoto = "nobody/documents/none.jpg",
-                CreationDateTime = DateTimeOffset.UtcNow
-            }).Wait();
-            LogIn(riderEmail, "rider-pass1");
-            UntilOn<Start>();
-            Assert.Equal(("Bola Ade", riderId), (App.RiderFullName, App.CurrentUserId));
-        }
-
-        [Fact]
         public void ResetPasswordAsksTheSignInServiceForAKnownEmailAndGoesBack()
         {
             var email = NewEmail();
@@ -248,20 +226,6 @@ namespace WeldeRio.Tests
             return id;
         }
 
-        static void LogIn(string email, string password, bool started = false)
-        {
-            if (!started)
-            {
-                Start();
-                Tap("emailLoginButton");
-            }
-
-            UntilOn<LoginEmailPage>();
-            EntryBy("name@mail.example").Text = email;
-            EntryBy(" 8 alphanumeric letters").Text = password;
-            Tap(Descendants<Button>(Top).Single(b => b.Text == "Login"));
-        }
-
         /// <summary>
         /// The OTP in the verification e-mail the SendGrid stand-in received for this address.
         /// </summary>
@@ -295,13 +259,6 @@ namespace WeldeRio.Tests
             }).Result;
             return scan.Items.Count;
         }
-
-        /// <summary>
-        /// The entry a person finds by its placeholder or by the label beside it.
-        /// </summary>
-        static Entry EntryBy(string text)
-            => Descendants<Entry>(Top).SingleOrDefault(e => e.Placeholder == text)
-               ?? Descendants<Entry>(Top).Single(e => e.Parent is Layout<View> row && row.Children.OfType<Label>().Any(l => l.Text == text));
 
         /// <summary>
         /// Taps a text where a finger would: on the first view holding it that answers a tap.

@@ -131,19 +131,19 @@ namespace WeldeRio.Tests
             Assert.Equal((email, "08012345678"), (profile.Email, profile.PhoneNumber));
 
             // Too short: refused, and the sign-in password stays.
-            Update("Password", "short");
+            EditProfileRow("Password", "short");
             Assert.Equal(ownerId, Platform.Auth.LoginEmailAsync(email, "owner-pass1").Result);
             Assert.Equal("owner-pass1", Owner(ownerId).Password);
 
-            Update("Password", "new-owner-pass2");
+            EditProfileRow("Password", "new-owner-pass2");
             Until(() => profile.Text == "" && Owner(ownerId).Password == "new-owner-pass2", "the password stored");
             var newEmail = "new-" + email;
-            Update("Email", newEmail);
+            EditProfileRow("Email", newEmail);
             Until(() => profile.Text == "" && profile.Email == newEmail, "the email shown");
-            Update("Phone Number", "08011112222");
+            EditProfileRow("Phone Number", "08011112222");
             Until(() => profile.Text == "" && profile.PhoneNumber == "08011112222", "the phone shown");
             var newName = "Renamed " + Guid.NewGuid().ToString("N");
-            Update("Name", newName);
+            EditProfileRow("Name", newName);
             Until(() => profile.Text == "" && profile.Name == newName, "the name shown");
 
             // Each update writes only its own field: the rest of the record stays.
@@ -173,12 +173,7 @@ namespace WeldeRio.Tests
             owner.Logo = name.ToLower() + "/documents/logo.png";
             repository.CreateAsync(owner).Wait();
 
-            Start();
-            Tap("emailLoginButton");
-            UntilOn<LoginEmailPage>();
-            EntryBy("name@mail.example").Text = email;
-            EntryBy(" 8 alphanumeric letters").Text = "owner-pass1";
-            Tap(Descendants<Button>(Top).Single(b => b.Text == "Login"));
+            LogIn(email, "owner-pass1");
             UntilOn<BusinessOwnerHomePage>();
             return (id, email, name);
         }
@@ -211,20 +206,6 @@ namespace WeldeRio.Tests
             Tap(Descendants<Label>(Top).Single(l => l.Text == menuEntry));
         }
 
-        /// <summary>
-        /// Taps the arrow of a profile row, types the new value and taps Update.
-        /// </summary>
-        static void Update(string row, string value)
-        {
-            var arrow = Descendants<ImageButton>(Top).Single(b => b.Parent.Parent is StackLayout line
-                && line.Children.OfType<Label>().Any(l => l.Text == row));
-            ((IButtonController)arrow).SendClicked();
-            Descendants<Entry>(Descendants<UpdateEntry>(Top).Single()).Single().Text = value;
-            Tap(Descendants<Button>(Top).Single(b => b.Text == "Update"));
-        }
-
         static BusinessOwners Owner(string id) => new BusinessOwnerRepository(Aws).FindByID(id).Result;
-
-        static Entry EntryBy(string placeholder) => Descendants<Entry>(Top).Single(e => e.Placeholder == placeholder);
     }
 }

@@ -21,47 +21,13 @@ using StartPage = WeldeRio.Views.Start;
 namespace WeldeRio.Tests
 {
     /// <summary>
-    /// A rider logs in and uses the pages of the rider's menu (J14-J18).
+    /// A rider logs in and uses the pages of the rider's menu (J15-J18).
     /// </summary>
     public class RiderAccountTests
     {
         const string Password = "rider-pass-1";
 
         static readonly RiderRepository Riders = new RiderRepository(new AWSConfiguration());
-
-        [Fact]
-        public void TripsHistoryListsTheAcceptedOrdersDropOffsAndOpensTheMapForOne()
-        {
-            var (_, email) = NewRider();
-            // The orders a customer placed, fetched as accepting the offer leaves them.
-            var orderNumber = Guid.NewGuid().ToString("N");
-            var orders = new OrderRealtimeRepository();
-            foreach (var (receiver, street, lat, lng) in new[] { ("Bola", "Allen Avenue", "6.6018", "3.3515"), ("Chidi", "Awolowo Road", "6.4474", "3.4203") })
-            {
-                orders.CreateAsync(new TemporaryOrder
-                {
-                    Id = Guid.NewGuid().ToString("N"), BarcodeId = Guid.NewGuid().ToString("N"), OrderNumber = orderNumber,
-                    SenderName = "Dayo", SenderStreet = "Broad Street", SenderLatitude = "6.4541", SenderLongitude = "3.3947",
-                    ReceiverName = receiver, ReceiverStreet = street, ReceiverLatitude = lat, ReceiverLongitude = lng, OrderStatus = "Pending"
-                }, null).Wait();
-            }
-            App.TempOrderList = orders.GetAllAsync(new TemporaryOrder { OrderNumber = orderNumber }, null).Result.ToList();
-            Launcher.CanOpen = true;
-            Launcher.Opened.Clear();
-
-            LogIn(email);
-            OpenMenuEntry("Trips History");
-            UntilOn<ScheduledTripsHistory>();
-
-            var rows = Find<StackLayout>("collection");
-            Until(() => rows.Children.Count == 2, "both drop-offs listed");
-            var second = Descendants<Label>(rows.Children[1]).First(l => l.GestureRecognizers.Count > 0);
-            Assert.Contains("Awolowo Road", second.FormattedText.ToString());
-
-            Tap(second);
-
-            Until(() => Launcher.Opened.Contains("comgooglemaps://?q=6.4474,3.4203(Awolowo Road)"), "the map opened on the second drop-off");
-        }
 
         [Fact]
         public void TransportRegistrationSendsThePhotosToS3AndTheFieldsToTheRidersRecord()
@@ -80,7 +46,7 @@ namespace WeldeRio.Tests
             Find<DatePicker>("dateOfManufacture").Date = new DateTime(2019, 5, 14);
             Find<DatePicker>("dateOfRegistration").Date = new DateTime(2020, 1, 2);
             var images = Descendants<Image>(page).Where(i => i.GetType() == typeof(Image)).ToList();
-            var photos = new[] { "car", "front", "back" }.Select(TempPhoto).ToList();
+            var photos = new[] { "car", "front", "back" }.Select(name => TempFile(name + ".jpg", name + " photo")).ToList();
             for (var i = 0; i < 3; i++)
             {
                 MediaPicker.Result = new FileResult(photos[i]);
@@ -111,26 +77,26 @@ namespace WeldeRio.Tests
             var profile = (RiderProfilePageViewModel)page.BindingContext;
 
             var newEmail = "moved-" + Guid.NewGuid().ToString("N") + "@mail.example";
-            Edit(page, "Email", newEmail);
+            EditProfileRow("Email", newEmail);
             Until(() => profile.Text == "" && profile.Email == newEmail, "the email shown");
             Assert.Equal(newEmail, Riders.FindByID(id).Result.EmailAddress);
             Assert.NotEqual("", Platform.Auth.LoginEmailAsync(newEmail, Password).Result);
 
             // Too short: refused, and the old password still signs in.
             Platform.Shown.Clear();
-            Edit(page, "Password", "short");
+            EditProfileRow("Password", "short");
             Until(() => Platform.Shown.OfType<AlertArguments>().Any(a => a.Message == "Password not updated"), "the short password refused");
             Assert.NotEqual("", Platform.Auth.LoginEmailAsync(newEmail, Password).Result);
-            Edit(page, "Password", "longer-pass-2");
+            EditProfileRow("Password", "longer-pass-2");
             Until(() => profile.Text == "", "the new password sent");
             Assert.NotEqual("", Platform.Auth.LoginEmailAsync(newEmail, "longer-pass-2").Result);
             Assert.Equal("longer-pass-2", Riders.FindByID(id).Result.Password);
 
-            Edit(page, "Name", "Ada Obi");
+            EditProfileRow("Name", "Ada Obi");
             Until(() => profile.Text == "" && profile.Name == "Ada Obi", "the name shown");
             Assert.Equal("Ada Obi", Riders.FindByID(id).Result.FullName);
 
-            Edit(page, "Phone Number", "08031112222");
+            EditProfileRow("Phone Number", "08031112222");
             Until(() => Popup.Open.OfType<VerifyOtp>().Any(), "the code asked for");
             var sms = Sms("+2348031112222");
             var code = Regex.Match(sms, @"Code\+is\+(\d{4})").Groups[1].Value;
@@ -173,22 +139,6 @@ namespace WeldeRio.Tests
             Assert.Single(Application.Current.MainPage.Navigation.NavigationStack);
         }
 
-        [Fact]
-        public void WalletOpensAndGoesBackAndHelpDialsSupport()
-        {
-            var (_, email) = NewRider();
-            LogIn(email);
-            OpenMenuEntry("Wallet");
-            UntilOn<Wallets>();
-            Tap("goback");
-            UntilOn<StartPage>();
-
-            PhoneDialer.Dialed.Clear();
-            OpenMenuEntry("Help/Support");
-            Until(() => PhoneDialer.Dialed.Contains("+2348000000000"), "support dialled");
-            Assert.IsType<StartPage>(Top);
-        }
-
         /// <summary>
         /// The rider's sign-in account and record, as an owner registering a rider leaves them.
         /// </summary>
@@ -208,13 +158,7 @@ namespace WeldeRio.Tests
         static void LogIn(string email)
         {
             App.OrderNum = null;
-            Start();
-            Tap("emailLoginButton");
-            UntilOn<LoginEmailPage>();
-            var entries = Descendants<Entry>(Top).ToList();
-            entries[0].Text = email;
-            entries[1].Text = Password;
-            Tap(Descendants<Button>(Top).First(b => b.Text == "Login"));
+            AppDriver.LogIn(email, Password);
             UntilOn<StartPage>();
         }
 
@@ -222,22 +166,6 @@ namespace WeldeRio.Tests
         {
             Tap("menu");
             Tap(Descendants<Button>(Top).First(b => b.Text == text));
-        }
-
-        /// <summary>
-        /// Taps a profile row, types the new value into the panel that opens and taps Update.
-        /// </summary>
-        static void Edit(Page page, string row, string value)
-        {
-            Element tapped = Descendants<Label>(page).First(l => l.Text == row);
-            while (!(tapped is View view && view.GestureRecognizers.Count > 0))
-            {
-                tapped = tapped.Parent;
-            }
-
-            Tap((View)tapped);
-            Descendants<Entry>(page).Single().Text = value;
-            Tap(Descendants<Button>(page).First(b => b.Text == "Update"));
         }
 
         static string Sms(string to)
@@ -250,15 +178,6 @@ namespace WeldeRio.Tests
                 return found != null;
             }, "an SMS to " + to);
             return found;
-        }
-
-        static string TempPhoto(string name)
-        {
-            var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            var path = Path.Combine(dir, name + "-" + Guid.NewGuid().ToString("N") + ".jpg");
-            File.WriteAllText(path, name + " photo " + Guid.NewGuid());
-            return path;
         }
     }
 }

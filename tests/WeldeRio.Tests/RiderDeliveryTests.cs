@@ -23,8 +23,8 @@ using Map = Xamarin.Forms.GoogleMaps.Map;
 namespace WeldeRio.Tests
 {
     /// <summary>
-    /// A rider logs in, goes online, takes an order offered by push, delivers it and confirms it by
-    /// its QR code (J10-J13).
+    /// A rider logs in, goes online, takes an order offered by push, delivers it, confirms it by
+    /// its QR code and finds it in the trips history (J10-J14).
     /// </summary>
     public class RiderDeliveryTests
     {
@@ -91,12 +91,7 @@ namespace WeldeRio.Tests
             new RiderRepository(Aws).CreateAsync(rider).Wait();
             new RiderRealtimeRepository().CreateAsync(new RiderRealtimeData { Id = id, TransportType = rider.TransportType }, null).Wait();
 
-            Start();
-            Tap("emailLoginButton");
-            UntilOn<LoginEmailPage>();
-            One<Entry>(e => !e.IsPassword).Text = email;
-            One<Entry>(e => e.IsPassword).Text = "Rider1234";
-            Tap(One<Button>(b => b.Text == "Login"));
+            LogIn(email, "Rider1234");
             UntilOn<Start>();
             return rider;
         }
@@ -307,6 +302,25 @@ namespace WeldeRio.Tests
             Assert.Equal("Receiver 2", StoredOrder(orders[1]).ReceiverName);
             Assert.Equal("Pending", StoredOrder(orders[0]).OrderStatus);
             Assert.Equal("Completed", PushesTo(orders[0].DeviceToken).Last().GetProperty("Response").GetString());
+        }
+
+        [Fact]
+        public void TripsHistoryListsTheAcceptedOrdersDropOffsAndOpensTheMapForOne()
+        {
+            AcceptedOrder();
+            Launcher.CanOpen = true;
+            Launcher.Opened.Clear();
+            Tap("goback");
+            UntilOn<Start>();
+            Tap("menu");
+            Tap(One<Button>(b => b.Text == "Trips History"));
+            UntilOn<ScheduledTripsHistory>();
+
+            var rows = Find<StackLayout>("collection");
+            Until(() => rows.Children.Count == 2, "both drop-offs listed");
+            Tap(Descendants<Label>(rows).First(l => l.GestureRecognizers.Count > 0 && l.FormattedText?.ToString().Contains("Herbert Macaulay Way") == true));
+
+            Until(() => Launcher.Opened.Contains("comgooglemaps://?q=6.5095,3.3711(Herbert Macaulay Way)"), "the map opened on that drop-off");
         }
     }
 }

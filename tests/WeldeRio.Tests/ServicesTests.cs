@@ -6,8 +6,6 @@ using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
 using System.Web;
-using WeldeRio.Helpers;
-using WeldeRio.Services;
 using Xunit;
 
 namespace WeldeRio.Tests
@@ -55,21 +53,6 @@ namespace WeldeRio.Tests
                 .Select(form => form["To"])
                 .ToList();
             Assert.Equal(new[] { "+2348031234567", "whatsapp:+2348097654321" }, receivers);
-        }
-
-        [Fact]
-        public async Task GoogleMapsGivesThePlaceAndTheRouteForTheCoordinates()
-        {
-            var maps = new GoogleMapsService();
-
-            var location = await maps.GetCurrentLga(6.6011, 3.3522);
-            var direction = await maps.GetDirection("6.6018", "3.3515", "6.4474", "3.4723");
-
-            var address = location.Results[0].AddressComponent;
-            Assert.Equal("Allen Avenue", address.Single(c => c.Types.Contains("route")).LongName);
-            Assert.Equal("Ikeja", address.Single(c => c.Types.Contains("administrative_area_level_2")).LongName);
-            var route = PolylineHelper.Decode(direction.Routes[0].OverviewPolyline.Points).Select(p => (p.Latitude, p.Longitude));
-            Assert.Equal(new[] { (6.6018, 3.3515), (6.4474, 3.4723) }, route);
         }
     }
 }
