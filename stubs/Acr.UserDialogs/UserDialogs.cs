@@ -8,23 +8,12 @@ namespace Acr.UserDialogs
 {
     public enum MaskType
     {
-        Black,
-        Gradient,
-        Clear,
-        None
+        Clear
     }
 
     public enum InputType
     {
-        Default,
-        Email,
-        Name,
-        Number,
-        DecimalNumber,
-        Password,
-        NumericPassword,
-        Phone,
-        Url
+        Number
     }
 
     public class AlertConfig
@@ -51,7 +40,6 @@ namespace Acr.UserDialogs
         public string OkText { get; set; } = "Ok";
         public string CancelText { get; set; } = "Cancel";
         public string Placeholder { get; set; }
-        public string Text { get; set; }
         public InputType InputType { get; set; }
         public Action<PromptResult> OnAction { get; set; }
     }
@@ -71,10 +59,6 @@ namespace Acr.UserDialogs
 
     public interface IProgressDialog : IDisposable
     {
-        string Title { get; set; }
-        bool IsShowing { get; }
-        void Show();
-        void Hide();
     }
 
     public interface IUserDialogs
@@ -99,9 +83,6 @@ namespace Acr.UserDialogs
         // The text the user types into the next Prompt and accepts (null: not answered).
         public static string PromptAnswer { get; set; }
 
-        // The title of the loading indicator on screen, or null when none is showing.
-        public static string LoadingTitle { get; private set; }
-
         public IDisposable Alert(AlertConfig config)
         {
             Shown.Add(config);
@@ -125,15 +106,9 @@ namespace Acr.UserDialogs
             return new Closer();
         }
 
-        public IProgressDialog Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null)
-        {
-            var dialog = new ProgressDialog { Title = title ?? "" };
-            if (show)
-                dialog.Show();
-            return dialog;
-        }
+        public IProgressDialog Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null) => new ProgressDialog();
 
-        public void HideLoading() => LoadingTitle = null;
+        public void HideLoading() { }
 
         class Closer : IDisposable
         {
@@ -142,11 +117,7 @@ namespace Acr.UserDialogs
 
         class ProgressDialog : IProgressDialog
         {
-            public string Title { get; set; }
-            public bool IsShowing => LoadingTitle == Title;
-            public void Show() => LoadingTitle = Title;
-            public void Hide() => LoadingTitle = null;
-            public void Dispose() => Hide();
+            public void Dispose() { }
         }
     }
 }

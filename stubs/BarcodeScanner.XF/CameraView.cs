@@ -14,11 +14,9 @@ namespace GoogleVisionBarCodeScanner
         public BarcodeResult(string displayValue)
         {
             DisplayValue = displayValue;
-            RawValue = displayValue;
         }
 
         public string DisplayValue { get; }
-        public string RawValue { get; }
     }
 
     public class OnDetectedEventArg : EventArgs

@@ -1,7 +1,6 @@
 // Stand-in for Plugin.FirebasePushNotification (the device's Firebase Cloud Messaging client).
-// A caller plays the platform: RaiseTokenRefresh gives the device a token, RaiseNotificationReceived
-// and RaiseNotificationOpened deliver a push with its data. Pushes received stay in Notifications
-// until ClearAllNotifications.
+// A caller plays the platform: RaiseNotificationReceived delivers a push with its data. Pushes
+// received stay in Notifications until ClearAllNotifications.
 using System;
 using System.Collections.Generic;
 
@@ -21,21 +20,8 @@ namespace Plugin.FirebasePushNotification
         public IDictionary<string, object> Data { get; }
     }
 
-    public class FirebasePushNotificationResponseEventArgs : EventArgs
-    {
-        public FirebasePushNotificationResponseEventArgs(IDictionary<string, object> data, string identifier = "")
-        {
-            Data = data;
-            Identifier = identifier;
-        }
-
-        public IDictionary<string, object> Data { get; }
-        public string Identifier { get; }
-    }
-
     public delegate void FirebasePushNotificationTokenEventHandler(object source, FirebasePushNotificationTokenEventArgs e);
     public delegate void FirebasePushNotificationDataEventHandler(object source, FirebasePushNotificationDataEventArgs e);
-    public delegate void FirebasePushNotificationResponseEventHandler(object source, FirebasePushNotificationResponseEventArgs e);
 
     public class CrossFirebasePushNotification
     {
@@ -48,25 +34,13 @@ namespace Plugin.FirebasePushNotification
 
         public event FirebasePushNotificationTokenEventHandler OnTokenRefresh;
         public event FirebasePushNotificationDataEventHandler OnNotificationReceived;
-        public event FirebasePushNotificationResponseEventHandler OnNotificationOpened;
 
         public void ClearAllNotifications() => Notifications.Clear();
-
-        public void RaiseTokenRefresh(string token)
-        {
-            Token = token;
-            OnTokenRefresh?.Invoke(this, new FirebasePushNotificationTokenEventArgs(token));
-        }
 
         public void RaiseNotificationReceived(IDictionary<string, object> data)
         {
             Notifications.Add(data);
             OnNotificationReceived?.Invoke(this, new FirebasePushNotificationDataEventArgs(data));
-        }
-
-        public void RaiseNotificationOpened(IDictionary<string, object> data)
-        {
-            OnNotificationOpened?.Invoke(this, new FirebasePushNotificationResponseEventArgs(data));
         }
     }
 }

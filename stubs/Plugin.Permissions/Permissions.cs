@@ -8,26 +8,12 @@ namespace Plugin.Permissions.Abstractions
 {
     public enum Permission
     {
-        Unknown,
-        Calendar,
-        Camera,
-        Contacts,
-        Location,
-        LocationAlways,
-        LocationWhenInUse,
-        Microphone,
-        Phone,
-        Photos,
-        Storage
+        Location
     }
 
     public enum PermissionStatus
     {
-        Denied,
-        Disabled,
-        Granted,
-        Restricted,
-        Unknown
+        Granted
     }
 }
 

@@ -1,8 +1,7 @@
 // Stand-in for Rg.Plugins.Popup (pages shown as popups over the current page).
-// Nothing is drawn: PopupNavigation.Instance keeps the popup stack (PopupStack) that
-// PushPopupAsync/PopPopupAsync push and pop, and tells each page it appeared or disappeared.
+// Nothing is drawn: PopupNavigation.Instance keeps the popup stack that PushPopupAsync
+// pushes onto, and tells each page it appeared.
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
@@ -32,31 +31,10 @@ namespace Rg.Plugins.Popup.Services
 
         public static PopupNavigation Instance { get; } = new PopupNavigation();
 
-        public IReadOnlyList<PopupPage> PopupStack => _popupStack;
-
         public Task PushAsync(PopupPage page, bool animate = true)
         {
             _popupStack.Add(page);
             page.SendAppearing();
-            return Task.CompletedTask;
-        }
-
-        public Task PopAsync(bool animate = true)
-        {
-            var page = _popupStack.LastOrDefault();
-            return page == null ? Task.CompletedTask : RemovePageAsync(page, animate);
-        }
-
-        public async Task PopAllAsync(bool animate = true)
-        {
-            while (_popupStack.Count > 0)
-                await PopAsync(animate);
-        }
-
-        public Task RemovePageAsync(PopupPage page, bool animate = true)
-        {
-            if (_popupStack.Remove(page))
-                page.SendDisappearing();
             return Task.CompletedTask;
         }
     }
@@ -67,11 +45,5 @@ namespace Rg.Plugins.Popup.Extensions
     public static class NavigationExtension
     {
         public static Task PushPopupAsync(this INavigation sender, PopupPage page, bool animate = true) => PopupNavigation.Instance.PushAsync(page, animate);
-
-        public static Task PopPopupAsync(this INavigation sender, bool animate = true) => PopupNavigation.Instance.PopAsync(animate);
-
-        public static Task PopAllPopupAsync(this INavigation sender, bool animate = true) => PopupNavigation.Instance.PopAllAsync(animate);
-
-        public static Task RemovePopupPageAsync(this INavigation sender, PopupPage page, bool animate = true) => PopupNavigation.Instance.RemovePageAsync(page, animate);
     }
 }

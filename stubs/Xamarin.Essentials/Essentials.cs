@@ -17,21 +17,14 @@ namespace Xamarin.Essentials
 {
     public class FeatureNotSupportedException : NotSupportedException
     {
-        public FeatureNotSupportedException() { }
-        public FeatureNotSupportedException(string message) : base(message) { }
-        public FeatureNotSupportedException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public class FeatureNotEnabledException : InvalidOperationException
     {
-        public FeatureNotEnabledException() { }
-        public FeatureNotEnabledException(string message) : base(message) { }
-        public FeatureNotEnabledException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public class PermissionException : UnauthorizedAccessException
     {
-        public PermissionException(string message) : base(message) { }
     }
 
     // Values kept in memory for the life of the process.
@@ -39,33 +32,13 @@ namespace Xamarin.Essentials
     {
         static readonly ConcurrentDictionary<string, object> Values = new ConcurrentDictionary<string, object>();
 
-        public static bool ContainsKey(string key) => Values.ContainsKey(key);
-        public static void Remove(string key) => Values.TryRemove(key, out _);
-        public static void Clear() => Values.Clear();
-
-        public static string Get(string key, string defaultValue) => Get<string>(key, defaultValue);
-        public static bool Get(string key, bool defaultValue) => Get<bool>(key, defaultValue);
-        public static int Get(string key, int defaultValue) => Get<int>(key, defaultValue);
-        public static double Get(string key, double defaultValue) => Get<double>(key, defaultValue);
-        public static float Get(string key, float defaultValue) => Get<float>(key, defaultValue);
-        public static long Get(string key, long defaultValue) => Get<long>(key, defaultValue);
-        public static DateTime Get(string key, DateTime defaultValue) => Get<DateTime>(key, defaultValue);
-
         public static void Set(string key, string value) => Set<string>(key, value);
-        public static void Set(string key, bool value) => Set<bool>(key, value);
-        public static void Set(string key, int value) => Set<int>(key, value);
-        public static void Set(string key, double value) => Set<double>(key, value);
-        public static void Set(string key, float value) => Set<float>(key, value);
-        public static void Set(string key, long value) => Set<long>(key, value);
-        public static void Set(string key, DateTime value) => Set<DateTime>(key, value);
-
-        static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out var value) && value is T typed ? typed : defaultValue;
 
         // Setting null removes the key, as on the platforms.
         static void Set<T>(string key, T value)
         {
             if (value == null)
-                Remove(key);
+                Values.TryRemove(key, out _);
             else
                 Values[key] = value;
         }
@@ -73,19 +46,12 @@ namespace Xamarin.Essentials
 
     public enum NetworkAccess
     {
-        Unknown = 0,
         None = 1,
-        Local = 2,
-        ConstrainedInternet = 3,
         Internet = 4
     }
 
     public enum ConnectionProfile
     {
-        Unknown = 0,
-        Bluetooth = 1,
-        Cellular = 2,
-        Ethernet = 3,
         WiFi = 4
     }
 
@@ -143,13 +109,10 @@ namespace Xamarin.Essentials
             Timestamp = DateTimeOffset.UtcNow;
         }
 
-        public Location(double latitude, double longitude, double altitude) : this(latitude, longitude) => Altitude = altitude;
-
         public DateTimeOffset Timestamp { get; set; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
         public double? Altitude { get; set; }
-        public double? Accuracy { get; set; }
 
         public static double CalculateDistance(Location locationStart, Location locationEnd, DistanceUnits units) =>
             CalculateDistance(locationStart.Latitude, locationStart.Longitude, locationEnd.Latitude, locationEnd.Longitude, units);
@@ -171,20 +134,11 @@ namespace Xamarin.Essentials
 
     public enum GeolocationAccuracy
     {
-        Default = 0,
-        Lowest = 1,
-        Low = 2,
-        Medium = 3,
-        High = 4,
-        Best = 5
+        Medium = 3
     }
 
     public class GeolocationRequest
     {
-        public GeolocationRequest() { }
-
-        public GeolocationRequest(GeolocationAccuracy accuracy) => DesiredAccuracy = accuracy;
-
         public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout)
         {
             DesiredAccuracy = accuracy;
@@ -202,10 +156,6 @@ namespace Xamarin.Essentials
 
         public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(Location);
 
-        public static Task<Location> GetLocationAsync() => Task.FromResult(Location);
-
-        public static Task<Location> GetLocationAsync(GeolocationRequest request) => Task.FromResult(Location);
-
         public static Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken)
         {
             cancelToken.ThrowIfCancellationRequested();
@@ -221,15 +171,7 @@ namespace Xamarin.Essentials
             FileName = Path.GetFileName(fullPath);
         }
 
-        public FileBase(FileBase file)
-        {
-            FullPath = file.FullPath;
-            FileName = file.FileName;
-            ContentType = file.ContentType;
-        }
-
         public string FullPath { get; }
-        public string ContentType { get; set; }
         public string FileName { get; set; }
 
         public Task<Stream> OpenReadAsync() => Task.FromResult<Stream>(File.OpenRead(FullPath));
@@ -238,10 +180,6 @@ namespace Xamarin.Essentials
     public class FileResult : FileBase
     {
         public FileResult(string fullPath) : base(fullPath) { }
-
-        public FileResult(string fullPath, string contentType) : base(fullPath) => ContentType = contentType;
-
-        public FileResult(FileBase file) : base(file) { }
     }
 
     public class MediaPickerOptions
@@ -254,8 +192,6 @@ namespace Xamarin.Essentials
     {
         public static FileResult Result { get; set; }
 
-        public static bool IsCaptureSupported => true;
-
         public static Task<FileResult> PickPhotoAsync(MediaPickerOptions options = null) => Task.FromResult(Result);
 
         public static Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null) => Task.FromResult(Result);
@@ -263,10 +199,6 @@ namespace Xamarin.Essentials
 
     public class FilePickerFileType
     {
-        public static readonly FilePickerFileType Images = new FilePickerFileType("image/png", "image/jpeg");
-        public static readonly FilePickerFileType Png = new FilePickerFileType("image/png");
-        public static readonly FilePickerFileType Jpeg = new FilePickerFileType("image/jpeg");
-        public static readonly FilePickerFileType Videos = new FilePickerFileType("video/mp4");
         public static readonly FilePickerFileType Pdf = new FilePickerFileType("application/pdf");
 
         readonly string[] _types;
@@ -278,9 +210,6 @@ namespace Xamarin.Essentials
 
     public class PickOptions
     {
-        public static PickOptions Default => new PickOptions();
-        public static PickOptions Images => new PickOptions { FileTypes = FilePickerFileType.Images };
-
         public string PickerTitle { get; set; }
         public FilePickerFileType FileTypes { get; set; }
     }
@@ -310,8 +239,6 @@ namespace Xamarin.Essentials
 
         public static Task<bool> CanOpenAsync(string uri) => Task.FromResult(CanOpen);
 
-        public static Task<bool> CanOpenAsync(Uri uri) => Task.FromResult(CanOpen);
-
         public static Task OpenAsync(string uri)
         {
             Opened.Add(uri);
@@ -323,12 +250,7 @@ namespace Xamarin.Essentials
 
     public enum NavigationMode
     {
-        None = 0,
-        Default = 1,
-        Bicycling = 2,
-        Driving = 3,
-        Transit = 4,
-        Walking = 5
+        Driving = 3
     }
 
     public class MapLaunchOptions
@@ -342,17 +264,11 @@ namespace Xamarin.Essentials
         // Every location the maps app was opened at, with its options, in order.
         public static List<(Location Location, MapLaunchOptions Options)> Opened { get; } = new List<(Location, MapLaunchOptions)>();
 
-        public static Task OpenAsync(Location location) => OpenAsync(location, new MapLaunchOptions());
-
         public static Task OpenAsync(Location location, MapLaunchOptions options)
         {
             Opened.Add((location, options));
             return Task.CompletedTask;
         }
-
-        public static Task OpenAsync(double latitude, double longitude) => OpenAsync(new Location(latitude, longitude));
-
-        public static Task OpenAsync(double latitude, double longitude, MapLaunchOptions options) => OpenAsync(new Location(latitude, longitude), options);
     }
 
     public static class PhoneDialer
@@ -365,10 +281,6 @@ namespace Xamarin.Essentials
 
     public class SmsMessage
     {
-        public SmsMessage() { }
-
-        public SmsMessage(string body, string recipient) : this(body, new[] { recipient }) { }
-
         public SmsMessage(string body, IEnumerable<string> recipients)
         {
             Body = body;
@@ -383,8 +295,6 @@ namespace Xamarin.Essentials
     {
         // Every message composed, in order.
         public static List<SmsMessage> Composed { get; } = new List<SmsMessage>();
-
-        public static Task ComposeAsync() => ComposeAsync(new SmsMessage());
 
         public static Task ComposeAsync(SmsMessage message)
         {
@@ -409,25 +319,5 @@ namespace Xamarin.Essentials
             IsOn = false;
             return Task.CompletedTask;
         }
-    }
-
-    // One thread stands for the main thread: each action runs at once on the caller's thread.
-    public static class MainThread
-    {
-        public static bool IsMainThread => true;
-
-        public static void BeginInvokeOnMainThread(Action action) => action();
-
-        public static Task InvokeOnMainThreadAsync(Action action)
-        {
-            action();
-            return Task.CompletedTask;
-        }
-
-        public static Task<T> InvokeOnMainThreadAsync<T>(Func<T> func) => Task.FromResult(func());
-
-        public static Task InvokeOnMainThreadAsync(Func<Task> funcTask) => funcTask();
-
-        public static Task<T> InvokeOnMainThreadAsync<T>(Func<Task<T>> funcTask) => funcTask();
     }
 }

@@ -37,11 +37,8 @@ namespace Xamarin.Forms.GoogleMaps
         public Distance(double meters) => Meters = meters;
 
         public double Meters { get; }
-        public double Kilometers => Meters / 1000;
-        public double Miles => Meters / MetersPerMile;
 
         public static Distance FromMeters(double meters) => new Distance(meters);
-        public static Distance FromKilometers(double kilometers) => new Distance(kilometers * 1000);
         public static Distance FromMiles(double miles) => new Distance(miles * MetersPerMile);
     }
 
@@ -59,7 +56,6 @@ namespace Xamarin.Forms.GoogleMaps
         public Position Center { get; }
         public double LatitudeDegrees { get; }
         public double LongitudeDegrees { get; }
-        public Distance Radius => Distance.FromMeters(LatitudeDegrees * MetersPerDegreeLatitude / 2);
 
         public static MapSpan FromCenterAndRadius(Position center, Distance radius)
         {
@@ -120,15 +116,11 @@ namespace Xamarin.Forms.GoogleMaps
 
     public enum PinType
     {
-        Generic,
-        Place,
-        SavedPin,
-        SearchResult
+        Place
     }
 
     public enum BitmapDescriptorType
     {
-        Default,
         Bundle,
         View
     }
@@ -149,7 +141,6 @@ namespace Xamarin.Forms.GoogleMaps
 
     public static class BitmapDescriptorFactory
     {
-        public static BitmapDescriptor DefaultMarker(Color color) => new BitmapDescriptor(BitmapDescriptorType.Default);
         public static BitmapDescriptor FromBundle(string bundleName) => new BitmapDescriptor(BitmapDescriptorType.Bundle, bundleName);
         public static BitmapDescriptor FromView(View view) => new BitmapDescriptor(BitmapDescriptorType.View, view: view);
     }
