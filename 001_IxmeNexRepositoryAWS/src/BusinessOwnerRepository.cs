@@ -165,7 +165,8 @@ namespace IxmeNex.Repository.AWS
 
             Document doc = await table.GetItemAsync(model.Id);
 
-            // Only what the caller set is written, value-type defaults included.
+            // Only what the caller set is written: fields left at their defaults, value types
+            // included, are skipped.
             var setOnly = JsonSerializer.Create(new JsonSerializerSettings { DefaultValueHandling = DefaultValueHandling.Ignore });
             Dictionary<string, string> jsonDict = JObject.FromObject(model, setOnly).ToObject<Dictionary<string, string>>();
 

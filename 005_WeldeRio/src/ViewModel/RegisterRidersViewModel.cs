@@ -311,8 +311,15 @@ namespace WeldeRio.ViewModel
 
                     // The rider joins the owner's list, which ListOfRiders shows: an update adds it to
                     // the stored list, and an owner with no list yet starts one.
-                    var ownerRiders = new BusinessOwnerDrivers { Id = App.CurrentUserId, RiderDetailsList = new List<RiderDetails> { new RiderDetails { RiderId = userId,
-                        RiderFirstName = firstName, RiderLastName = lastName, RiderPhone = DriversPhone, RiderPhoto = FolderPathRiderPhoto, RiderActive = "No" } } };
+                    var ownerRiders = new BusinessOwnerDrivers
+                    {
+                        Id = App.CurrentUserId,
+                        RiderDetailsList = new List<RiderDetails>
+                        {
+                            new RiderDetails { RiderId = userId, RiderFirstName = firstName, RiderLastName = lastName,
+                                RiderPhone = DriversPhone, RiderPhoto = FolderPathRiderPhoto, RiderActive = "No" }
+                        }
+                    };
                     if ((await _businessOwnerRidersRepository.FindByID(App.CurrentUserId)).Id == null)
                         await _businessOwnerRidersRepository.CreateAsync(ownerRiders);
                     else
