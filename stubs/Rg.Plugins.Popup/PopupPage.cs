@@ -1,7 +1,5 @@
 // Stand-in for Rg.Plugins.Popup (pages shown as popups over the current page).
-// Nothing is drawn: PopupNavigation.Instance keeps the popup stack that PushPopupAsync
-// pushes onto, and tells each page it appeared.
-using System.Collections.Generic;
+// Nothing is drawn: PushPopupAsync tells the page it appeared.
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
@@ -27,13 +25,10 @@ namespace Rg.Plugins.Popup.Services
 {
     public class PopupNavigation
     {
-        readonly List<PopupPage> _popupStack = new List<PopupPage>();
-
         public static PopupNavigation Instance { get; } = new PopupNavigation();
 
         public Task PushAsync(PopupPage page, bool animate = true)
         {
-            _popupStack.Add(page);
             page.SendAppearing();
             return Task.CompletedTask;
         }
