@@ -1,6 +1,6 @@
 // Stand-in for Plugin.FirebasePushNotification (the device's Firebase Cloud Messaging client).
-// A caller plays the platform: RaiseNotificationReceived delivers a push with its data. Pushes
-// received stay in Notifications until ClearAllNotifications.
+// A caller plays the platform: RaiseTokenRefresh gives the device's token, RaiseNotificationReceived
+// delivers a push with its data. Pushes received stay in Notifications until ClearAllNotifications.
 using System;
 using System.Collections.Generic;
 
@@ -36,6 +36,12 @@ namespace Plugin.FirebasePushNotification
         public event FirebasePushNotificationDataEventHandler OnNotificationReceived;
 
         public void ClearAllNotifications() => Notifications.Clear();
+
+        public void RaiseTokenRefresh(string token)
+        {
+            Token = token;
+            OnTokenRefresh?.Invoke(this, new FirebasePushNotificationTokenEventArgs(token));
+        }
 
         public void RaiseNotificationReceived(IDictionary<string, object> data)
         {

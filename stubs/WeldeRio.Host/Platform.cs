@@ -11,6 +11,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using IxmeNex.Services;
+using Plugin.FirebasePushNotification;
 using WeldeRio.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -27,6 +28,11 @@ namespace WeldeRio.Host
         public static SettingsService Settings { get; } = new SettingsService();
 
         public static LocationConsent LocationConsent { get; } = new LocationConsent();
+
+        /// <summary>
+        /// This device's push token, made when the host starts.
+        /// </summary>
+        public static string PushToken { get; } = Guid.NewGuid().ToString("N");
 
         /// <summary>
         /// The URIs the app asked the platform to open.
@@ -47,13 +53,15 @@ namespace WeldeRio.Host
         public static List<object> Shown { get; } = new List<object>();
 
         /// <summary>
-        /// Does what the phone does when it opens the app: the platform first, then a new App,
-        /// started. Tests start the app the same way.
+        /// Does what the phone does when it opens the app: the platform first, then a new App that
+        /// gets the device's push token, started. Tests start the app the same way.
         /// </summary>
         public static App Start()
         {
             Init();
             var app = new App();
+            // The platform's push registration gives the client this device's token.
+            CrossFirebasePushNotification.Current.RaiseTokenRefresh(PushToken);
             app.SendStart();
             // The platform shows the main page, then each page pushed on it or uncovered by a pop.
             var navigation = (NavigationPage)app.MainPage;

@@ -190,6 +190,8 @@ namespace WeldeRio.Tests
             Until(() => RealtimeRider(rider.Id).Latitude == "6.6011", "the location in the realtime record");
             var realtime = RealtimeRider(rider.Id);
             Assert.Equal(("3.3522", "Ikeja", false), (realtime.Longitude, realtime.AdministrativeLevel1, realtime.OnAJob));
+            Assert.NotEmpty(CrossFirebasePushNotification.Current.Token);
+            Assert.Equal(CrossFirebasePushNotification.Current.Token, realtime.DeviceToken);
 
             var entries = new (string text, Type page)[]
             {
