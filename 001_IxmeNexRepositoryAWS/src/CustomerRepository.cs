@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
 
@@ -362,6 +363,18 @@ namespace IxmeNex.Repository.AWS
                 if (item["CardDetails"] != null)
                 {
                     customer.CardDetails = JsonConvert.DeserializeObject<CardDetails>(item["CardDetails"].AsDocument().ToJson());
+                }
+            }
+            catch (Exception e)
+            {
+                //Empty on Purpose
+            }
+            try
+            {
+                // CreateAsync stores the "o" format; UpdateAsync the string JObject makes of the date.
+                if (item["CreationDateTime"] != null)
+                {
+                    customer.CreationDateTime = DateTimeOffset.ParseExact((string)item["CreationDateTime"], new[] { "o", "MM/dd/yyyy HH:mm:ss zzz" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
                 }
             }
             catch (Exception e)

@@ -53,9 +53,10 @@ namespace WeldeRio.Tests
         {
             var repository = new CustomerRepository(Aws);
             var id = Guid.NewGuid();
+            var created = new DateTimeOffset(2024, 5, 6, 7, 8, 9, TimeSpan.Zero);
             await repository.CreateAsync(new Customer
             {
-                Id = id.ToString(), FullName = "Dayo Obi", EmailAddress = "dayo@mail.test", City = "Ibadan",
+                Id = id.ToString(), FullName = "Dayo Obi", EmailAddress = "dayo@mail.test", City = "Ibadan", CreationDateTime = created,
                 UserType = UserTypes.Customer, CustomerType = IxteNex.CustomerType.Agent,
                 ShippingAddress = new Address { Country = "Nigeria", HouseNumber = "4", LocalGovernmentArea = "Ibadan North", Street = "Ring Road", State = "Oyo" },
                 CardDetails = new IxteNex.Payments.CardDetails { NameOnCard = "Dayo Obi", Number = "5399", ExpiryMonth = "09", ExpiryYear = "2027", Cvv = "123" }
@@ -71,6 +72,11 @@ namespace WeldeRio.Tests
             var updated = Assert.Single(await repository.GetAllAsync(id.ToString()));
             Assert.Equal(("+2348000000000", IxteNex.CustomerType.Agent, "Dugbe Road", "Oyo", "Dayo Obi"),
                 (updated.PhoneNumber, updated.CustomerType, updated.ShippingAddress.Street, updated.ShippingAddress.State, updated.CardDetails.NameOnCard));
+            Assert.Equal(created, updated.CreationDateTime);
+            updated.City = "Kano";
+            await repository.UpdateAsync(updated);
+            var again = await repository.FindByID(id.ToString());
+            Assert.Equal(("Kano", created), (again.City, again.CreationDateTime));
 
             Assert.True(await repository.DeleteAsync(id));
             Assert.Empty(await repository.GetAllAsync(id.ToString()));
