@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Newtonsoft.Json;
 
@@ -20,6 +21,7 @@ namespace IxmeNex.Repository.FirebaseRealTime
     {
         private const string Url = "https://realtime-orders.example/";
         private const string ChildName = "TemporaryOrders";
+        private readonly CompositeDisposable subscriptions = new CompositeDisposable();
 
         /// <summary>
         /// Wraps an already-held token in a finished task, because AuthTokenAsyncFactory expects a
@@ -116,8 +118,7 @@ namespace IxmeNex.Repository.FirebaseRealTime
                     .OnceAsync<TemporaryOrder>())
                         .FirstOrDefault(a => a.Object.Id == model.Id);
 
-            // When no stored Id matches, nothing is written and the model is still returned, so
-            // the caller cannot tell an update from a miss.
+            // When no stored Id matches, nothing is written and null is returned.
             if (toUpdateItem != null)
                 await fClient.Child(ChildName).Child(toUpdateItem.Key).PutAsync<TemporaryOrder>(new TemporaryOrder()
                 {
@@ -150,12 +151,12 @@ namespace IxmeNex.Repository.FirebaseRealTime
                     Distance = model.Distance
                 });
 
-            return model;
+            return (toUpdateItem != null) ? model : null;
         }
 
         /// <summary>
-        /// Returns at once; from then on each stored order with model's Id is copied into model, so
-        /// the caller's instance follows the order.
+        /// Returns at once; from then on, until the repository is disposed, each stored order with
+        /// model's Id is copied into model, so the caller's instance follows the order.
         /// </summary>
         public void GetbyOrderId(TemporaryOrder model, string idtoken)
         {
@@ -170,7 +171,7 @@ namespace IxmeNex.Repository.FirebaseRealTime
             var source = model.SenderId;
 
             // AsObservable keeps a live stream that raises one event for each child change under
-            // the node. The stream stays open until the IDisposable held in dispo is disposed.
+            // the node. The stream stays open until the repository is disposed.
             var dispo = fClient.Child(ChildName).AsObservable<TemporaryOrder>().Subscribe(dbevent =>
             {
                 // Delete events can carry a null Object, and those are skipped here.
@@ -181,7 +182,7 @@ namespace IxmeNex.Repository.FirebaseRealTime
 
                 }
             });
-
+            subscriptions.Add(dispo);
         }
 
         /// <summary>
@@ -291,11 +292,11 @@ namespace IxmeNex.Repository.FirebaseRealTime
                     AuthTokenAsyncFactory = () => FromResult(idToken)
                 });
 
-            // FirstOrDefault returns null when no barcode matches, so the Key access on the next
-            // line would throw NullReferenceException. When several orders share a barcode, only
-            // the first one is deleted.
+            // FirstOrDefault returns null when no barcode matches, and then nothing is deleted.
+            // When several orders share a barcode, only the first one is deleted.
             var getDataFromFirebase = (await fClient.Child(ChildName).OnceAsync<TemporaryOrder>()).FirstOrDefault(a => a.Object.BarcodeId == model.BarcodeId);
-            await fClient.Child(ChildName).Child(getDataFromFirebase.Key).DeleteAsync();
+            if (getDataFromFirebase != null)
+                await fClient.Child(ChildName).Child(getDataFromFirebase.Key).DeleteAsync();
         }
 
         /// <summary>
@@ -311,9 +312,10 @@ namespace IxmeNex.Repository.FirebaseRealTime
 
             var source = model.BarcodeId;
 
-            // An empty result makes every FirstOrDefault() below null, so the first property read
-            // throws NullReferenceException.
+            // A missing order is reported as null.
             var item = await fClient.Child(ChildName).OrderBy("barcode_id").EqualTo(source).OnceAsync<TemporaryOrder>();
+            if (item.Count == 0)
+                return null;
             // FirstOrDefault() is evaluated again for each property, but since item is already
             // materialized, every read returns the same record.
             return new TemporaryOrder()
@@ -349,10 +351,12 @@ namespace IxmeNex.Repository.FirebaseRealTime
         }
 
         /// <summary>
-        /// Holds no resources, because each method's client is local to that method.
+        /// Ends the streams that GetbyOrderId opened; every other method's client is local to that
+        /// method.
         /// </summary>
         public void Dispose()
         {
+            subscriptions.Dispose();
         }
     }
 }
