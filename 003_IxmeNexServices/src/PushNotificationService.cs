@@ -89,7 +89,7 @@ namespace IxmeNex.Services
 
             // Send a message to the device corresponding to the provided
             // registration token.
-            string response = FirebaseMessaging.DefaultInstance.SendAsync(message).Result;
+            string response = await FirebaseMessaging.DefaultInstance.SendAsync(message);
             // Response is a message ID string.
             Console.WriteLine("Successfully sent message: " + response);
             // Firebase returns the message id, which is a string.

@@ -14,11 +14,11 @@ namespace IxmeNex.Services
     public class Verification : IVerify
     {
         /// <summary>
-        /// Returns without reporting a result, and any exception is swallowed.
+        /// Returns without reporting a result; a failed send throws.
         /// </summary>
         public void VerifyPhoneWhatsApp(string receiver, string messageBody)
         {
-            // Any failure, including bad credentials, is caught below and produces no output.
+            // Any failure, including bad credentials, is caught below and thrown on to the caller.
             try
             {
                 // Find your Account Sid and Auth Token at twilio.com/console
@@ -48,14 +48,14 @@ namespace IxmeNex.Services
             }
             catch (Exception)
             {
-                return;
+                throw;
 
             }
         }
 
         /// <summary>
         /// Runs synchronously and always returns a task that has already completed. Errors are
-        /// written to the console and never reach the caller.
+        /// written to the console and fault the task.
         /// </summary>
         public Task VerifyPhoneSms(string receiver, string messageBody)
         {
@@ -84,7 +84,8 @@ namespace IxmeNex.Services
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex);              
+                Console.WriteLine(ex);
+                return Task.FromException(ex);
 
             }
             return Task.CompletedTask;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
 using System.Web;
+using Twilio.Exceptions;
 using Xunit;
 
 namespace WeldeRio.Tests
@@ -53,6 +54,10 @@ namespace WeldeRio.Tests
                 .Select(form => form["To"])
                 .ToList();
             Assert.Equal(new[] { "+2348031234567", "whatsapp:+2348097654321" }, receivers);
+
+            // Twilio refuses a message with no text, and the caller hears of it.
+            await Assert.ThrowsAsync<ApiException>(() => verification.VerifyPhoneSms("+2348031234567", ""));
+            Assert.Throws<ApiException>(() => verification.VerifyPhoneWhatsApp("+2348097654321", ""));
         }
     }
 }
