@@ -188,6 +188,8 @@ namespace IxmeNex.Repository.AWS
             ITable table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "User");
 
             var doc = await table.GetItemAsync(id);
+            if (doc == null)
+                return null;
 
             BusinessOwners modelObj = new BusinessOwners();
 
@@ -324,11 +326,11 @@ namespace IxmeNex.Repository.AWS
 
             try
             {
-                if (doc["BankName"] != null)
+                if (doc.ContainsKey("BankName"))
                     modelObj.BankName = doc["BankName"];
-                if (doc["BankAccountNumber"] != null)
+                if (doc.ContainsKey("BankAccountNumber"))
                     modelObj.BankAccountNumber = doc["BankAccountNumber"];
-                if (doc["BankAccountName"] != null)
+                if (doc.ContainsKey("BankAccountName"))
                     modelObj.BankAccountName = doc["BankAccountName"];
             }
             catch (Exception ex)
@@ -337,15 +339,15 @@ namespace IxmeNex.Repository.AWS
             }
             try
             {
-                if (doc["BusinessPhoneNumber"] != null)
+                if (doc.ContainsKey("BusinessPhoneNumber"))
                     modelObj.BusinessPhoneNumber = doc["BusinessPhoneNumber"];
-                if (doc["NumberOfRiders"] != null)
+                if (doc.ContainsKey("NumberOfRiders"))
                     modelObj.NumberOfRiders = (int)doc["NumberOfRiders"];
-                if (doc["BusinessRegisteredName"] != null)
+                if (doc.ContainsKey("BusinessRegisteredName"))
                     modelObj.BusinessRegisteredName = doc["BusinessRegisteredName"];
-                if (doc["BusinessRegistrationType"] != null)
+                if (doc.ContainsKey("BusinessRegistrationType"))
                     modelObj.BusinessRegistrationType = doc["BusinessRegistrationType"];
-                if (doc["WebLink"] != null)
+                if (doc.ContainsKey("WebLink"))
                     modelObj.WebLink = doc["WebLink"];
             }
             catch (Exception ex)

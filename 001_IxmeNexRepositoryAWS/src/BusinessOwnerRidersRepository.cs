@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace IxmeNex.Repository.AWS
@@ -57,7 +58,10 @@ namespace IxmeNex.Repository.AWS
             ITable table = Amazon.DynamoDBv2.DocumentModel.Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "BusinessOwnerDrivers");
 
             var document = await table.GetItemAsync(model.Id);
+            if (!document.ContainsKey("RiderDetailsList"))
+                document["RiderDetailsList"] = new Amazon.DynamoDBv2.DocumentModel.DynamoDBList();
 
+            // The model may hold the stored riders too: only a rider not listed yet is added.
             foreach (var item in model.RiderDetailsList)
             {
                 Dictionary<string, string> jsonDict = JObject.FromObject(item).ToObject<Dictionary<string, string>>();
@@ -67,7 +71,8 @@ namespace IxmeNex.Repository.AWS
                     mainDoc.Add(key, jsonDict[key]);
                 }
 
-                document["RiderDetailsList"].AsDynamoDBList().Add(mainDoc);
+                if (!document["RiderDetailsList"].AsListOfDocument().Any(stored => stored.ContainsKey("RiderId") && (string)stored["RiderId"] == item.RiderId))
+                    document["RiderDetailsList"].AsDynamoDBList().Add(mainDoc);
             }
             var reps = new UpdateItemOperationConfig { ReturnValues = Amazon.DynamoDBv2.DocumentModel.ReturnValues.AllNewAttributes };
 

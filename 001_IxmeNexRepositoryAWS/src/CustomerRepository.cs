@@ -42,13 +42,13 @@ namespace IxmeNex.Repository.AWS
                 document.Add("ShippingAddress", ShippingAddressDocument);
             }
 
+            // The card's security code is never stored, and its number only masked.
             if (model.CardDetails != null)
             {
                 CardDetailsDocument.Add("NameOnCard", model.CardDetails.NameOnCard);
-                CardDetailsDocument.Add("Number", model.CardDetails.Number);
+                CardDetailsDocument.Add("Number", MaskedCardNumber(model.CardDetails.Number));
                 CardDetailsDocument.Add("ExpiryMonth", model.CardDetails.ExpiryMonth);
                 CardDetailsDocument.Add("ExpiryYear", model.CardDetails.ExpiryYear);
-                CardDetailsDocument.Add("Cvv", model.CardDetails.Cvv);
                 document.Add("CardDetails", CardDetailsDocument);
 
             }
@@ -65,8 +65,7 @@ namespace IxmeNex.Repository.AWS
         public async Task<Customer> UploadDocuments(Customer model, IEnumerable<string> documents)
         {
             string bucket = "ixmenex";
-            string fullName = model.FullName.ToLower();
-            string folderPath = fullName + "/documents";
+            string folderPath = model.Id + "/documents";
 
             foreach (var filename in documents)
             {
@@ -85,8 +84,7 @@ namespace IxmeNex.Repository.AWS
         public async Task<Customer> FetchDocumentList(Customer model)
         {
             string bucket = "ixmenex";
-            string fullName = model.FullName.ToLower();
-            string folderPath = fullName + "/documents/";
+            string folderPath = model.Id + "/documents/";
 
             var request = new ListObjectsRequest()
             {
@@ -131,12 +129,11 @@ namespace IxmeNex.Repository.AWS
         public async Task<Customer> DeleteDocument(Customer model, string filePath)
         {
             string bucketName = "ixmenex";
-            string fullName = model.FullName.ToLower();
 
             var request = new DeleteObjectRequest()
             {
                 BucketName = bucketName,
-                Key = $"{fullName}/documents/{filePath}"
+                Key = $"{model.Id}/documents/{filePath}"
             };
 
             await _aWSConfiguration.GetS3Client().DeleteObjectAsync(request);
@@ -149,7 +146,13 @@ namespace IxmeNex.Repository.AWS
             ITable table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "User");
             Document item = await table.GetItemAsync(model.Id);
             JObject jObj = JObject.FromObject(model);
-            // The nested objects are written as the maps CreateAsync writes.
+            // The nested objects are written as the maps CreateAsync writes, the card without its
+            // security code and with its number masked.
+            if (jObj["CardDetails"] is JObject card)
+            {
+                card.Remove("Cvv");
+                card["Number"] = MaskedCardNumber(model.CardDetails.Number);
+            }
             foreach (var nested in new[] { "ShippingAddress", "CardDetails" })
             {
                 if (jObj[nested] is JObject fields)
@@ -185,6 +188,10 @@ namespace IxmeNex.Repository.AWS
         {
             ITable table = Table.LoadTable(base._aWSConfiguration.GetAmazonDynamoDBClient(), "User");
             Document item = await table.GetItemAsync(id);
+            if (item == null)
+            {
+                return null;
+            }
             Customer customer = new Customer();
 
             if (item["Id"] != null)
@@ -413,6 +420,14 @@ namespace IxmeNex.Repository.AWS
                 customers.Add(await FindByID((string)item["Id"]));
             }
             return customers;
+        }
+
+        /// <summary>
+        /// The card number as stored: every character but the last four masked.
+        /// </summary>
+        static string MaskedCardNumber(string number)
+        {
+            return number == null || number.Length <= 4 ? number : new string('*', number.Length - 4) + number.Substring(number.Length - 4);
         }
 
         public void Dispose()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Amazon.DynamoDBv2.DocumentModel;
 using IxteNex.Monies;
@@ -58,8 +59,11 @@ namespace IxmeNex.Repository.AWS
 
             item["BusinessRegisteredName"] = model.BusinessRegisteredName;
             item["OwnerId"]  = model.OwnerId;
+            if (!item.ContainsKey("EarningDetailsList"))
+                item["EarningDetailsList"] = new DynamoDBList();
 
-            foreach (var earningDetail in model.EarningDetailsList)
+            // The model may hold the stored details too: only a detail not stored yet is added.
+            foreach (var earningDetail in model.EarningDetailsList ?? new List<EarningDetails>())
             {
                 JObject jObjSub = JObject.FromObject(earningDetail);
                 var dictionalSub = jObjSub.ToObject<Dictionary<string, string>>();
@@ -69,7 +73,8 @@ namespace IxmeNex.Repository.AWS
                 {
                     earningDetailDocument.Add(key, dictionalSub[key]);
                 }
-                item["EarningDetailsList"].AsDynamoDBList().Add(earningDetailDocument);
+                if (!item["EarningDetailsList"].AsListOfDocument().Any(stored => JToken.DeepEquals(JObject.Parse(stored.ToJson()), jObjSub)))
+                    item["EarningDetailsList"].AsDynamoDBList().Add(earningDetailDocument);
             }
 
             var config = new UpdateItemOperationConfig

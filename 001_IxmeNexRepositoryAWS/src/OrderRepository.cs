@@ -211,9 +211,8 @@ namespace IxmeNex.Repository.AWS
             // This local table shadows the field, so the field is not changed by updates.
             ITable table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Order");
 
-            // Reads the stored item by the order's Guid. Any exception in the block below is only
-            // written to the console, and the update still goes ahead with whatever was set before
-            // it.
+            // Reads the stored item by the order's Guid. Any exception in the block below is
+            // written to the console and passed on, so nothing is written.
             Document document = await table.GetItemAsync(model.Id);
             try
             {
@@ -233,9 +232,8 @@ namespace IxmeNex.Repository.AWS
                     }
                     document["ReceiverInfoList"].AsDynamoDBList().Add(doc);
                 }
-                // The rider is replaced only when an id is given. A null RiderInfo throws here and
-                // ends the block through the catch.
-                if (model.RiderInfo.Id != null)
+                // The rider is replaced only when an id is given.
+                if (model.RiderInfo?.Id != null)
                 {
                     var rider = new Document();
                     rider["RiderId"] = model.RiderInfo.Id;
@@ -245,6 +243,7 @@ namespace IxmeNex.Repository.AWS
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
+                throw;
             }
             // The whole document is sent, so every attribute it holds is written back.
             var request = new UpdateItemOperationConfig
@@ -266,6 +265,10 @@ namespace IxmeNex.Repository.AWS
             // only that property at its default while the rest are still read.
             var table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Order");
             var document = await table.GetItemAsync(id);
+            if (document == null)
+            {
+                return null;
+            }
 
             Order model = new Order();
 
@@ -357,19 +360,20 @@ namespace IxmeNex.Repository.AWS
             }
             try
             {
+                // A delivery field left null is not stored, so each is read only when present.
                 try
                 {
                     var sender = document["SenderInfo"].AsDocument();
                     DeliveryInfo deliveryInfo = new DeliveryInfo
                     {
-                        PhoneNumber = (string)sender["PhoneNumber"],
-                        Street = (string)sender["Street"],
-                        BarcodeId = (string)sender["BarcodeId"],
-                        ItemDescription = (string)sender["ItemDescription"],
-                        Name = (string)sender["Name"],
-                        LandmarkOrHouseDetails = (string)sender["LandmarkOrHouseDetails"],
-                        Latitude = (string)sender["Latitude"],
-                        Longitude = (string)sender["Longitude"],
+                        PhoneNumber = sender.ContainsKey("PhoneNumber") ? (string)sender["PhoneNumber"] : null,
+                        Street = sender.ContainsKey("Street") ? (string)sender["Street"] : null,
+                        BarcodeId = sender.ContainsKey("BarcodeId") ? (string)sender["BarcodeId"] : null,
+                        ItemDescription = sender.ContainsKey("ItemDescription") ? (string)sender["ItemDescription"] : null,
+                        Name = sender.ContainsKey("Name") ? (string)sender["Name"] : null,
+                        LandmarkOrHouseDetails = sender.ContainsKey("LandmarkOrHouseDetails") ? (string)sender["LandmarkOrHouseDetails"] : null,
+                        Latitude = sender.ContainsKey("Latitude") ? (string)sender["Latitude"] : null,
+                        Longitude = sender.ContainsKey("Longitude") ? (string)sender["Longitude"] : null,
                     };
                     model.SenderInfo = deliveryInfo;
                 }
@@ -385,14 +389,14 @@ namespace IxmeNex.Repository.AWS
                         {
                             DeliveryInfo deliveryInfo = new DeliveryInfo
                             {
-                                PhoneNumber = (string)doc["PhoneNumber"],
-                                Street = (string)doc["Street"],
-                                BarcodeId = (string)doc["BarcodeId"],
-                                ItemDescription = (string)doc["ItemDescription"],
-                                Name = (string)doc["Name"],
-                                LandmarkOrHouseDetails = (string)doc["LandmarkOrHouseDetails"],
-                                Latitude = (string)doc["Latitude"],
-                                Longitude = (string)doc["Longitude"],
+                                PhoneNumber = doc.ContainsKey("PhoneNumber") ? (string)doc["PhoneNumber"] : null,
+                                Street = doc.ContainsKey("Street") ? (string)doc["Street"] : null,
+                                BarcodeId = doc.ContainsKey("BarcodeId") ? (string)doc["BarcodeId"] : null,
+                                ItemDescription = doc.ContainsKey("ItemDescription") ? (string)doc["ItemDescription"] : null,
+                                Name = doc.ContainsKey("Name") ? (string)doc["Name"] : null,
+                                LandmarkOrHouseDetails = doc.ContainsKey("LandmarkOrHouseDetails") ? (string)doc["LandmarkOrHouseDetails"] : null,
+                                Latitude = doc.ContainsKey("Latitude") ? (string)doc["Latitude"] : null,
+                                Longitude = doc.ContainsKey("Longitude") ? (string)doc["Longitude"] : null,
                             };
                             // Receivers are appended to the list the new Order already holds, in
                             // the stored order.

@@ -159,8 +159,8 @@ namespace IxmeNex.Repository.AWS
         /// <returns></returns>
         public async Task<Promotions> CreateAsync(Promotions model)
         {
-            // Id, Banner and PromoLink are always written. The other fields are written only when
-            // they are not null.
+            // Id, Banner and PromoLink are always written, but a null is not stored. The other
+            // fields are written only when they are not null.
             table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Adverts");
             var doc = new Document
             {
@@ -243,6 +243,10 @@ namespace IxmeNex.Repository.AWS
             // Each attribute is copied only when it is present, and all values are read back as
             // strings.
             var document = await table.GetItemAsync(id);
+            if (document == null)
+            {
+                return null;
+            }
 
             Promotions model = new Promotions();
 
@@ -251,7 +255,7 @@ namespace IxmeNex.Repository.AWS
                 model.Id = (string)document["Id"];
             }
 
-            if (document["Banner"] != null)
+            if (document.ContainsKey("Banner"))
             {
                 model.Banner = (string)document["Banner"];
             }
@@ -266,7 +270,7 @@ namespace IxmeNex.Repository.AWS
                 model.PromoDiscount = (string)document["PromoDiscount"];
             }
 
-            if (document["PromoLink"] != null)
+            if (document.ContainsKey("PromoLink"))
             {
                 model.PromoLink = (string)document["PromoLink"];
             }
