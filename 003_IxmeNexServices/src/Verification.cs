@@ -22,9 +22,9 @@ namespace IxmeNex.Services
             try
             {
                 // Find your Account Sid and Auth Token at twilio.com/console
-                // DANGER! This is insecure. See http://twil.io/secure
-                const string accountSid = "YOUR-TWILIO-ACCOUNT-SID";
-                const string authToken = "YOUR-TWILIO-AUTH-TOKEN";
+                // The account's keys come from the settings; the values here are placeholders.
+                string accountSid = Environment.GetEnvironmentVariable("TWILIO_ACCOUNT_SID") ?? "YOUR-TWILIO-ACCOUNT-SID";
+                string authToken = Environment.GetEnvironmentVariable("TWILIO_AUTH_TOKEN") ?? "YOUR-TWILIO-AUTH-TOKEN";
 
 
 
@@ -63,9 +63,9 @@ namespace IxmeNex.Services
             try
             {
                 // Find your Account Sid and Auth Token at twilio.com/console
-                // DANGER! This is insecure. See http://twil.io/secure
-                const string accountSid = "YOUR-TWILIO-ACCOUNT-SID";
-                const string authToken = "YOUR-TWILIO-AUTH-TOKEN";
+                // The account's keys come from the settings; the values here are placeholders.
+                string accountSid = Environment.GetEnvironmentVariable("TWILIO_ACCOUNT_SID") ?? "YOUR-TWILIO-ACCOUNT-SID";
+                string authToken = Environment.GetEnvironmentVariable("TWILIO_AUTH_TOKEN") ?? "YOUR-TWILIO-AUTH-TOKEN";
 
                 // Init is repeated on every call, which resets the global credentials.
                 TwilioClient.Init(accountSid, authToken);

@@ -2,9 +2,9 @@
 // device call. Same assembly name and version, same namespace, types and member signatures as the
 // members the app calls, so the host and the tests load it in place of the package's assembly.
 // A caller (a test or the host) sets the device's answers through the static settable members
-// (Connectivity.NetworkAccess, Geolocation.Location, MediaPicker.Result, FilePicker.Result,
-// Launcher.CanOpen) and reads what the app asked (Launcher.Opened, Map.Opened, PhoneDialer.Dialed,
-// Sms.Composed, Flashlight.IsOn).
+// (Connectivity.NetworkAccess, Geolocation.Location, MediaPicker.Result and IsCaptureSupported,
+// FilePicker.Result, Launcher.CanOpen) and reads what the app asked (Launcher.Opened, Map.Opened,
+// PhoneDialer.Dialed, Flashlight.IsOn).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -33,6 +33,8 @@ namespace Xamarin.Essentials
         static readonly ConcurrentDictionary<string, object> Values = new ConcurrentDictionary<string, object>();
 
         public static void Set(string key, string value) => Set<string>(key, value);
+
+        public static string Get(string key, string defaultValue) => Values.TryGetValue(key, out var value) ? (string)value : defaultValue;
 
         // Setting null removes the key, as on the platforms.
         static void Set<T>(string key, T value)
@@ -188,14 +190,18 @@ namespace Xamarin.Essentials
         public string Title { get; set; }
     }
 
-    // The photo the user picks or takes is the file a caller sets (null: cancelled).
+    // The photo the user picks or takes is the file a caller sets (null: cancelled). A device
+    // without a camera (IsCaptureSupported false, as a caller sets) can't take one.
     public static class MediaPicker
     {
         public static FileResult Result { get; set; }
 
+        public static bool IsCaptureSupported { get; set; } = true;
+
         public static Task<FileResult> PickPhotoAsync(MediaPickerOptions options = null) => Task.FromResult(Result);
 
-        public static Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null) => Task.FromResult(Result);
+        public static Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null) =>
+            IsCaptureSupported ? Task.FromResult(Result) : Task.FromException<FileResult>(new FeatureNotSupportedException());
     }
 
     public class FilePickerFileType
@@ -278,30 +284,6 @@ namespace Xamarin.Essentials
         public static List<string> Dialed { get; } = new List<string>();
 
         public static void Open(string number) => Dialed.Add(number);
-    }
-
-    public class SmsMessage
-    {
-        public SmsMessage(string body, IEnumerable<string> recipients)
-        {
-            Body = body;
-            Recipients = recipients?.Where(r => !string.IsNullOrWhiteSpace(r)).ToList() ?? new List<string>();
-        }
-
-        public string Body { get; set; }
-        public List<string> Recipients { get; set; } = new List<string>();
-    }
-
-    public static class Sms
-    {
-        // Every message composed, in order.
-        public static List<SmsMessage> Composed { get; } = new List<SmsMessage>();
-
-        public static Task ComposeAsync(SmsMessage message)
-        {
-            Composed.Add(message);
-            return Task.CompletedTask;
-        }
     }
 
     public static class Flashlight

@@ -157,5 +157,20 @@ namespace WeldeRio.Tests
                 return JsonSerializer.Deserialize<JsonElement[]>(json);
             }
         }
+
+        /// <summary>
+        /// The form the Twilio stand-in got for the last SMS to the number given.
+        /// </summary>
+        public static string Sms(string to)
+        {
+            string found = null;
+            Until(() =>
+            {
+                found = Requests("TWILIO_BASE_URL", "Messages").Select(r => r.GetProperty("body").GetString())
+                    .LastOrDefault(b => b.StartsWith("To=" + Uri.EscapeDataString(to) + "&"));
+                return found != null;
+            }, "an SMS to " + to);
+            return found;
+        }
     }
 }

@@ -29,8 +29,27 @@ namespace WeldeRio.Tests
         [Fact]
         public void SignUpMailsACodeThatVerifyOtpTakesAndCreatesTheOwnerAfterRefusingAWrongOne()
         {
-            var email = NewEmail();
+            // The phone's code goes by SMS to the number entered alone, and typed back verifies it.
+            var unverified = NewEmail();
+            var form = FillSignUp(unverified, "secret-pass1");
+            var phone = "080" + new Random().Next(10000000, 99999999);
+            EntryBy("Phone : ").Text = phone;
+            EntryBy("Phone : ").SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            UserDialogs.PromptAnswer = Regex.Match(Sms("+234" + phone.Substring(1)), @"OTP\+is\+%0A(\d{4})").Groups[1].Value;
+            Until(() => form.phoneNumberVerified, "the phone verified");
+            UserDialogs.PromptAnswer = null;
 
+            // The e-mail code's popup dismissed: back on the form, no owner, no wrong-email alert.
+            var shown = UserDialogs.Shown.Count;
+            Tap("signUpButton");
+            VerifyOtp dismissed = null;
+            Until(() => (dismissed = Popup.Open.OfType<VerifyOtp>().LastOrDefault()) != null, "the VerifyOtp popup");
+            dismissed.Dismiss(null);
+            UntilOn<SignUpEmail>();
+            Assert.Equal(0, OwnersWithEmail(unverified));
+            Assert.DoesNotContain(UserDialogs.Shown.Skip(shown).OfType<AlertConfig>(), a => a.Message == "Email is incorrect");
+
+            var email = NewEmail();
             var owner = SignUp(email, "secret-pass1", wrongCodeFirst: true);
 
             Assert.Equal(owner.Id, App.CurrentUserId);
@@ -38,6 +57,8 @@ namespace WeldeRio.Tests
             Assert.Equal((email, UserTypes.BusinessOwners, "Ada Obi", "Ada's Rides"),
                 (record.EmailAddress, record.UserType, record.FullName, record.BrandName));
             Assert.Equal(owner.Id, Platform.Auth.LoginEmailAsync(email, "secret-pass1").Result);
+            // The sign-in service keeps the password, the record none.
+            Assert.True(string.IsNullOrEmpty(record.Password));
         }
 
         [Fact]
@@ -49,7 +70,11 @@ namespace WeldeRio.Tests
             var logo = TempFile("logo.png", "logo bytes");
             var cert = TempFile("cert.pdf", "certificate");
 
+            // A field that fails its check keeps Complete from saving.
+            EntryBy("Registered Name : ").Text = " ";
+            Assert.False(Find<Button>("completeButton").IsEnabled);
             EntryBy("Registered Name : ").Text = name;
+            Assert.True(Find<Button>("completeButton").IsEnabled);
             EntryBy("Registration Number : ").Text = "RC-1234";
             Pick(Find<Picker>("selectbusinessRegistrationType"), "LIMITED LIABILITY = Ltd");
             EntryBy("Business Email").Text = "desk@" + email.Split('@')[1];
@@ -60,6 +85,19 @@ namespace WeldeRio.Tests
             Platform.ActionSheetAnswer = "Gallery";
             Tap("uploadlogo");
             Until(() => Find<Label>("logolabel").Text == "logo.png", "the logo picked");
+            // No camera: told, and the form stays.
+            var alerts = Platform.Shown.Count;
+            MediaPicker.IsCaptureSupported = false;
+            Platform.ActionSheetAnswer = "Camera";
+            Tap("uploadlogo");
+            Until(() => Platform.Shown.Skip(alerts).OfType<Xamarin.Forms.Internals.AlertArguments>().Any(), "no camera told");
+            MediaPicker.IsCaptureSupported = true;
+            // Replaced by a PDF, the logo is the PDF's file.
+            var pdfLogo = TempFile("logo.pdf", "logo as a pdf");
+            FilePicker.Result = new FileResult(pdfLogo);
+            Platform.ActionSheetAnswer = "Document";
+            Tap("uploadlogo");
+            Until(() => Find<Label>("logolabel").Text == "logo.pdf", "the pdf logo picked");
             FilePicker.Result = new FileResult(cert);
             Platform.ActionSheetAnswer = "Document";
             Tap("enterpermitOrCertifacte");
@@ -79,9 +117,9 @@ namespace WeldeRio.Tests
             var repository = new BusinessOwnerRepository(Aws);
             var record = repository.FindByID(owner.Id).Result;
             var folder = name.ToLower() + "/documents/";
-            Assert.Equal((name, "Nigeria", "Lagos State", "Access Bank", "LIMITED LIABILITY = Ltd", 4, folder + "logo.png", email),
+            Assert.Equal((name, "Nigeria", "Lagos State", "Access Bank", "LIMITED LIABILITY = Ltd", 4, folder + "logo.pdf", email),
                 (record.BusinessRegisteredName, record.Country, record.State, record.BankName, record.BusinessRegistrationType, record.NumberOfRiders, record.Logo, record.EmailAddress));
-            Assert.Equal(File.ReadAllBytes(logo), repository.DownloadDocument(folder + "logo.png").Result);
+            Assert.Equal(File.ReadAllBytes(pdfLogo), repository.DownloadDocument(folder + "logo.pdf").Result);
             Assert.Equal(File.ReadAllBytes(cert), repository.DownloadDocument(folder + "cert.pdf").Result);
         }
 
@@ -170,17 +208,7 @@ namespace WeldeRio.Tests
         /// </summary>
         static BusinessOwners SignUp(string email, string password, bool wrongCodeFirst)
         {
-            // A phone code asked for by an earlier test of this process would stand in the way.
-            App.VerifyPhoneNumUpdate = null;
-            Start();
-            Tap("registerButton");
-            UntilOn<SignUpEmail>();
-            EntryBy("First Name : ").Text = "Ada";
-            EntryBy("Last Name : ").Text = "Obi";
-            EntryBy("Email : ").Text = email;
-            EntryBy("Phone : ").Text = "08012345678";
-            EntryBy("Password : ").Text = password;
-            EntryBy("Brand Name : ").Text = "Ada's Rides";
+            FillSignUp(email, password);
             Tap("signUpButton");
 
             VerifyOtp popup = null;
@@ -204,6 +232,25 @@ namespace WeldeRio.Tests
             var details = (InformationPageViewModel)Top.BindingContext;
             Assert.False(string.IsNullOrEmpty(details.Id));
             return new BusinessOwners { Id = details.Id, EmailAddress = email };
+        }
+
+        /// <summary>
+        /// Opens SignUpEmail and fills it, the email last.
+        /// </summary>
+        static SignUpEmailViewModel FillSignUp(string email, string password)
+        {
+            // A phone code asked for by an earlier test of this process would stand in the way.
+            App.VerifyPhoneNumUpdate = null;
+            Start();
+            Tap("registerButton");
+            UntilOn<SignUpEmail>();
+            EntryBy("First Name : ").Text = "Ada";
+            EntryBy("Last Name : ").Text = "Obi";
+            EntryBy("Phone : ").Text = "08012345678";
+            EntryBy("Password : ").Text = password;
+            EntryBy("Brand Name : ").Text = "Ada's Rides";
+            EntryBy("Email : ").Text = email;
+            return (SignUpEmailViewModel)Top.BindingContext;
         }
 
         static string CreateOwner(string email, string password, string logo)

@@ -32,13 +32,43 @@ namespace WeldeRio.Tests
             Open("Riders");
             UntilOn<RegisterRiders>();
             var photo = TempFile("rider.jpg", "rider photo");
+            var form = (RegisterRidersViewModel)Top.BindingContext;
+
+            // No camera: told, and the form stays.
+            var shown = Platform.Shown.Count;
+            MediaPicker.IsCaptureSupported = false;
+            Platform.ActionSheetAnswer = "Camera";
+            Tap(Descendants<Label>(Top).Single(l => l.Text == "Upload Passport Photo"));
+            Until(() => Platform.Shown.Skip(shown).OfType<AlertArguments>().Any(a => a.Message == "Enter BusinessRegistered Name"), "no camera told");
+            MediaPicker.IsCaptureSupported = true;
 
             // The owner's own email is taken: told, and no rider joins the list.
-            var shown = Platform.Shown.Count;
+            shown = Platform.Shown.Count;
             FillRiderForm(ownerEmail, photo);
             Until(() => Platform.Shown.Skip(shown).OfType<AlertArguments>().Any(a => a.Message == "Something went wrong, try again"), "the taken email told");
             Assert.IsType<RegisterRiders>(Top);
             Assert.Null(new BusinessOwnerRidersRepository(Aws).FindByID(ownerId).Result.RiderDetailsList);
+            // The photo shows on the form and as the rider's picture alike.
+            Assert.Equal(File.ReadAllBytes(photo), Bytes(form.RiderPhoto));
+            Assert.Equal(File.ReadAllBytes(photo), Bytes(App.RiderProfilePhoto));
+
+            // The sign-in service refuses a blank password: told, and the form stays.
+            shown = Platform.Shown.Count;
+            EntryBy("Rider's Password").Text = "";
+            Tap("createRiderButton");
+            Until(() => Platform.Shown.Skip(shown).OfType<AlertArguments>().Any(a => a.Title == "Error"), "the refusal told");
+            Assert.IsType<RegisterRiders>(Top);
+            EntryBy("Rider's Password").Text = "rider-pass1";
+
+            // The photo gone once the account is made: told that something went wrong, not that
+            // the email is taken.
+            shown = Platform.Shown.Count;
+            File.Delete(photo);
+            EntryBy("Rider's Email").Text = "rider-" + Guid.NewGuid().ToString("N") + "@shop.test";
+            Tap("createRiderButton");
+            Until(() => Platform.Shown.Skip(shown).OfType<AlertArguments>().Any(), "the failure told");
+            Assert.Equal("Something went wrong, try again", Platform.Shown.Skip(shown).OfType<AlertArguments>().Single().Message);
+            File.WriteAllText(photo, "rider photo");
 
             var riderEmail = "rider-" + Guid.NewGuid().ToString("N") + "@shop.test";
             EntryBy("Rider's Email").Text = riderEmail;
@@ -79,7 +109,8 @@ namespace WeldeRio.Tests
                 Id = ownerId,
                 RiderDetailsList = new List<RiderDetails>
                 {
-                    new RiderDetails { RiderId = "r1", RiderFirstName = "Bola", RiderLastName = "Ade", RiderPhone = "0801", RiderPhoto = photoKey, RiderActive = "Yes" }
+                    new RiderDetails { RiderId = "r1", RiderFirstName = "Bola", RiderLastName = "Ade", RiderPhone = "0801", RiderPhoto = photoKey, RiderActive = "Yes" },
+                    new RiderDetails { RiderId = "r2", RiderFirstName = "Kemi", RiderLastName = "Ola", RiderPhone = "0802", RiderPhoto = photoKey + ".missing", RiderActive = "No" }
                 }
             }).Wait();
 
@@ -87,14 +118,12 @@ namespace WeldeRio.Tests
             Tap((View)Descendants<Label>(Top).Single(l => l.Text == "View Riders").Parent);
             UntilOn<ListOfRiders>();
             var list = (ListOfRidersViewmodel)Top.BindingContext;
-            Until(() => list.RiderList.Count > 0, "the riders listed");
+            // Busy until the photos are in; a photo that can't be had ends the list there.
+            Until(() => list.RiderList.Count > 0 && !list.IsBusy, "the riders listed");
 
             var shown = Assert.Single(list.RiderList);
             Assert.Equal(("Bola", "Ade", "0801"), (shown.RiderFirstName, shown.RiderLastName, shown.RiderPhone));
-            using var stream = ((StreamImageSource)shown.RiderPhoto).Stream(default).Result;
-            using var bytes = new MemoryStream();
-            stream.CopyTo(bytes);
-            Assert.Equal(File.ReadAllBytes(photo), bytes.ToArray());
+            Assert.Equal(File.ReadAllBytes(photo), Bytes(shown.RiderPhoto));
         }
 
         [Fact]
@@ -130,16 +159,19 @@ namespace WeldeRio.Tests
             var profile = (ProfilePageViewModel)Top.BindingContext;
             Assert.Equal((email, "08012345678"), (profile.Email, profile.PhoneNumber));
 
-            // Too short: refused, and the sign-in password stays.
+            // Too short: refused, and the sign-in password stays; a short phone is refused too.
             EditProfileRow("Password", "short");
             Assert.Equal(ownerId, Platform.Auth.LoginEmailAsync(email, "owner-pass1").Result);
-            Assert.Equal("owner-pass1", Owner(ownerId).Password);
+            EditProfileRow("Phone Number", "0801");
 
             EditProfileRow("Password", "new-owner-pass2");
-            Until(() => profile.Text == "" && Owner(ownerId).Password == "new-owner-pass2", "the password stored");
+            Until(() => profile.Text == "" && Platform.Auth.LoginEmailAsync(email, "new-owner-pass2").Result == ownerId, "the new password signing in");
+            // The sign-in service keeps the password, the record none.
+            Assert.True(string.IsNullOrEmpty(Owner(ownerId).Password));
             var newEmail = "new-" + email;
             EditProfileRow("Email", newEmail);
             Until(() => profile.Text == "" && profile.Email == newEmail, "the email shown");
+            Assert.Equal(("08012345678", "08012345678"), (profile.PhoneNumber, Owner(ownerId).PhoneNumber));
             EditProfileRow("Phone Number", "08011112222");
             Until(() => profile.Text == "" && profile.PhoneNumber == "08011112222", "the phone shown");
             var newName = "Renamed " + Guid.NewGuid().ToString("N");
@@ -164,7 +196,7 @@ namespace WeldeRio.Tests
             var logo = TempFile("logo.png", "logo bytes");
             var owner = new BusinessOwners
             {
-                Id = id, FirstName = "Ada", LastName = "Obi", FullName = "Ada Obi", EmailAddress = email, Password = "owner-pass1",
+                Id = id, FirstName = "Ada", LastName = "Obi", FullName = "Ada Obi", EmailAddress = email,
                 PhoneNumber = "08012345678", BrandName = "Ada's Rides", UserType = UserTypes.BusinessOwners, BusinessRegisteredName = name,
                 BusinessPhoneNumber = "08012345678", NumberOfRiders = 2, BusinessRegistrationType = "LIMITED LIABILITY = Ltd", WebLink = "https://rides.test"
             };
@@ -207,5 +239,13 @@ namespace WeldeRio.Tests
         }
 
         static BusinessOwners Owner(string id) => new BusinessOwnerRepository(Aws).FindByID(id).Result;
+
+        static byte[] Bytes(ImageSource image)
+        {
+            using var stream = ((StreamImageSource)image).Stream(default).Result;
+            using var bytes = new MemoryStream();
+            stream.CopyTo(bytes);
+            return bytes.ToArray();
+        }
     }
 }

@@ -55,6 +55,14 @@ namespace WeldeRio.Tests
                 Until(() => image.Source != null, "photo " + i + " shown");
             }
 
+            // The car's photo gone before saving: told, and the busy overlay goes.
+            File.Delete(photos[0]);
+            Platform.Shown.Clear();
+            Tap("updateButton");
+            Until(() => Platform.Shown.OfType<AlertArguments>().Any(a => a.Message == "Transport details not saved, try again"), "the failure told");
+            Assert.Same(page, Top);
+            File.WriteAllText(photos[0], "car photo");
+
             Tap("updateButton");
 
             Until(() => Riders.FindByID(id).Result.TransportRegisterationNumber == "LND-123-AB", "the rider's record updated");
@@ -90,15 +98,21 @@ namespace WeldeRio.Tests
             EditProfileRow("Password", "longer-pass-2");
             Until(() => profile.Text == "", "the new password sent");
             Assert.NotEqual("", Platform.Auth.LoginEmailAsync(newEmail, "longer-pass-2").Result);
-            Assert.Equal("longer-pass-2", Riders.FindByID(id).Result.Password);
+            // The sign-in service keeps the password, the record none.
+            Assert.True(string.IsNullOrEmpty(Riders.FindByID(id).Result.Password));
 
             EditProfileRow("Name", "Ada Obi");
             Until(() => profile.Text == "" && profile.Name == "Ada Obi", "the name shown");
             Assert.Equal("Ada Obi", Riders.FindByID(id).Result.FullName);
 
+            // The SMS account is the one the settings name.
+            var account = "AC" + Guid.NewGuid().ToString("N");
+            Environment.SetEnvironmentVariable("TWILIO_ACCOUNT_SID", account);
             EditProfileRow("Phone Number", "08031112222");
             Until(() => Popup.Open.OfType<VerifyOtp>().Any(), "the code asked for");
+            Environment.SetEnvironmentVariable("TWILIO_ACCOUNT_SID", null);
             var sms = Sms("+2348031112222");
+            Assert.Contains(Requests("TWILIO_BASE_URL", "/Accounts/" + account + "/"), r => r.GetProperty("body").GetString() == sms);
             var code = Regex.Match(sms, @"Code\+is\+(\d{4})").Groups[1].Value;
             var otp = Popup.Open.OfType<VerifyOtp>().Last();
             var entry = otp.FindByName<Entry>("entryBx");
@@ -166,18 +180,6 @@ namespace WeldeRio.Tests
         {
             Tap("menu");
             Tap(Descendants<Button>(Top).First(b => b.Text == text));
-        }
-
-        static string Sms(string to)
-        {
-            string found = null;
-            Until(() =>
-            {
-                found = Requests("TWILIO_BASE_URL", "Messages").Select(r => r.GetProperty("body").GetString())
-                    .LastOrDefault(b => b.StartsWith("To=" + Uri.EscapeDataString(to) + "&"));
-                return found != null;
-            }, "an SMS to " + to);
-            return found;
         }
     }
 }

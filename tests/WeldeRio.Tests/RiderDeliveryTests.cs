@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json;
 using Acr.UserDialogs;
@@ -24,11 +25,22 @@ namespace WeldeRio.Tests
 {
     /// <summary>
     /// A rider logs in, goes online, takes an order offered by push, delivers it, confirms it by
-    /// its QR code and finds it in the trips history (J10-J14).
+    /// its QR code and finds it in the trips history (J10-J14), on a phone whose language writes
+    /// decimals with a comma.
     /// </summary>
-    public class RiderDeliveryTests
+    public class RiderDeliveryTests : IDisposable
     {
         static readonly AWSConfiguration Aws = new AWSConfiguration();
+
+        readonly CultureInfo _culture = CultureInfo.CurrentCulture;
+
+        public RiderDeliveryTests() => CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+
+        public void Dispose()
+        {
+            CultureInfo.CurrentCulture = _culture;
+            CultureInfo.DefaultThreadCurrentCulture = null;
+        }
 
         // Where the device stand-in puts the rider: Allen Avenue, Ikeja in the places the
         // geocoding stand-in knows.
@@ -192,6 +204,8 @@ namespace WeldeRio.Tests
             Assert.Equal(("3.3522", "Ikeja", false), (realtime.Longitude, realtime.AdministrativeLevel1, realtime.OnAJob));
             Assert.NotEmpty(CrossFirebasePushNotification.Current.Token);
             Assert.Equal(CrossFirebasePushNotification.Current.Token, realtime.DeviceToken);
+            Assert.Equal(("Riders", rider.EmailAddress, "Swift Ltd"),
+                (Preferences.Get("UserType", null), Preferences.Get("UserEmail", null), Preferences.Get("BusinessRegName", null)));
 
             var entries = new (string text, Type page)[]
             {
@@ -204,6 +218,11 @@ namespace WeldeRio.Tests
                 Tap("menu");
                 Tap(One<Button>(b => b.Text == text));
                 Until(() => page.IsInstanceOfType(Top), "waiting for " + page.Name);
+                if (Top is ScheduledDelivery)
+                {
+                    // No order yet: the outside map has no destination to open.
+                    Tap(Descendants<Grid>(Top).Single(g => g.Children.OfType<Image>().Any(i => i.Source is FileImageSource f && f.File == "map.png")));
+                }
                 _ = Top.Navigation.PopAsync(false);
                 UntilOn<Start>();
             }
@@ -276,7 +295,8 @@ namespace WeldeRio.Tests
             UntilOn<ScheduledDelivery>();
             Tap("CompleteBttn");
             Until(() => Earned(rider.OwnerId) != null, "the earnings record");
-            Assert.Single(Earned(rider.OwnerId));
+            // The owner earns both drop-offs' charges.
+            Assert.Equal(new[] { "3000" }, Earned(rider.OwnerId));
         }
 
         [Fact]
@@ -290,7 +310,12 @@ namespace WeldeRio.Tests
             UntilOn<ScanQrCode>();
             UserDialogs.Shown.Clear();
 
+            // Typing opened, left by back and opened again shows the entry again.
             One<ImageButton>(b => ((FileImageSource)b.Source).File == "keyboard.png").SendClicked();
+            Tap("goback");
+            Assert.False(Find<Grid>("InputGrid").IsVisible);
+            One<ImageButton>(b => ((FileImageSource)b.Source).File == "keyboard.png").SendClicked();
+            Assert.True(Find<Grid>("InputGrid").IsVisible);
             Find<Entry>("entry").Text = orders[0].BarcodeId;
             One<ImageButton>(b => ((FileImageSource)b.Source).File == "correct.png").SendClicked();
 
@@ -323,6 +348,25 @@ namespace WeldeRio.Tests
             Tap(Descendants<Label>(rows).First(l => l.GestureRecognizers.Count > 0 && l.FormattedText?.ToString().Contains("Herbert Macaulay Way") == true));
 
             Until(() => Launcher.Opened.Contains("comgooglemaps://?q=6.5095,3.3711(Herbert Macaulay Way)"), "the map opened on that drop-off");
+            // Without that maps app, the phone's own opens at the drop-off.
+            Launcher.CanOpen = false;
+            var opened = Xamarin.Essentials.Map.Opened.Count;
+            Tap(Descendants<Label>(rows).First(l => l.GestureRecognizers.Count > 0 && l.FormattedText?.ToString().Contains("Herbert Macaulay Way") == true));
+            Until(() => Xamarin.Essentials.Map.Opened.Count > opened, "the map opened");
+            Assert.Equal((6.5095, 3.3711), (Xamarin.Essentials.Map.Opened.Last().Location.Latitude, Xamarin.Essentials.Map.Opened.Last().Location.Longitude));
+            Launcher.CanOpen = true;
+
+            // The sender cancels: the delivery screen, opened again, tells so and lists nothing.
+            _ = Top.Navigation.PopAsync(false);
+            UntilOn<Start>();
+            CrossFirebasePushNotification.Current.RaiseNotificationReceived(new Dictionary<string, object> { { "Response", "Cancelled" } });
+            var shown = Platform.Shown.Count;
+            Tap("menu");
+            Tap(One<Button>(b => b.Text == "Scheduled Deliveries"));
+            UntilOn<ScheduledDelivery>();
+            Until(() => Platform.Shown.Skip(shown).OfType<Xamarin.Forms.Internals.AlertArguments>().Any(a => a.Message == "The order has been cancelled"), "the cancellation told");
+            Assert.Equal("No Data Available Yet", Descendants<Label>(Find<StackLayout>("collection")).Single().Text);
+            App.PushNotificationMessage = null;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
@@ -76,7 +77,7 @@ namespace WeldeRio.Services
             GeocodeLocation result = null;
             using (var httpClient = CreateClient())
             {
-                var httpResponse = await httpClient.GetAsync($"api/geocode/json?latlng={lat},{lng}&result_type=country&key={_googleMapsKey}").ConfigureAwait(continueOnCapturedContext: false);
+                var httpResponse = await httpClient.GetAsync(FormattableString.Invariant($"api/geocode/json?latlng={lat},{lng}&result_type=country&key={_googleMapsKey}")).ConfigureAwait(continueOnCapturedContext: false);
                 if (httpResponse.IsSuccessStatusCode)
                 {
                     var jsonResult = await httpResponse.Content.ReadAsStringAsync().ConfigureAwait(continueOnCapturedContext: false);
@@ -96,16 +97,15 @@ namespace WeldeRio.Services
             {
                 // The result_type filter limits results to the first-level administrative area, so
                 // the first component of the first result is the state.
-                var httpResponse = await httpClient.GetAsync($"api/geocode/json?latlng={lat},{lng}&result_type=administrative_area_level_1&key={_googleMapsKey}").ConfigureAwait(continueOnCapturedContext: false);
+                var httpResponse = await httpClient.GetAsync(FormattableString.Invariant($"api/geocode/json?latlng={lat},{lng}&result_type=administrative_area_level_1&key={_googleMapsKey}")).ConfigureAwait(continueOnCapturedContext: false);
                 if (httpResponse.IsSuccessStatusCode)
                 {
                     var jsonResult = await httpResponse.Content.ReadAsStringAsync().ConfigureAwait(continueOnCapturedContext: false);
                     if (!string.IsNullOrWhiteSpace(jsonResult) && jsonResult != "ERROR")
                     {
                         var geocodeLocation = await Task.Run(() => JsonConvert.DeserializeObject<GeocodeLocation>(jsonResult)).ConfigureAwait(continueOnCapturedContext: false);
-                        // The ?. guards only against a null parse. An empty Results or
-                        // AddressComponent list throws out of this method.
-                        result = geocodeLocation?.Results[0].AddressComponent[0].LongName;
+                        // No place there (an empty Results or AddressComponent list) gives null.
+                        result = geocodeLocation?.Results?.FirstOrDefault()?.AddressComponent?.FirstOrDefault()?.LongName;
                     }
                 }
             }
@@ -119,7 +119,7 @@ namespace WeldeRio.Services
             {
                 // There is no result_type filter, so every address level comes back and the caller
                 // chooses the local area.
-                var httpResponse = await httpClient.GetAsync($"api/geocode/json?latlng={lat},{lng}&key={_googleMapsKey}").ConfigureAwait(continueOnCapturedContext: false);
+                var httpResponse = await httpClient.GetAsync(FormattableString.Invariant($"api/geocode/json?latlng={lat},{lng}&key={_googleMapsKey}")).ConfigureAwait(continueOnCapturedContext: false);
                 if (httpResponse.IsSuccessStatusCode)
                 {
                     var jsonResult = await httpResponse.Content.ReadAsStringAsync().ConfigureAwait(continueOnCapturedContext: false);

@@ -91,7 +91,7 @@ namespace WeldeRio.Services
             await XFNavigation.PushAsync(page, true);
         }
 
-        private async Task NavigateToViewPop(Type viewModelType)
+        private async Task<Page> NavigateToViewPop(Type viewModelType)
         {
             if (!_viewMapping.TryGetValue(viewModelType, out var viewType))
             {
@@ -103,7 +103,7 @@ namespace WeldeRio.Services
             // The mapped view must derive from PopupPage, or this cast throws
             // InvalidCastException.
             await XFNavigation.PushPopupAsync((Rg.Plugins.Popup.Pages.PopupPage)page, true);
-            
+            return page;
         }
 
         public Task<Page> RemoveViewFromStack()
@@ -160,9 +160,10 @@ namespace WeldeRio.Services
 
         public async Task Pop<TVM>() where TVM : BaseViewModel
         {
-            await NavigateToViewPop(typeof(TVM));
+            // The popup is not on the navigation stack: its own view model is the one to initialise.
+            var popup = await NavigateToViewPop(typeof(TVM));
 
-            if (XFNavigation.NavigationStack.Last().BindingContext is BaseViewModel viewModel)
+            if (popup.BindingContext is BaseViewModel viewModel)
             {
                 viewModel.Init();
             }

@@ -5,6 +5,7 @@ using WeldeRio.Models;
 using WeldeRio.Services;
 using WeldeRio.ViewModel.Base;
 using System;
+using System.Globalization;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;
@@ -112,11 +113,12 @@ namespace WeldeRio.ViewModel
                     if (earnings.EarningDetailsList != null)
                         GetRiderDetails(earnings);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
 
-                    // Any load or parse failure is swallowed; the finally block still clears
-                    // IsBusy so the spinner stops.
+                    // A load or parse failure is logged; the finally block still clears IsBusy so
+                    // the spinner stops.
+                    AnalyticsService.TrackError(e);
                     return;
                 }
               
@@ -148,14 +150,14 @@ namespace WeldeRio.ViewModel
                         ampm.Trim();
                         dateEarned = date + " \n " + time;
                     }
-                    // decimal.Parse uses the current culture and throws on a non-numeric Earning,
+                    // Amounts are stored with a point for the decimals. A non-numeric Earning throws,
                     // which aborts the whole load.
-                    EarningsList.Add(new EarningDetail { Earning = earnings.Earning,DateEarned = dateEarned,SumOfEarning = decimal.Parse(earnings.Earning).ToString() });
+                    EarningsList.Add(new EarningDetail { Earning = earnings.Earning,DateEarned = dateEarned,SumOfEarning = decimal.Parse(earnings.Earning, CultureInfo.InvariantCulture).ToString() });
                 }
             }
             // The total is recomputed over the whole list, so entries from earlier loads still
             // count; entries of 10.50 and 4.25 give " 14.75".
-            TotalPrice = $" {EarningsList.Sum(details => decimal.Parse(details.Earning))}";
+            TotalPrice = $" {EarningsList.Sum(details => decimal.Parse(details.Earning, CultureInfo.InvariantCulture))}";
         }
 
         void GobackClicked()

@@ -256,10 +256,7 @@ namespace WeldeRio.ViewModel
             set
             {
                 _selectedBusinessRegType = value;
-                // The notification uses the field name, not the property name, so bindings on
-                // SelectedBusinessRegisteredType are not told of the change; the same holds for
-                // the three selectors below.
-                OnPropertyChanged("_selectedBusinessRegType");
+                OnPropertyChanged(nameof(SelectedBusinessRegisteredType));
             }
         }
 
@@ -269,7 +266,7 @@ namespace WeldeRio.ViewModel
             set
             {
                 _selectedBank = value;
-                OnPropertyChanged("_selectedBank");
+                OnPropertyChanged(nameof(SelectedBank));
             }
         }
 
@@ -279,7 +276,7 @@ namespace WeldeRio.ViewModel
             set
             {
                 _selectedState = value;
-                OnPropertyChanged("_selectedState");
+                OnPropertyChanged(nameof(SelectedState));
             }
         }
 
@@ -289,7 +286,7 @@ namespace WeldeRio.ViewModel
             set
             {
                 _selectedCountry = value;
-                OnPropertyChanged("_selectedCountry");
+                OnPropertyChanged(nameof(SelectedCountry));
             }
         }
 
@@ -338,7 +335,9 @@ namespace WeldeRio.ViewModel
             // The command is created after the lists are loaded; the setters call ChangeCanExecute
             // on it, so assigning a validated property before this line would throw
             // NullReferenceException.
-            SignUpCompleteCommand = new Command(SignUpComplete);
+            // As on the sign-up form, a field that fails its check, or no registered name, keeps
+            // the save from running.
+            SignUpCompleteCommand = new Command(SignUpComplete, () => !string.IsNullOrWhiteSpace(BusinessRegisteredName) && !HasErrors);
         }
 
         private void GetBusinessRegisteredType()

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace WeldeRio.ViewModel
@@ -122,19 +123,19 @@ namespace WeldeRio.ViewModel
                     // swallows it and the list stays empty.
                     if(bizOwner.RiderDetailsList != null)
                     {
-                        GetRiderDetails(bizOwner);
+                        await GetRiderDetails(bizOwner);
                     }
                  
                 }
                 catch (Exception ex)
                 {
-                    // Errors are dropped without logging; finally still clears IsBusy.
+                    // A failed lookup or photo download ends the load; finally still clears IsBusy.
+                    AnalyticsService.TrackError(ex);
                     return;
                 }
                 finally
                 {
-                    // Runs before GetRiderDetails finishes, since that async void method is not
-                    // awaited, so the busy flag clears while photos are still downloading.
+                    // Runs once GetRiderDetails has finished, photos included.
                     IsBusy = false;
                 }
             }
@@ -145,7 +146,7 @@ namespace WeldeRio.ViewModel
         /// Appends to RiderList without clearing it, so calling GetRiders twice duplicates every
         /// rider.
         /// </summary>
-        public async void GetRiderDetails(BusinessOwnerDrivers t)
+        public async Task GetRiderDetails(BusinessOwnerDrivers t)
         {
             ImageSource imageSource;
             

@@ -129,8 +129,7 @@ namespace WeldeRio.ViewModel
                         App.BOwnerEmail = bod.EmailAddress;
                         App.UserPhoneNumber = bod.PhoneNumber;
 
-                        // Runs before the rider branch. Rider values assigned below, such as
-                        // UserEmail, are not persisted by this call.
+                        // Runs before the rider branch, which saves them again with the rider's values.
                         SetPrefrences();
 
                         // A business owner with no logo goes to the information page instead of
@@ -165,6 +164,7 @@ namespace WeldeRio.ViewModel
                                  App.VehicleRegNumber = rider.TransportRegisterationNumber;
                                 App.TransportColor = rider.TransportColor;
                                 App.RiderImageFullPath = rider.ProfilePhoto;
+                                SetPrefrences();
                                 string url = rider.ProfilePhoto;
                                 // The photo download and the realtime update share one try. A
                                 // failure is only sent to analytics, and the rider still reaches

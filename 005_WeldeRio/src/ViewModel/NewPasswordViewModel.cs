@@ -71,11 +71,11 @@ namespace WeldeRio.ViewModel
                 }
                 catch (Exception ex)
                 {
-                    // ignored
+                    await Application.Current.MainPage.DisplayAlert("Error", "Password not reset, try again", "ok");
                 }
                 finally
                 {
-                    // Always returns to email login, whether or not the reset succeeded.
+                    // Returns to email login, after telling of a failed reset.
                     await _navigation.NavigateTo<LoginEmailPageViewModel>();
                 }
 

@@ -9,6 +9,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using IxteNex.RealtimeDataModel;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -168,8 +169,8 @@ namespace WeldeRio.ViewModel
         }
 
         /// <summary>
-        /// Reads the rider's realtime entry by App.Id. Coordinates are stored as strings and parsed
-        /// with the current culture. The empty strings written at login make double.Parse throw
+        /// Reads the rider's realtime entry by App.Id. Coordinates are stored as strings, with a
+        /// point for the decimals whatever the device's culture. The empty strings written at login make double.Parse throw
         /// FormatException.
         /// </summary>
         public async Task<Location> GetMapTracking()
@@ -178,7 +179,7 @@ namespace WeldeRio.ViewModel
             rider.Id = App.Id;
           var currentLocation = new Location();
             var riderLocation = await _riderRealtimeRepository.GetAsync(rider, App.IdToken);
-            return new Location(double.Parse(riderLocation.Latitude), double.Parse(riderLocation.Longitude));
+            return new Location(double.Parse(riderLocation.Latitude, CultureInfo.InvariantCulture), double.Parse(riderLocation.Longitude, CultureInfo.InvariantCulture));
         }
         /// <summary>
         /// Returns the decoded overview polyline of the first route only, or null when the response

@@ -212,9 +212,14 @@ namespace WeldeRio.ViewModel
             try
             {
                 MinimunLenght = 8;
+                var check = false;
                 // Needs at least 9 non-blank characters, because the test is Length > 8.
-                Validate(() => !string.IsNullOrWhiteSpace(Text) && Text.Length > MinimunLenght,
+                Validate(() => check = !string.IsNullOrWhiteSpace(Text) && Text.Length > MinimunLenght,
                     "phone is required.", $"{nameof(PhoneNumberUpdate)}");
+                if (!check)
+                {
+                    return;
+                }
 
                 // businessOwner is one instance created in the constructor. Fields set by earlier
                 // edits in this session are sent again with each update.
@@ -256,7 +261,8 @@ namespace WeldeRio.ViewModel
                 if (check)
                 {
                     businessOwner.Id = App.CurrentUserId;
-                    businessOwner.Password = Text;
+                    // The sign-in service keeps the password; the record holds none.
+                    businessOwner.Password = string.Empty;
 
                     Password = "********";
                     IsEnabled = true;

@@ -239,9 +239,10 @@ namespace WeldeRio.ViewModel
         private async void CreateRiderCommandClicked()
         {
 
-            string userId = await _authService.SignUpEmailAsync(DriversEmail, DriversPassword);
+            string userId = null;
             try
             {
+                userId = await _authService.SignUpEmailAsync(DriversEmail, DriversPassword);
                 if (userId != null)
                 {
                     _rider.Id = userId;
@@ -341,7 +342,9 @@ namespace WeldeRio.ViewModel
             }
             catch (Exception e)
             {
-                Application.Current.MainPage.DisplayAlert("Error", "Email already in use", "ok");
+                // A failure after the sign-in account was made is not a taken email.
+                AnalyticsService.TrackError(e);
+                Application.Current.MainPage.DisplayAlert("Error", userId == null ? "Email already in use" : "Something went wrong, try again", "ok");
 
             }
 
@@ -379,9 +382,12 @@ namespace WeldeRio.ViewModel
                     _fileName = photo.FileName;
                     App.RiderPhotoFullPath = photo.FullPath;
                         Stream stream = await photo.OpenReadAsync();
+                        var photoBytes = new MemoryStream();
+                        await stream.CopyToAsync(photoBytes);
 
-                        RiderPhoto = ImageSource.FromStream(() => stream);
-                        App.RiderProfilePhoto = ImageSource.FromStream(() => stream);
+                        // Each image reads its own stream over the photo, so both show it.
+                        RiderPhoto = ImageSource.FromStream(() => new MemoryStream(photoBytes.ToArray()));
+                        App.RiderProfilePhoto = ImageSource.FromStream(() => new MemoryStream(photoBytes.ToArray()));
 
                         var Name = App.BusinessRegName.ToLower();
 
@@ -397,10 +403,10 @@ namespace WeldeRio.ViewModel
 
         private async void Capture()
         {
-            var photo = await MediaPicker.CapturePhotoAsync();
-
             try
             {
+                var photo = await MediaPicker.CapturePhotoAsync();
+
                 if (photo != null)
                 {
 
@@ -408,9 +414,12 @@ namespace WeldeRio.ViewModel
                     App.RiderPhotoFullPath = photo.FullPath;
 
                     Stream stream = await photo.OpenReadAsync();
+                    var photoBytes = new MemoryStream();
+                    await stream.CopyToAsync(photoBytes);
 
-                    RiderPhoto = ImageSource.FromStream(() => stream);
-                    App.RiderProfilePhoto = ImageSource.FromStream(() => stream);
+                    // Each image reads its own stream over the photo, so both show it.
+                    RiderPhoto = ImageSource.FromStream(() => new MemoryStream(photoBytes.ToArray()));
+                    App.RiderProfilePhoto = ImageSource.FromStream(() => new MemoryStream(photoBytes.ToArray()));
 
                     var Name = App.BusinessRegName.ToLower();
 

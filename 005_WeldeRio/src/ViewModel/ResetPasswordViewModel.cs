@@ -70,7 +70,8 @@ namespace WeldeRio.ViewModel
 		    _authService = authService;
             GobackCommand = new Command(BackArrowCommandClicked);
             SendInstructionsCommand = new Command(ResetPassword); 
-            Environment.SetEnvironmentVariable("IxmeNex", "SENDGRID_API_KEY_PLACEHOLDER");
+            // The mail service's key is the "IxmeNex" setting; a placeholder stands in when it is unset.
+            Environment.SetEnvironmentVariable("IxmeNex", Environment.GetEnvironmentVariable("IxmeNex") ?? "SENDGRID_API_KEY_PLACEHOLDER");
         }
 
 	    

@@ -288,8 +288,9 @@ namespace WeldeRio.ViewModel
         {
             try
             {
-                string accountSId = "TWILIO_ACCOUNT_SID_PLACEHOLDER";
-                string authToken = "TWILIO_AUTH_TOKEN_PLACEHOLDER";
+                // The account's keys come from the settings; the values here are placeholders.
+                string accountSId = Environment.GetEnvironmentVariable("TWILIO_ACCOUNT_SID") ?? "TWILIO_ACCOUNT_SID_PLACEHOLDER";
+                string authToken = Environment.GetEnvironmentVariable("TWILIO_AUTH_TOKEN") ?? "TWILIO_AUTH_TOKEN_PLACEHOLDER";
                 TwilioClient.Init(accountSId, authToken);
                 TwilioClient.SetRestClient(ServiceAddress.Twilio(accountSId, authToken));
 
@@ -340,7 +341,8 @@ namespace WeldeRio.ViewModel
             if (check)
             {
                 rider.Id = App.CurrentUserId;
-                rider.Password = Text;
+                // The sign-in service keeps the password; the record holds none.
+                rider.Password = string.Empty;
                 Password = "********";
                 IsEnabled = true;
             }

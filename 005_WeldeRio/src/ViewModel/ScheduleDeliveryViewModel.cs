@@ -10,6 +10,7 @@ namespace WeldeRio.ViewModel
     using WeldeRio.ViewModel.Base;
     using WeldeRio.Views;
     using System;
+    using System.Globalization;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
@@ -121,13 +122,10 @@ namespace WeldeRio.ViewModel
             _pushNotificationService = new PushNotificationService();
             _orderRealtimeRepository = orderRealtimeRepository ?? throw new ArgumentNullException(nameof(orderRealtimeRepository));
 
-            // Queued to the main thread, so it can run before or after the orders below are
-            // loaded. The null check covers the case where TempOrders does not exist yet.
-            this.CheckPushMessage();
             PickupBgColor = Color.FromHex("#E54433");
             TempOrders = new ObservableCollection<TempOrder>();
             // Async void that awaits a location lookup first, so TempOrders fills only after the
-            // constructor has returned.
+            // constructor has returned; a pending cancellation is checked once they are loaded.
             GetTempOrders();
             DropOffHistory = new ObservableCollection<TempOrder>();
 
@@ -183,7 +181,7 @@ namespace WeldeRio.ViewModel
                     DestPointLat = temporaryOrder.SenderLatitude;
                     DestPointLng = temporaryOrder.SenderLongitude;
                     Address = temporaryOrder.SenderStreet;
-                    App.SenderPosition = new Position(Double.Parse(DestPointLat), Double.Parse(DestPointLng));
+                    App.SenderPosition = new Position(Double.Parse(DestPointLat, CultureInfo.InvariantCulture), Double.Parse(DestPointLng, CultureInfo.InvariantCulture));
                 }
             }
             catch (Exception)
@@ -229,15 +227,17 @@ namespace WeldeRio.ViewModel
                         BackgroundColor = Color.Black,
                         Selected = false
                     });
-                    // Overwritten on every pass, so after the loop it holds only the last order's
-                    // charge and creation time.
-                    _earningsDetails.Earning = order.ServicesCharge;
+                    // Each order's charge adds to the earning; the date is the last order's.
+                    _earningsDetails.Earning = (decimal.Parse(_earningsDetails.Earning ?? "0", CultureInfo.InvariantCulture)
+                        + decimal.Parse(order.ServicesCharge, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                     _earningsDetails.DateEarned = order.CreationDateTime; 
                 }
                     
             }
             catch (Exception)
             {}
+
+            this.CheckPushMessage();
         }
         
         /// <summary>

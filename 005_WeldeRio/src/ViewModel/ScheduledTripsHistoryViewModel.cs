@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -85,7 +86,7 @@ namespace WeldeRio.ViewModel
                     DestPointLat = code.SenderLatitude;
                     DestPointLng = code.SenderLongitude;
                     Address = code.SenderStreet;
-                    App.SenderPosition = new Position(Double.Parse(DestPointLat), Double.Parse(DestPointLng));
+                    App.SenderPosition = new Position(Double.Parse(DestPointLat, CultureInfo.InvariantCulture), Double.Parse(DestPointLng, CultureInfo.InvariantCulture));
                 }
 
                 int count = 0;
@@ -123,9 +124,9 @@ namespace WeldeRio.ViewModel
                 }
 
             }
-            catch (Exception)
+            catch (Exception e)
             {
-
+                AnalyticsService.TrackError(e);
             }
         }
         public async void ExecuteSelectedDropOff()
@@ -141,19 +142,27 @@ namespace WeldeRio.ViewModel
                 DestPointLat = TempOrders[index].ReceiverLatitude;
                 DestPointLng = TempOrders[index].ReceiverLongitude;
 
-                var location = new Location(Double.Parse(DestPointLat), Double.Parse(DestPointLng));
-                if (await Launcher.CanOpenAsync("comgooglemaps://"))
+                try
                 {
-                    await Launcher.OpenAsync("comgooglemaps://?q=" + DestPointLat + "," + DestPointLng + "(" + Address + ")");
-                }
-                else
-                {
-                    var options = new MapLaunchOptions
+                    var location = new Location(Double.Parse(DestPointLat, CultureInfo.InvariantCulture), Double.Parse(DestPointLng, CultureInfo.InvariantCulture));
+                    if (await Launcher.CanOpenAsync("comgooglemaps://"))
                     {
-                        NavigationMode = NavigationMode.Driving,
-                        Name = Address
-                    };
-                    await Xamarin.Essentials.Map.OpenAsync(location, options);
+                        await Launcher.OpenAsync("comgooglemaps://?q=" + DestPointLat + "," + DestPointLng + "(" + Address + ")");
+                    }
+                    else
+                    {
+                        var options = new MapLaunchOptions
+                        {
+                            NavigationMode = NavigationMode.Driving,
+                            Name = Address
+                        };
+                        await Xamarin.Essentials.Map.OpenAsync(location, options);
+                    }
+                }
+                catch (Exception e)
+                {
+                    // A drop-off without a readable position: no map to open.
+                    AnalyticsService.TrackError(e);
                 }
             }
 

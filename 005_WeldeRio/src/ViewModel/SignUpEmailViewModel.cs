@@ -100,6 +100,7 @@ namespace WeldeRio.ViewModel
 
                 }, "Email must be provided.", nameof(Email));
                 OnPropertyChanged(nameof(Email));
+                SignUpCommand.ChangeCanExecute();
             }
         }
         public string MyrecentOTP { get; set; }
@@ -191,7 +192,8 @@ namespace WeldeRio.ViewModel
             BankList = new ObservableCollection<BanksAndNubanNumberNumber>();
 
             GetUsreType();
-            Environment.SetEnvironmentVariable("IxmeNex", "YOUR_SENDGRID_API_KEY");
+            // The mail service's key is the "IxmeNex" setting; a placeholder stands in when it is unset.
+            Environment.SetEnvironmentVariable("IxmeNex", Environment.GetEnvironmentVariable("IxmeNex") ?? "YOUR_SENDGRID_API_KEY");
         }
         private bool CanSave()
         {
@@ -206,7 +208,8 @@ namespace WeldeRio.ViewModel
             _businessOwner.LastName = LastName;
             _businessOwner.EmailAddress = Email;
             _businessOwner.BrandName = BrandName;
-            _businessOwner.Password = Password;
+            // The sign-in service keeps the password; the record holds none.
+            _businessOwner.Password = string.Empty;
             _businessOwner.FullName = FirstName + " " + LastName;
             _businessOwner.UserType = UserTypes.BusinessOwners;
             _businessOwner.ReferralCode = ReferralCode;
@@ -286,7 +289,8 @@ namespace WeldeRio.ViewModel
                             if (emailverified == false)
                             {
                                 var valueverified = await Application.Current.MainPage.Navigation.ShowPopupAsync(new VerifyOtp());
-                                emailverified = bool.Parse((string)valueverified);
+                                // Dismissed without a code, the popup gives no result: not verified.
+                                emailverified = bool.TryParse((string)valueverified, out var verified) && verified;
                             }
 
                             if (emailverified)
@@ -298,6 +302,11 @@ namespace WeldeRio.ViewModel
                                 await _businessOwnerRepository.CreateAsync(_businessOwner);
                                 Preferences.Set("UserID", $"{App.CurrentUserId}");
                                 await Navigation.NavigateTo<InformationPageViewModel, BusinessOwners>(_businessOwner);
+                            }
+                            else
+                            {
+                                // Not verified: the busy overlay goes, and the form is shown again.
+                                await Navigation.GoBack();
                             }
                         }
                     }

@@ -4,6 +4,7 @@ using WeldeRio.ViewModel.Base;
 using Plugin.FirebasePushNotification;
 using Rg.Plugins.Popup.Services;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -448,8 +449,8 @@ namespace WeldeRio.ViewModel
                 {
                     Id = App.CurrentUserId,
                     DeviceToken = CrossFirebasePushNotification.Current.Token ?? "",
-                    Latitude = Latitude.ToString(),
-                    Longitude = Longitude.ToString(),
+                    Latitude = Latitude.ToString(CultureInfo.InvariantCulture),
+                    Longitude = Longitude.ToString(CultureInfo.InvariantCulture),
                     AdministrativeLevel1 = App.AdministrativeLevel1,
                     OnAJob = false,
                     TransportType = App.TransportType
@@ -472,8 +473,8 @@ namespace WeldeRio.ViewModel
                 {
                     Id = App.CurrentUserId,
                     DeviceToken = CrossFirebasePushNotification.Current.Token ?? "",
-                    Latitude = Latitude.ToString(),
-                    Longitude = Longitude.ToString(),
+                    Latitude = Latitude.ToString(CultureInfo.InvariantCulture),
+                    Longitude = Longitude.ToString(CultureInfo.InvariantCulture),
                     AdministrativeLevel1 = App.AdministrativeLevel1,
                     TransportType=App.TransportType,
                     OnAJob = true

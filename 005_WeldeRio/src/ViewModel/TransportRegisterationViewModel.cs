@@ -248,29 +248,40 @@ namespace WeldeRio.ViewModel
         {
             await Application.Current.MainPage.Navigation.PushAsync(new BusyOverlay());
 
-            _rider.Id = App.CurrentUserId;
-            _rider.DriversLicense = DriversLicenseNumber;
-            _rider.VehicleImage = FolderPathRiderCarPhoto;
-            _rider.DriversLicenseFrontImage = DriversLicenceFileNameFront;
-            _rider.DriversLicenseBackImage = DriversLicenceFileNameBack;
-            _rider.FuelType = SelectedFuelType;
-            _rider.YearOfManufacture = DateOfManufacture;
-            _rider.DateOfRegistration = DateOfRegistration;
-            _rider.TransportRegisterationNumber = CarRegNumber;
-            _rider.Owner = App.BusinessRegName;
-
-
-            var documents = new List<string>() { App.RiderCarImageFullPath, App.RiderLicenseFrontFullPath, App.RiderLicenseBackFullPath };
-            
-            await _riderRepository.UploadDocuments(_rider, documents);
-
-            var result = await _riderRepository.UpdateAsync(_rider);
-
-            if (result != null)
+            try
             {
-                await Navigation.GoBack();
+                _rider.Id = App.CurrentUserId;
+                _rider.DriversLicense = DriversLicenseNumber;
+                _rider.VehicleImage = FolderPathRiderCarPhoto;
+                _rider.DriversLicenseFrontImage = DriversLicenceFileNameFront;
+                _rider.DriversLicenseBackImage = DriversLicenceFileNameBack;
+                _rider.FuelType = SelectedFuelType;
+                _rider.YearOfManufacture = DateOfManufacture;
+                _rider.DateOfRegistration = DateOfRegistration;
+                _rider.TransportRegisterationNumber = CarRegNumber;
+                _rider.Owner = App.BusinessRegName;
+
+
+                var documents = new List<string>() { App.RiderCarImageFullPath, App.RiderLicenseFrontFullPath, App.RiderLicenseBackFullPath };
+            
+                await _riderRepository.UploadDocuments(_rider, documents);
+
+                var result = await _riderRepository.UpdateAsync(_rider);
+
+                if (result != null)
+                {
+                    await Navigation.GoBack();
+                    return;
+                }
+            }
+            catch (Exception ex)
+            {
+                AnalyticsService.TrackError(ex);
             }
 
+            // Not saved: the busy overlay goes, and the rider is told.
+            await Navigation.GoBack();
+            await Application.Current.MainPage.DisplayAlert("Error", "Transport details not saved, try again", "ok");
         }
 
         private void GobackClicked()

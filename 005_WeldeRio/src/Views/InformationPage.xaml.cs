@@ -302,12 +302,9 @@ namespace WeldeRio.Views
 
         async void Capture()
         {
-            // Called outside the try block, so an exception from the capture is not handled by the
-            // catch below.
-            var photo = await MediaPicker.CapturePhotoAsync();
-
             try
             {
+                var photo = await MediaPicker.CapturePhotoAsync();
                 if (photo != null)
                 {
                     FileLogo = photo.FileName;
@@ -339,11 +336,12 @@ namespace WeldeRio.Views
                     FileTypes = FilePickerFileType.Pdf,
                     PickerTitle = "Pick a File"
                 });
-                // A picked PDF logo updates the name and labels but does not set App.LogoFilePath
-                // or App.UserLogo, so those keep their previous values.
+                // A picked PDF logo replaces an earlier logo's file and image too.
                 if (file != null)
                 {
                     FileLogo = file.FileName;
+                    App.LogoFilePath = file.FullPath;
+                    App.UserLogo = ImageSource.FromFile(file.FullPath);
                     logolabel.Text = FileLogo;
                     logolabel.TextColor = Color.Black;
                     uploadlogo.Text = "Replace";

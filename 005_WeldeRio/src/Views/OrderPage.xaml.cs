@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -46,9 +47,9 @@ namespace WeldeRio.Views
             double latitude = Locationcurr.Latitude;
             double longitude = Locationcurr.Longitude;
 
-            double latitudedrop = double.Parse(_viewModel.DestPointLat);
-            double longitudedrop = double.Parse(_viewModel.DestPointLng);
-            var FullDirection = await _viewModel.Direction(latitude.ToString(), longitude.ToString(), latitudedrop.ToString(), longitudedrop.ToString());
+            double latitudedrop = double.Parse(_viewModel.DestPointLat, CultureInfo.InvariantCulture);
+            double longitudedrop = double.Parse(_viewModel.DestPointLng, CultureInfo.InvariantCulture);
+            var FullDirection = await _viewModel.Direction(latitude.ToString(CultureInfo.InvariantCulture), longitude.ToString(CultureInfo.InvariantCulture), latitudedrop.ToString(CultureInfo.InvariantCulture), longitudedrop.ToString(CultureInfo.InvariantCulture));
             var pathcontent = FullDirection;
             map.Polylines.Clear();
 

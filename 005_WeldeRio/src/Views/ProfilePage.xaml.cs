@@ -44,11 +44,11 @@ namespace WeldeRio.Views
 
         void CloseEdit()
         {
+            // Slides back down from 0 to 300, then hides the grid, unless opened again meanwhile.
             UpdateView.Animate("anim", input =>
             {
                 UpdateView.TranslationY = input;
-            }, 300, 0, 16, 300, Easing.CubicInOut);
-            UpdateGrid.IsVisible = false;
+            }, 0, 300, 16, 300, Easing.CubicInOut, (value, cancelled) => UpdateGrid.IsVisible = cancelled);
         }
 
         void UpdateClicked(object sender, System.EventArgs e)

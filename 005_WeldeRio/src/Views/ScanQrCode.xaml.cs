@@ -78,7 +78,8 @@ namespace WeldeRio.Views
             // the page.
             if (InputGrid.IsVisible)
             {
-                InputGrid.IsVisible = false;
+                // Back to the "Normal" state, which hides the grid, so "Selected" shows it again.
+                VisualStateManager.GoToState(InputGrid, "Normal");
                 ScanGrid.IsVisible = true;
             }
             else

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using WeldeRio.Models;
 using WeldeRio.ViewModel;
@@ -97,22 +98,30 @@ namespace WeldeRio.Views
 
         async void GoogleMaps()
         {
-            var origin = await _viewModel.GetCurrentLocation();
-            var startLat = origin.Latitude;
-            var startLng = origin.Longitude;
-            var endLat = double.Parse(_viewModel.DestPointLat);
-            var endLng = double.Parse(_viewModel.DestPointLng);
-            var destination = new Location(endLat, endLng);
-                 if (Device.RuntimePlatform == "iOS")
+            try
             {
-                 // Only the destination and the address label are sent, so the maps app routes
-                 // from the device's own position. Platforms other than iOS and Android open
-                 // nothing.
-                 await Launcher.OpenAsync($"http://maps.apple.com/?daddr={endLat},{endLng}({_viewModel.Address})");
+                var origin = await _viewModel.GetCurrentLocation();
+                var startLat = origin.Latitude;
+                var startLng = origin.Longitude;
+                var endLat = double.Parse(_viewModel.DestPointLat, CultureInfo.InvariantCulture);
+                var endLng = double.Parse(_viewModel.DestPointLng, CultureInfo.InvariantCulture);
+                var destination = new Location(endLat, endLng);
+                     if (Device.RuntimePlatform == "iOS")
+                {
+                     // Only the destination and the address label are sent, so the maps app routes
+                     // from the device's own position. Platforms other than iOS and Android open
+                     // nothing.
+                     await Launcher.OpenAsync(FormattableString.Invariant($"http://maps.apple.com/?daddr={endLat},{endLng}({_viewModel.Address})"));
+                }
+                else if (Device.RuntimePlatform == "Android")
+                {
+                     await Launcher.OpenAsync(FormattableString.Invariant($"http://maps.google.com/?daddr={endLat},{endLng}({_viewModel.Address})"));
+                }
             }
-            else if (Device.RuntimePlatform == "Android")
+            catch (Exception ex)
             {
-                 await Launcher.OpenAsync($"http://maps.google.com/?daddr={endLat},{endLng}({_viewModel.Address})");
+                // No destination yet, or no fix: nothing to open.
+                _viewModel.TrackError(ex);
             }
         }
 
@@ -126,9 +135,9 @@ namespace WeldeRio.Views
             var origin = await _viewModel.GetCurrentLocation();
             var startLat = origin.Latitude;
             var startLng = origin.Longitude;
-            var endLat= double.Parse(_viewModel.DestPointLat);
-            var endLng = double.Parse(_viewModel.DestPointLng);
-            var path = await  _viewModel.Direction(startLat.ToString(), startLng.ToString(),endLat.ToString(),endLng.ToString());
+            var endLat= double.Parse(_viewModel.DestPointLat, CultureInfo.InvariantCulture);
+            var endLng = double.Parse(_viewModel.DestPointLng, CultureInfo.InvariantCulture);
+            var path = await  _viewModel.Direction(startLat.ToString(CultureInfo.InvariantCulture), startLng.ToString(CultureInfo.InvariantCulture),endLat.ToString(CultureInfo.InvariantCulture),endLng.ToString(CultureInfo.InvariantCulture));
             // Only the current route is kept on the map.
             map.Polylines.Clear();
             var polylineOptions = new Polyline();
@@ -288,8 +297,8 @@ namespace WeldeRio.Views
                 var origin = await _viewModel.GetCurrentLocation();
                 var startLat = origin.Latitude;
                 var startLng = origin.Longitude;
-                var endLat = double.Parse(_viewModel.DestPointLat);
-                var endLng = double.Parse(_viewModel.DestPointLng);
+                var endLat = double.Parse(_viewModel.DestPointLat, CultureInfo.InvariantCulture);
+                var endLng = double.Parse(_viewModel.DestPointLng, CultureInfo.InvariantCulture);
                 var destination = new Location(endLat, endLng);
                 var driverpointposition = new Position(origin.Latitude, origin.Longitude);
                 var distance = Location.CalculateDistance(origin, destination, DistanceUnits.Kilometers);

@@ -47,7 +47,7 @@ namespace WeldeRio.Views
             {
                 // Google Maps gets the label in the query but no driving mode; the driving options
                 // apply only to the fallback.
-                await Launcher.OpenAsync ($"comgooglemaps://?q={lat},{lng}({"Jane Doe"})");
+                await Launcher.OpenAsync (FormattableString.Invariant ($"comgooglemaps://?q={lat},{lng}({"Jane Doe"})"));
             }
             else
             {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
+using IxmeNex.Services;
 using WeldeRio.ViewModel.Base;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -72,8 +73,9 @@ namespace WeldeRio.Views
             var recipient = _viewModel.PhoneNumber;
             try
             {
-                var smsMessage = new SmsMessage(message, new[] { recipient, "08000000000"});
-                await Sms.ComposeAsync(smsMessage);
+                // The SMS service sends the code to the number entered alone, as the rider's
+                // profile does, so only that phone's owner reads it.
+                await ViewModelLocator.Resolve<IVerify>().VerifyPhoneSms("+234" + recipient.Remove(0, 1), message);
                 _viewModel.MyrecentOTP = randomotp;
             }
             catch (FeatureNotSupportedException ex)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
@@ -331,8 +332,8 @@ namespace WeldeRio.Views
                         {
                             _viewModel.Latitude = location.Latitude;
                             _viewModel.Longitude = location.Longitude;
-                            App.RiderLocationLat = location.Latitude.ToString();
-                            App.RiderLocationLng = location.Longitude.ToString();
+                            App.RiderLocationLat = location.Latitude.ToString(CultureInfo.InvariantCulture);
+                            App.RiderLocationLng = location.Longitude.ToString(CultureInfo.InvariantCulture);
 
                         }
 

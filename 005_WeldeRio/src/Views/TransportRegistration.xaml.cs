@@ -34,7 +34,7 @@ namespace WeldeRio.Views
             {
                 var comboBox = selectedFuelType;
 
-                if (comboBox.SelectedIndex >= -1)
+                if (comboBox.SelectedIndex > -1)
                 {
                     // The picker's item string itself is stored as the fuel type, not its index.
                     string selectedValue = comboBox.Items[comboBox.SelectedIndex];
