@@ -88,6 +88,7 @@ namespace WeldeRio.Tests
         {
             App.OrderNum = null;
             App.TempOrderList = null;
+            App.AdministrativeLevel1 = null;
             UserDialogs.ConfirmAnswer = null;
             Geolocation.Location = Ikeja;
             var email = Guid.NewGuid() + "@rider.test";
