@@ -366,14 +366,14 @@ namespace IxmeNex.Repository.AWS
                     var sender = document["SenderInfo"].AsDocument();
                     DeliveryInfo deliveryInfo = new DeliveryInfo
                     {
-                        PhoneNumber = sender.ContainsKey("PhoneNumber") ? (string)sender["PhoneNumber"] : null,
-                        Street = sender.ContainsKey("Street") ? (string)sender["Street"] : null,
-                        BarcodeId = sender.ContainsKey("BarcodeId") ? (string)sender["BarcodeId"] : null,
-                        ItemDescription = sender.ContainsKey("ItemDescription") ? (string)sender["ItemDescription"] : null,
-                        Name = sender.ContainsKey("Name") ? (string)sender["Name"] : null,
-                        LandmarkOrHouseDetails = sender.ContainsKey("LandmarkOrHouseDetails") ? (string)sender["LandmarkOrHouseDetails"] : null,
-                        Latitude = sender.ContainsKey("Latitude") ? (string)sender["Latitude"] : null,
-                        Longitude = sender.ContainsKey("Longitude") ? (string)sender["Longitude"] : null,
+                        PhoneNumber = Present(sender, "PhoneNumber"),
+                        Street = Present(sender, "Street"),
+                        BarcodeId = Present(sender, "BarcodeId"),
+                        ItemDescription = Present(sender, "ItemDescription"),
+                        Name = Present(sender, "Name"),
+                        LandmarkOrHouseDetails = Present(sender, "LandmarkOrHouseDetails"),
+                        Latitude = Present(sender, "Latitude"),
+                        Longitude = Present(sender, "Longitude"),
                     };
                     model.SenderInfo = deliveryInfo;
                 }
@@ -389,14 +389,14 @@ namespace IxmeNex.Repository.AWS
                         {
                             DeliveryInfo deliveryInfo = new DeliveryInfo
                             {
-                                PhoneNumber = doc.ContainsKey("PhoneNumber") ? (string)doc["PhoneNumber"] : null,
-                                Street = doc.ContainsKey("Street") ? (string)doc["Street"] : null,
-                                BarcodeId = doc.ContainsKey("BarcodeId") ? (string)doc["BarcodeId"] : null,
-                                ItemDescription = doc.ContainsKey("ItemDescription") ? (string)doc["ItemDescription"] : null,
-                                Name = doc.ContainsKey("Name") ? (string)doc["Name"] : null,
-                                LandmarkOrHouseDetails = doc.ContainsKey("LandmarkOrHouseDetails") ? (string)doc["LandmarkOrHouseDetails"] : null,
-                                Latitude = doc.ContainsKey("Latitude") ? (string)doc["Latitude"] : null,
-                                Longitude = doc.ContainsKey("Longitude") ? (string)doc["Longitude"] : null,
+                                PhoneNumber = Present(doc, "PhoneNumber"),
+                                Street = Present(doc, "Street"),
+                                BarcodeId = Present(doc, "BarcodeId"),
+                                ItemDescription = Present(doc, "ItemDescription"),
+                                Name = Present(doc, "Name"),
+                                LandmarkOrHouseDetails = Present(doc, "LandmarkOrHouseDetails"),
+                                Latitude = Present(doc, "Latitude"),
+                                Longitude = Present(doc, "Longitude"),
                             };
                             // Receivers are appended to the list the new Order already holds, in
                             // the stored order.
@@ -551,5 +551,10 @@ namespace IxmeNex.Repository.AWS
             }
             return orders;
         }
+
+        /// <summary>
+        /// A delivery field as stored, or null where it was left out.
+        /// </summary>
+        static string Present(Document doc, string key) => doc.ContainsKey(key) ? (string)doc[key] : null;
     }
 }

@@ -346,13 +346,14 @@ namespace WeldeRio.Tests
 
             var rows = Find<StackLayout>("collection");
             Until(() => rows.Children.Count == 2, "both drop-offs listed");
-            Tap(Descendants<Label>(rows).First(l => l.GestureRecognizers.Count > 0 && l.FormattedText?.ToString().Contains("Herbert Macaulay Way") == true));
+            var herbert = Descendants<Label>(rows).First(l => l.GestureRecognizers.Count > 0 && l.FormattedText?.ToString().Contains("Herbert Macaulay Way") == true);
+            Tap(herbert);
 
             Until(() => Launcher.Opened.Contains("comgooglemaps://?q=6.5095,3.3711(Herbert Macaulay Way)"), "the map opened on that drop-off");
             // Without that maps app, the phone's own opens at the drop-off.
             Launcher.CanOpen = false;
             var opened = Xamarin.Essentials.Map.Opened.Count;
-            Tap(Descendants<Label>(rows).First(l => l.GestureRecognizers.Count > 0 && l.FormattedText?.ToString().Contains("Herbert Macaulay Way") == true));
+            Tap(herbert);
             Until(() => Xamarin.Essentials.Map.Opened.Count > opened, "the map opened");
             Assert.Equal((6.5095, 3.3711), (Xamarin.Essentials.Map.Opened.Last().Location.Latitude, Xamarin.Essentials.Map.Opened.Last().Location.Longitude));
             Launcher.CanOpen = true;
