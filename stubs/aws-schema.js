@@ -1,5 +1,5 @@
 // Stands in for the AWS console's table setup: creates each table of
-// 001_IxmeNexRepositoryAWS/schema.json that the DynamoDB endpoint (dynalite) lacks.
+// IxmeNex.Repository.AWS/schema.json that the DynamoDB endpoint (dynalite) lacks.
 //   node aws-schema.js <schema.json> <endpoint url>
 const fs = require('fs');
 const http = require('http');
