@@ -5,7 +5,6 @@ using Amazon.DynamoDBv2.DataModel;
 using Amazon.DynamoDBv2.DocumentModel;
 using Amazon.Runtime;
 using Amazon.S3;
-using Amazon.S3.Transfer;
 using IxmeNex.Repository.AWS.Constants;
 
 namespace IxmeNex.Repository.AWS
@@ -31,7 +30,6 @@ namespace IxmeNex.Repository.AWS
             this.context = new DynamoDBContext(this.client);
 
             this.s3Client = new AmazonS3Client(AppConstants.Credentials, RegionEndpoint.USEast2);
-            var transferUtility = new TransferUtility(this.s3Client);
         }
 
         public AmazonDynamoDBClient GetAmazonDynamoDBClient()

@@ -50,7 +50,7 @@ namespace IxmeNex.Repository.AWS
                 Prefix = folderPath
             };
 
-            var response = await base._aWSConfiguration.GetS3Client().ListObjectsAsync(request);
+            await base._aWSConfiguration.GetS3Client().ListObjectsAsync(request);
 
             return model;
         }
@@ -153,9 +153,9 @@ namespace IxmeNex.Repository.AWS
             if (model.NumberOfRiders != null)
                 user["NumberOfRiders"] = model.NumberOfRiders;
 
-            var reps = new PutItemOperationConfig { ReturnValues = Amazon.DynamoDBv2.DocumentModel.ReturnValues.AllOldAttributes };
+            var config = new PutItemOperationConfig { ReturnValues = Amazon.DynamoDBv2.DocumentModel.ReturnValues.AllOldAttributes };
 
-            await this.table.PutItemAsync(user, reps);
+            await this.table.PutItemAsync(user, config);
 
             return model;
         }
@@ -176,9 +176,9 @@ namespace IxmeNex.Repository.AWS
                     doc[key] = jsonDict[key];
             }
 
-            var reps = new UpdateItemOperationConfig { ReturnValues = Amazon.DynamoDBv2.DocumentModel.ReturnValues.AllNewAttributes };
+            var config = new UpdateItemOperationConfig { ReturnValues = Amazon.DynamoDBv2.DocumentModel.ReturnValues.AllNewAttributes };
 
-            await table.UpdateItemAsync(doc, reps);
+            await table.UpdateItemAsync(doc, config);
 
             return model;
         }

@@ -35,21 +35,21 @@ namespace IxmeNex.Repository.AWS
             {
                 foreach (var riderDetail in model.RiderDetailsList)
                 {
-                    var mainDoc = new Amazon.DynamoDBv2.DocumentModel.Document();
-                    mainDoc.Add("RiderActive", riderDetail.RiderActive);
-                    mainDoc.Add("RiderId", riderDetail.RiderId);
-                    mainDoc.Add("RiderPhone", riderDetail.RiderPhone);
-                    mainDoc.Add("RiderPhoto", riderDetail.RiderPhoto);
-                    mainDoc.Add("RiderFirstName", riderDetail.RiderFirstName);
-                    mainDoc.Add("RiderLastName", riderDetail.RiderLastName);
-                    docList.Add(mainDoc);
+                    var riderDocument = new Amazon.DynamoDBv2.DocumentModel.Document();
+                    riderDocument.Add("RiderActive", riderDetail.RiderActive);
+                    riderDocument.Add("RiderId", riderDetail.RiderId);
+                    riderDocument.Add("RiderPhone", riderDetail.RiderPhone);
+                    riderDocument.Add("RiderPhoto", riderDetail.RiderPhoto);
+                    riderDocument.Add("RiderFirstName", riderDetail.RiderFirstName);
+                    riderDocument.Add("RiderLastName", riderDetail.RiderLastName);
+                    docList.Add(riderDocument);
                 }
 
                 document.Add("RiderDetailsList", docList);
             }
 
-            var reps = new PutItemOperationConfig { ReturnValues = Amazon.DynamoDBv2.DocumentModel.ReturnValues.AllOldAttributes };
-            await this.table.PutItemAsync(document, reps);
+            var config = new PutItemOperationConfig { ReturnValues = Amazon.DynamoDBv2.DocumentModel.ReturnValues.AllOldAttributes };
+            await this.table.PutItemAsync(document, config);
 
             return model;
         }
@@ -65,18 +65,18 @@ namespace IxmeNex.Repository.AWS
             foreach (var item in model.RiderDetailsList)
             {
                 Dictionary<string, string> jsonDict = JObject.FromObject(item).ToObject<Dictionary<string, string>>();
-                var mainDoc = new Amazon.DynamoDBv2.DocumentModel.Document();
+                var riderDocument = new Amazon.DynamoDBv2.DocumentModel.Document();
                 foreach (var key in jsonDict.Keys)
                 {
-                    mainDoc.Add(key, jsonDict[key]);
+                    riderDocument.Add(key, jsonDict[key]);
                 }
 
                 if (!document["RiderDetailsList"].AsListOfDocument().Any(stored => stored.ContainsKey("RiderId") && (string)stored["RiderId"] == item.RiderId))
-                    document["RiderDetailsList"].AsDynamoDBList().Add(mainDoc);
+                    document["RiderDetailsList"].AsDynamoDBList().Add(riderDocument);
             }
-            var reps = new UpdateItemOperationConfig { ReturnValues = Amazon.DynamoDBv2.DocumentModel.ReturnValues.AllNewAttributes };
+            var config = new UpdateItemOperationConfig { ReturnValues = Amazon.DynamoDBv2.DocumentModel.ReturnValues.AllNewAttributes };
 
-            await table.UpdateItemAsync(document, reps);
+            await table.UpdateItemAsync(document, config);
 
             return model;
         }
@@ -102,16 +102,16 @@ namespace IxmeNex.Repository.AWS
                 {
                     List<RiderDetails> riderDetails = new List<RiderDetails>();
 
-                    foreach (var l in doc["RiderDetailsList"].AsListOfDocument())
+                    foreach (var riderDocument in doc["RiderDetailsList"].AsListOfDocument())
                     {
                         var riderDetail = new RiderDetails()
                         {
-                            RiderActive = l["RiderActive"],
-                            RiderId = l["RiderId"],
-                            RiderPhoto = l["RiderPhoto"],
-                            RiderFirstName = l["RiderFirstName"],
-                            RiderLastName = l["RiderLastName"],
-                            RiderPhone = l["RiderPhone"]
+                            RiderActive = riderDocument["RiderActive"],
+                            RiderId = riderDocument["RiderId"],
+                            RiderPhoto = riderDocument["RiderPhoto"],
+                            RiderFirstName = riderDocument["RiderFirstName"],
+                            RiderLastName = riderDocument["RiderLastName"],
+                            RiderPhone = riderDocument["RiderPhone"]
                         };
                         riderDetails.Add(riderDetail);
                     }

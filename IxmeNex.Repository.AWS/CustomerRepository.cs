@@ -92,7 +92,7 @@ namespace IxmeNex.Repository.AWS
                 Prefix = folderPath
             };
 
-            var response = await _aWSConfiguration.GetS3Client().ListObjectsAsync(request);
+            await _aWSConfiguration.GetS3Client().ListObjectsAsync(request);
 
             return model;
         }
@@ -166,12 +166,12 @@ namespace IxmeNex.Repository.AWS
                 }
                 jObj.Remove(nested);
             }
-            var dictional = jObj.ToObject<Dictionary<string, string>>();
-            foreach (var key in dictional.Keys)
+            var attributes = jObj.ToObject<Dictionary<string, string>>();
+            foreach (var key in attributes.Keys)
             {
-                if (dictional[key] != null)
+                if (attributes[key] != null)
                 {
-                    item[key] = dictional[key];
+                    item[key] = attributes[key];
                 }
             }
 

@@ -65,15 +65,15 @@ namespace IxmeNex.Repository.AWS
             // The model may hold the stored details too: only a detail not stored yet is added.
             foreach (var earningDetail in model.EarningDetailsList ?? new List<EarningDetails>())
             {
-                JObject jObjSub = JObject.FromObject(earningDetail);
-                var dictionalSub = jObjSub.ToObject<Dictionary<string, string>>();
+                JObject earningDetailJson = JObject.FromObject(earningDetail);
+                var earningDetailFields = earningDetailJson.ToObject<Dictionary<string, string>>();
                 var earningDetailDocument = new Document();
 
-                foreach (var key in dictionalSub.Keys)
+                foreach (var key in earningDetailFields.Keys)
                 {
-                    earningDetailDocument.Add(key, dictionalSub[key]);
+                    earningDetailDocument.Add(key, earningDetailFields[key]);
                 }
-                if (!item["EarningDetailsList"].AsListOfDocument().Any(stored => JToken.DeepEquals(JObject.Parse(stored.ToJson()), jObjSub)))
+                if (!item["EarningDetailsList"].AsListOfDocument().Any(stored => JToken.DeepEquals(JObject.Parse(stored.ToJson()), earningDetailJson)))
                     item["EarningDetailsList"].AsDynamoDBList().Add(earningDetailDocument);
             }
 

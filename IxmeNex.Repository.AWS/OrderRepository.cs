@@ -108,52 +108,52 @@ namespace IxmeNex.Repository.AWS
             // The sender is nested as a map.
             if (model.SenderInfo != null)
             {
-                Document docq = new Document();
-                docq.Add("Latitude", model.SenderInfo.Latitude);
-                docq.Add("Longitude", model.SenderInfo.Longitude);
-                docq.Add("Name", model.SenderInfo.Name);
-                docq.Add("PhoneNumber", model.SenderInfo.PhoneNumber);
-                docq.Add("Street", model.SenderInfo.Street);
-                docq.Add("LandmarkOrHouseDetails", model.SenderInfo.LandmarkOrHouseDetails);
-                docq.Add("BarcodeId", model.SenderInfo.BarcodeId);
-                docq.Add("ItemDescription", model.SenderInfo.ItemDescription);
-                doc.Add("SenderInfo", docq);
+                Document sender = new Document();
+                sender.Add("Latitude", model.SenderInfo.Latitude);
+                sender.Add("Longitude", model.SenderInfo.Longitude);
+                sender.Add("Name", model.SenderInfo.Name);
+                sender.Add("PhoneNumber", model.SenderInfo.PhoneNumber);
+                sender.Add("Street", model.SenderInfo.Street);
+                sender.Add("LandmarkOrHouseDetails", model.SenderInfo.LandmarkOrHouseDetails);
+                sender.Add("BarcodeId", model.SenderInfo.BarcodeId);
+                sender.Add("ItemDescription", model.SenderInfo.ItemDescription);
+                doc.Add("SenderInfo", sender);
             }
             // Receivers are kept as a list of maps in the given order. An empty collection still
             // writes an empty list attribute.
             if (model.ReceiverInfo != null)
             {
-                DynamoDBList drr = new DynamoDBList();
+                DynamoDBList receivers = new DynamoDBList();
                 foreach (DeliveryInfo deliveryInfo in model.ReceiverInfo)
                 {
-                    Document dqr = new Document();
-                    dqr.Add("Name", deliveryInfo.Name);
-                    dqr.Add("PhoneNumber", deliveryInfo.PhoneNumber);
-                    dqr.Add("Street", deliveryInfo.Street);
-                    dqr.Add("LandmarkOrHouseDetails", deliveryInfo.LandmarkOrHouseDetails);
-                    dqr.Add("Latitude", deliveryInfo.Latitude);
-                    dqr.Add("Longitude", deliveryInfo.Longitude);
-                    dqr.Add("BarcodeId", deliveryInfo.BarcodeId);
-                    dqr.Add("ItemDescription", deliveryInfo.ItemDescription);
-                    drr.Add(dqr);
+                    Document receiver = new Document();
+                    receiver.Add("Name", deliveryInfo.Name);
+                    receiver.Add("PhoneNumber", deliveryInfo.PhoneNumber);
+                    receiver.Add("Street", deliveryInfo.Street);
+                    receiver.Add("LandmarkOrHouseDetails", deliveryInfo.LandmarkOrHouseDetails);
+                    receiver.Add("Latitude", deliveryInfo.Latitude);
+                    receiver.Add("Longitude", deliveryInfo.Longitude);
+                    receiver.Add("BarcodeId", deliveryInfo.BarcodeId);
+                    receiver.Add("ItemDescription", deliveryInfo.ItemDescription);
+                    receivers.Add(receiver);
                 }
-                doc.Add("ReceiverInfoList", drr);
+                doc.Add("ReceiverInfoList", receivers);
             }
             // Only the rider's id is kept, under the key "RiderId".
             if (model.RiderInfo != null)
             {
-                Document docq = new Document();
-                docq.Add("RiderId", model.RiderInfo.Id);
-                doc.Add("RiderInfo", docq);
+                Document rider = new Document();
+                rider.Add("RiderId", model.RiderInfo.Id);
+                doc.Add("RiderInfo", rider);
             }
 
             // A put replaces any item with the same key in full. The old attributes are requested,
             // but the input model is returned as passed in.
-            var request = new PutItemOperationConfig
+            var config = new PutItemOperationConfig
             {
                 ReturnValues = ReturnValues.AllOldAttributes
             };
-            var response = await table.PutItemAsync(doc, request);
+            await table.PutItemAsync(doc, config);
             return model;
         }
 
@@ -246,11 +246,11 @@ namespace IxmeNex.Repository.AWS
                 throw;
             }
             // The whole document is sent, so every attribute it holds is written back.
-            var request = new UpdateItemOperationConfig
+            var config = new UpdateItemOperationConfig
             {
                 ReturnValues = ReturnValues.AllNewAttributes
             };
-            var response = await table.UpdateItemAsync(document, request);
+            await table.UpdateItemAsync(document, config);
             return model;
         }
 
@@ -413,10 +413,10 @@ namespace IxmeNex.Repository.AWS
                     if (document["RiderInfo"] != null)
                     {
                         //RiderInfo
-                        var richDoc = document["RiderInfo"].AsDocument();
+                        var riderDocument = document["RiderInfo"].AsDocument();
                         Rider user = new Rider
                         {
-                            Id = (string)richDoc["RiderId"],
+                            Id = (string)riderDocument["RiderId"],
                         };
                         model.RiderInfo = user;
                     }
@@ -518,11 +518,11 @@ namespace IxmeNex.Repository.AWS
 
             var table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Order");
 
-            var unversaioned = new Expression()
+            var condition = new Expression()
             { ExpressionStatement = "ServiceCharge = :val" };
-            unversaioned.ExpressionAttributeValues[":val"] = 10.00;
+            condition.ExpressionAttributeValues[":val"] = 10.00;
 
-            await table.UpdateItemAsync(document, new UpdateItemOperationConfig { ConditionalExpression = unversaioned });
+            await table.UpdateItemAsync(document, new UpdateItemOperationConfig { ConditionalExpression = condition });
         }
 
         /// <summary>
@@ -534,12 +534,12 @@ namespace IxmeNex.Repository.AWS
             // Queries "Order-Index" with CustomerId as the key. A null customerId is sent as an
             // empty string.
             var table = Table.LoadTable(_aWSConfiguration.GetAmazonDynamoDBClient(), "Order");
-            var filter2 = new Expression()
+            var keyExpression = new Expression()
             { ExpressionStatement = "CustomerId = :val2" };
-            filter2.ExpressionAttributeValues[":val2"] = customerId ?? "";
+            keyExpression.ExpressionAttributeValues[":val2"] = customerId ?? "";
 
             var config = new QueryOperationConfig()
-            { IndexName = "Order-Index", KeyExpression = filter2 };
+            { IndexName = "Order-Index", KeyExpression = keyExpression };
             var search = table.Query(config);
 
             Console.WriteLine("ScanAsync: printing query response");

@@ -48,8 +48,8 @@ namespace IxmeNex.Repository.AWS
             var bucket = "ixmenex";
             // Files sit under the lowercased promotion name, so "Summer" and "summer" share one
             // folder, e.g. "summer/documents/a.pdf". A null PromoName throws here.
-            var ids = model.PromoName.ToLower();
-            var folderPath = ids + "/documents";
+            var folderName = model.PromoName.ToLower();
+            var folderPath = folderName + "/documents";
             // Uploads run one after another. A failure stops the rest, and files already sent stay
             // in the bucket.
             foreach (string item in documents)
@@ -75,17 +75,17 @@ namespace IxmeNex.Repository.AWS
         public async Task<Promotions> FetchDocumentList(Promotions model)
         {
             var bucket = "ixmenex";
-            var ids = model.PromoName.ToLower();
+            var folderName = model.PromoName.ToLower();
             // The trailing slash keeps the prefix from also matching keys such as
             // "summer/documentsX". A single list call returns at most 1000 keys.
-            var folderPath = ids + "/documents/";
+            var folderPath = folderName + "/documents/";
             var request = new ListObjectsRequest
             {
                 BucketName = bucket,
                 Prefix = folderPath
             };
 
-            var values = await _aWSConfiguration.GetS3Client().ListObjectsAsync(request);
+            await _aWSConfiguration.GetS3Client().ListObjectsAsync(request);
 
             return model;
         }
@@ -140,8 +140,8 @@ namespace IxmeNex.Repository.AWS
         public async Task<Promotions> DeleteDocument(Promotions model, string filePath)
         {
             var bucket = "ixmenex";
-            var ids = model.PromoName.ToLower();
-            var folderPath = ids + "/documents/";
+            var folderName = model.PromoName.ToLower();
+            var folderPath = folderName + "/documents/";
             var request = new DeleteObjectRequest
             {
                 BucketName = bucket,
@@ -189,13 +189,13 @@ namespace IxmeNex.Repository.AWS
                 doc["PromoExpiryDate"] = model.PromoExpiryDate;
             }
 
-            var request = new PutItemOperationConfig
+            var config = new PutItemOperationConfig
             {
                 ReturnValues = ReturnValues.AllOldAttributes
             };
             // A put replaces any advert with the same Id in full, and the model is returned as
             // passed in.
-            var response = await table.PutItemAsync(doc, request);
+            await table.PutItemAsync(doc, config);
             return model;
         }
 
@@ -224,11 +224,11 @@ namespace IxmeNex.Repository.AWS
                 }
             }
 
-            var request = new UpdateItemOperationConfig
+            var config = new UpdateItemOperationConfig
             {
                 ReturnValues = ReturnValues.AllNewAttributes
             };
-            var response = await table.UpdateItemAsync(document, request);
+            await table.UpdateItemAsync(document, config);
             return model;
         }
 
