@@ -160,29 +160,24 @@ namespace IxmeNex.Repository.FirebaseRealTime
         /// </summary>
         public void GetbyOrderId(TemporaryOrder model, string idtoken)
         {
-            TemporaryOrder newmodel = new TemporaryOrder();
-
             var fClient = new FirebaseClient(Url,
                 new FirebaseOptions
                 {
                     AuthTokenAsyncFactory = () => FromResult(idtoken)
                 });
 
-            var source = model.SenderId;
-
             // AsObservable keeps a live stream that raises one event for each child change under
             // the node. The stream stays open until the repository is disposed.
-            var dispo = fClient.Child(ChildName).AsObservable<TemporaryOrder>().Subscribe(dbevent =>
+            var subscription = fClient.Child(ChildName).AsObservable<TemporaryOrder>().Subscribe(dbevent =>
             {
                 // Delete events can carry a null Object, and those are skipped here.
                 if (dbevent.Object != null && dbevent.Object.Id == model.Id)
                 {
-                    newmodel = dbevent.Object;
-                    JsonConvert.PopulateObject(JsonConvert.SerializeObject(newmodel), model);
+                    JsonConvert.PopulateObject(JsonConvert.SerializeObject(dbevent.Object), model);
 
                 }
             });
-            subscriptions.Add(dispo);
+            subscriptions.Add(subscription);
         }
 
         /// <summary>
@@ -197,12 +192,10 @@ namespace IxmeNex.Repository.FirebaseRealTime
                     AuthTokenAsyncFactory = () => FromResult(idtoken)
                 });
 
-            var source = model.OrderNumber;
-
             // OrderBy takes the JSON key name "order_number", so it works only if TemporaryOrder
             // is serialized under that name. The database may also reject the query unless an
             // index on that key is defined in its rules.
-            return (await fClient.Child(ChildName).OrderBy("order_number").EqualTo(source).OnceAsync<TemporaryOrder>()).Select(item => new TemporaryOrder()
+            return (await fClient.Child(ChildName).OrderBy("order_number").EqualTo(model.OrderNumber).OnceAsync<TemporaryOrder>()).Select(item => new TemporaryOrder()
             {
                 Id = item.Object.Id,
                 DeviceToken = item.Object.DeviceToken,
@@ -245,11 +238,9 @@ namespace IxmeNex.Repository.FirebaseRealTime
                     AuthTokenAsyncFactory = () => FromResult(idtoken)
                 });
 
-            var source = model.SenderId;
-
             // Filters on the serialized key "sender_id", which has the same naming and indexing
             // requirements as the order_number query.
-            return (await fClient.Child(ChildName).OrderBy("sender_id").EqualTo(source).OnceAsync<TemporaryOrder>()).Select(item => new TemporaryOrder()
+            return (await fClient.Child(ChildName).OrderBy("sender_id").EqualTo(model.SenderId).OnceAsync<TemporaryOrder>()).Select(item => new TemporaryOrder()
             {
                 Id = item.Object.Id,
                 DeviceToken = item.Object.DeviceToken,
@@ -294,9 +285,9 @@ namespace IxmeNex.Repository.FirebaseRealTime
 
             // FirstOrDefault returns null when no barcode matches, and then nothing is deleted.
             // When several orders share a barcode, only the first one is deleted.
-            var getDataFromFirebase = (await fClient.Child(ChildName).OnceAsync<TemporaryOrder>()).FirstOrDefault(a => a.Object.BarcodeId == model.BarcodeId);
-            if (getDataFromFirebase != null)
-                await fClient.Child(ChildName).Child(getDataFromFirebase.Key).DeleteAsync();
+            var toDelete = (await fClient.Child(ChildName).OnceAsync<TemporaryOrder>()).FirstOrDefault(a => a.Object.BarcodeId == model.BarcodeId);
+            if (toDelete != null)
+                await fClient.Child(ChildName).Child(toDelete.Key).DeleteAsync();
         }
 
         /// <summary>
@@ -310,10 +301,8 @@ namespace IxmeNex.Repository.FirebaseRealTime
                     AuthTokenAsyncFactory = () => FromResult(idtoken)
                 });
 
-            var source = model.BarcodeId;
-
             // A missing order is reported as null.
-            var item = await fClient.Child(ChildName).OrderBy("barcode_id").EqualTo(source).OnceAsync<TemporaryOrder>();
+            var item = await fClient.Child(ChildName).OrderBy("barcode_id").EqualTo(model.BarcodeId).OnceAsync<TemporaryOrder>();
             if (item.Count == 0)
                 return null;
             // FirstOrDefault() is evaluated again for each property, but since item is already

@@ -157,15 +157,13 @@ namespace IxmeNex.Repository.FirebaseRealTime
                       AuthTokenAsyncFactory = () => FromResult(idToken)
                   });
 
-            var administrativeLevel1 = model.AdministrativeLevel1;
-
             // Filtering happens on the server by the serialized property name, so
             // "administrative_level_1" must match how AdministrativeLevel1 is written to JSON. An
             // unmatched region yields an empty list, not null.
             return (await client
               .Child(ChildName)
               .OrderBy("administrative_level_1")
-              .EqualTo(administrativeLevel1)
+              .EqualTo(model.AdministrativeLevel1)
               .OnceAsync<RiderRealtimeData>()).Select(item => new RiderRealtimeData()
               {
                   Id = item.Object.Id,
@@ -203,35 +201,34 @@ namespace IxmeNex.Repository.FirebaseRealTime
                       AuthTokenAsyncFactory = () => FromResult(idToken)
                   });
 
-            var id = model.Id;
               // Queries the server on the serialized "id" field. If duplicates exist, only the
               // first result is used.
-              var sp= (await client
+              var rider = (await client
                  .Child(ChildName)
                  .OrderBy("id")
-                 .EqualTo(id)
+                 .EqualTo(model.Id)
                  .OnceAsync<RiderRealtimeData>()).FirstOrDefault();
 
             // A missing rider is reported as null rather than as an exception.
-            if (sp == null)
+            if (rider == null)
             {
                 return null;
             }
 
             return new RiderRealtimeData()
             {
-                Id = sp.Object.Id,
-                DeviceToken = sp.Object.DeviceToken,
-                Latitude = sp.Object.Latitude,
-                Longitude = sp.Object.Longitude,
-                TransportType = sp.Object.TransportType,
-                AdministrativeLevel1 = sp.Object.AdministrativeLevel1,
-                OnAJob = sp.Object.OnAJob,
-                TransportColor = sp.Object.TransportColor,
-                VehicleRegNumber = sp.Object.VehicleRegNumber,
-                UserName = sp.Object.UserName,
-                ProfilePhoto = sp.Object.ProfilePhoto,
-                PhoneNumber = sp.Object.PhoneNumber
+                Id = rider.Object.Id,
+                DeviceToken = rider.Object.DeviceToken,
+                Latitude = rider.Object.Latitude,
+                Longitude = rider.Object.Longitude,
+                TransportType = rider.Object.TransportType,
+                AdministrativeLevel1 = rider.Object.AdministrativeLevel1,
+                OnAJob = rider.Object.OnAJob,
+                TransportColor = rider.Object.TransportColor,
+                VehicleRegNumber = rider.Object.VehicleRegNumber,
+                UserName = rider.Object.UserName,
+                ProfilePhoto = rider.Object.ProfilePhoto,
+                PhoneNumber = rider.Object.PhoneNumber
             };
 
         }
