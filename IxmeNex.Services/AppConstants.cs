@@ -13,9 +13,9 @@ namespace IxmeNex.Services
         /// </summary>
         public const string GoogleMapsApiKey = "YOUR-GOOGLE-MAPS-API-KEY";
         public const string FlutterwaveSecretKey = "YOUR-FLUTTERWAVE-SECRET-KEY";
-        public const string FlutterwavePublictKey = "YOUR-FLUTTERWAVE-PUBLIC-KEY";
-        public const string PastackSecretKey = "YOUR-PAYSTACK-SECRET-KEY";
-        public const string paystackPublictKey = "YOUR-PAYSTACK-PUBLIC-KEY";
+        public const string FlutterwavePublicKey = "YOUR-FLUTTERWAVE-PUBLIC-KEY";
+        public const string PaystackSecretKey = "YOUR-PAYSTACK-SECRET-KEY";
+        public const string PaystackPublicKey = "YOUR-PAYSTACK-PUBLIC-KEY";
          /// <summary>
          /// Static fields, unlike the consts above, can be reassigned at runtime and are read when
          /// used.

@@ -22,7 +22,7 @@ namespace IxmeNex.Services
             // is none yet, using the credential file in the working directory.
             if (FirebaseApp.DefaultInstance == null)
             {
-                var fireBaseApp = FirebaseApp.Create(new AppOptions()
+                FirebaseApp.Create(new AppOptions()
                 {
                     Credential = GoogleCredential.FromFile("obbeviafirebaseadminsdk.json").CreateWithHttpClientFactory(ServiceAddress.Fcm),
                     HttpClientFactory = ServiceAddress.Fcm,
@@ -64,20 +64,18 @@ namespace IxmeNex.Services
             // are ignored.
             if (FirebaseApp.DefaultInstance == null)
             {
-                var fireBaseApp = FirebaseApp.Create(new AppOptions()
+                FirebaseApp.Create(new AppOptions()
                 {
                     Credential = GoogleCredential.FromStream(jsonStream).CreateWithHttpClientFactory(ServiceAddress.Fcm),
                     HttpClientFactory = ServiceAddress.Fcm,
                 });
             }
 
-            string registrationToken = token;
-
             // See documentation on defining a message payload.
             var message = new Message()
             {
                 Data = pushMessage,
-                Token = registrationToken,
+                Token = token,
 
                 Notification = new Notification()
                 {
@@ -105,21 +103,18 @@ namespace IxmeNex.Services
         {
             if (FirebaseApp.DefaultInstance == null)
             {
-                var fireBaseApp = FirebaseApp.Create(new AppOptions()
+                FirebaseApp.Create(new AppOptions()
                 {
                     Credential = GoogleCredential.FromStream(jsonStream).CreateWithHttpClientFactory(ServiceAddress.Fcm),
                     HttpClientFactory = ServiceAddress.Fcm,
                 });
             }
 
-            string registrationToken = token;
-
-
             // See documentation on defining a message payload.
             var message = new Message()
             {
                 Data = pushMessage,
-                Token = registrationToken,
+                Token = token,
 
                 Notification = new Notification()
                 {
@@ -145,21 +140,18 @@ namespace IxmeNex.Services
         {
             if (FirebaseApp.DefaultInstance == null)
             {
-                var fireBaseApp = FirebaseApp.Create(new AppOptions()
+                FirebaseApp.Create(new AppOptions()
                 {
                     Credential = GoogleCredential.FromStream(jsonStream).CreateWithHttpClientFactory(ServiceAddress.Fcm),
                     HttpClientFactory = ServiceAddress.Fcm,
                 });
             }
 
-            string registrationToken = token;
-
-
             // See documentation on defining a message payload.
             var message = new Message()
             {
                 Data = pushMessage,
-                Token = registrationToken,
+                Token = token,
                
             };
 
@@ -178,21 +170,18 @@ namespace IxmeNex.Services
         {
             if (FirebaseApp.DefaultInstance == null)
             {
-                var fireBaseApp = FirebaseApp.Create(new AppOptions()
+                FirebaseApp.Create(new AppOptions()
                 {
                     Credential = GoogleCredential.FromStream(jsonStream).CreateWithHttpClientFactory(ServiceAddress.Fcm),
                     HttpClientFactory = ServiceAddress.Fcm,
                 });
             }
 
-            string registrationToken = token;
-
-
             // See documentation on defining a message payload.
             var message = new Message()
             {
                 Data = pushMessage,
-                Token = registrationToken,
+                Token = token,
 
             };
 
@@ -220,20 +209,18 @@ namespace IxmeNex.Services
         {
             if (FirebaseApp.DefaultInstance == null)
             {
-                var fireBaseApp = FirebaseApp.Create(new AppOptions()
+                FirebaseApp.Create(new AppOptions()
                 {
                     Credential = GoogleCredential.FromFile("obbeviafirebaseadminsdk.json").CreateWithHttpClientFactory(ServiceAddress.Fcm),
                     HttpClientFactory = ServiceAddress.Fcm,
                 });
             }
 
-            string registrationToken = token;
-
             // See documentation on defining a message payload.
             var message = new Message()
             {
                 Data = pushMessage,
-                Token = registrationToken,
+                Token = token,
 
                 Notification = new Notification()
                 {

@@ -32,7 +32,6 @@ namespace IxmeNex.Services
                 // these credentials.
                 TwilioClient.Init(accountSid, authToken);
                 TwilioClient.SetRestClient(ServiceAddress.Twilio(accountSid, authToken));
-                string bodymessage = messageBody;
 
                 // WhatsApp addresses need the "whatsapp:" prefix on both the sender and the
                 // recipient.
@@ -40,7 +39,7 @@ namespace IxmeNex.Services
                 // When messagingServiceSid is set, Twilio can choose the sender from that service.
                 var message = MessageResource.Create(
                     from: new Twilio.Types.PhoneNumber("whatsapp:" + "+15550100002"),
-                    body: bodymessage,
+                    body: messageBody,
                     to: to,
                     messagingServiceSid: "YOUR-TWILIO-MESSAGING-SERVICE-SID");
 
@@ -71,13 +70,11 @@ namespace IxmeNex.Services
                 TwilioClient.Init(accountSid, authToken);
                 TwilioClient.SetRestClient(ServiceAddress.Twilio(accountSid, authToken));
 
-                string bodymessage = messageBody;
-
                 // SMS numbers have no channel prefix, unlike the WhatsApp path above.
                 var to = new PhoneNumber(receiver);
-                var message =  MessageResource.Create(
+                MessageResource.Create(
                     from: new Twilio.Types.PhoneNumber("+15550100002"),
-                    body: bodymessage,
+                    body: messageBody,
                     to: to,
                     messagingServiceSid: "YOUR-TWILIO-MESSAGING-SERVICE-SID");
 

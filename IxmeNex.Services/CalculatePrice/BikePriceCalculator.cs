@@ -36,16 +36,14 @@ namespace IxmeNex.Services.CalculatePrice
         {
 
              
-            var fistFare =  BikeBaseFare;
-            var addtionalStopFare = BikeAdditionalStopFare;
             // Dividing by 1000.0 keeps fractional kilometres; with integer division, 1500 m would
             // count as 1 km.
-            var farePerMetre = (decimal)(distance / 1000.0) * BikePerKmFare;
-            var timeTakenInSeconds = (decimal)(duration / 60.0) * BikePerMinFare;
+            var distanceFare = (decimal)(distance / 1000.0) * BikePerKmFare;
+            var timeFare = (decimal)(duration / 60.0) * BikePerMinFare;
 
             // Decimal.Round uses banker's rounding to a whole unit, so 860.5 becomes 860 and 861.5
             // becomes 862.
-            TotalCharge = Decimal.Round(fistFare + addtionalStopFare + (decimal)farePerMetre + (decimal)timeTakenInSeconds);
+            TotalCharge = Decimal.Round(BikeBaseFare + BikeAdditionalStopFare + distanceFare + timeFare);
             
             return TotalCharge;
 

@@ -17,9 +17,9 @@ namespace IxmeNex.Services.CalculatePrice
 
         public decimal GetTotalFare(int duration, int distance)
         {
-            var farePerMetre = (decimal)(distance / 1000.0) * _carPrice.CarPerKmFare;
-            var timeTakenInSeconds = (decimal)(duration / 60.0) * _carPrice.CarPerMinFare;
-            _carPrice.TotalCharge = Decimal.Round(_carPrice.CarBaseFare + _carPrice.CarAdditionalStopFare + farePerMetre + timeTakenInSeconds);
+            var distanceFare = (decimal)(distance / 1000.0) * _carPrice.CarPerKmFare;
+            var timeFare = (decimal)(duration / 60.0) * _carPrice.CarPerMinFare;
+            _carPrice.TotalCharge = Decimal.Round(_carPrice.CarBaseFare + _carPrice.CarAdditionalStopFare + distanceFare + timeFare);
             return _carPrice.TotalCharge;
         }
     }
