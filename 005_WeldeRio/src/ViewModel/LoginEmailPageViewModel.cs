@@ -57,12 +57,12 @@ namespace WeldeRio.ViewModel
         }
 
         public LoginEmailPageViewModel(INavigationService navigationService, IAuthService authService,
-            IBusinessOwnersRepository businessOwnersRepository, IRiderRepository riderRepositoryepository, IRiderRealtimeRepository realtimeRepository, IAnalyticsService analyticsService) : base(analyticsService)
+            IBusinessOwnersRepository businessOwnersRepository, IRiderRepository riderRepository, IRiderRealtimeRepository realtimeRepository, IAnalyticsService analyticsService) : base(analyticsService)
         {
             Navigation = navigationService ?? throw new ArgumentNullException(nameof(navigationService));
             _authService = authService;
             _businessOwnersRepository = businessOwnersRepository ?? throw new ArgumentNullException(nameof(businessOwnersRepository));
-            _riderRepository = riderRepositoryepository ?? throw new ArgumentNullException(nameof(riderRepositoryepository));
+            _riderRepository = riderRepository ?? throw new ArgumentNullException(nameof(riderRepository));
             _realtimeRepository = realtimeRepository ?? throw new ArgumentNullException(nameof(realtimeRepository));
            
             LoginCommand = new Command(LoginClicked);

@@ -168,13 +168,13 @@ namespace WeldeRio.ViewModel
  
         public  string  AdministrativeAreaLevel2 = "administrative_area_level_2";
 
-        public StartViewmodel(INavigationService navigation, IAuthService authService, IRiderRepository riderRepositoryepository, IOrderRealtimeRepository orderRealtimeRepository, IRiderRealtimeRepository riderRealtimeRepository, IGoogleMapsService googleMapsService,
+        public StartViewmodel(INavigationService navigation, IAuthService authService, IRiderRepository riderRepository, IOrderRealtimeRepository orderRealtimeRepository, IRiderRealtimeRepository riderRealtimeRepository, IGoogleMapsService googleMapsService,
             IAnalyticsService analyticsService)
             : base(analyticsService)
         {
             Navigation = navigation ?? throw new ArgumentNullException(nameof(navigation));
             _authService = authService ?? throw new ArgumentNullException(nameof(authService));
-            _riderRepository = riderRepositoryepository ?? throw new ArgumentNullException(nameof(riderRepositoryepository));
+            _riderRepository = riderRepository ?? throw new ArgumentNullException(nameof(riderRepository));
             _orderRealtimeRepository = orderRealtimeRepository ?? throw new ArgumentNullException(nameof(orderRealtimeRepository));
             _riderRealtimeRepository = riderRealtimeRepository ?? throw new ArgumentNullException(nameof(riderRealtimeRepository));
             _pushNotificationService = new PushNotificationService();

@@ -18,14 +18,14 @@ namespace WeldeRio.ViewModel
         private readonly IRiderRepository _riderRepository;
 
         public Command GobackCommand { get; set; }
-        public WalletsViewModel(INavigationService navigation, IAuthService authService, IRiderRepository riderRepositoryepository,
+        public WalletsViewModel(INavigationService navigation, IAuthService authService, IRiderRepository riderRepository,
            
             IAnalyticsService analyticsService) : base(analyticsService)
         {
             Navigation = navigation ?? throw new ArgumentNullException(nameof(navigation));
             _authService = authService ?? throw new ArgumentNullException(nameof(authService));
 
-            _riderRepository = riderRepositoryepository ?? throw new ArgumentNullException(nameof(riderRepositoryepository));
+            _riderRepository = riderRepository ?? throw new ArgumentNullException(nameof(riderRepository));
             GobackCommand = new Command(GobackClicked);
 
         }
