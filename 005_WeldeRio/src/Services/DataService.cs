@@ -213,11 +213,11 @@ namespace WeldeRio.Services
         /// </summary>
         private static string oneTonneBusDescriptionMeasurement = "2.9 x 1.5 x 1.5 Meter . Up to 1000 kg";
 
-        private static string ThreeTonneBusDescription = "perfect for king size bed,small to medium fridge washing machine, bicycle, 3-seater sofa, wardrobe";
+        private static string threeTonneBusDescription = "perfect for king size bed,small to medium fridge washing machine, bicycle, 3-seater sofa, wardrobe";
         /// <summary>
         /// These dimensions give 4.2 × 2 × 2.1 = 17.64 cubic metres.
         /// </summary>
-        private static string ThreeTonneBususDescriptionMeasurement = "4.2 x 2 x 2.1 Meter . Up to 3000 kg";
+        private static string threeTonneBusDescriptionMeasurement = "4.2 x 2 x 2.1 Meter . Up to 3000 kg";
         /// <summary>
         /// This is a method rather than a static field initializer, so the description fields are
         /// read at call time, after the type initializer has filled them in. Static field
@@ -239,7 +239,7 @@ namespace WeldeRio.Services
                 new SelectedTransportType{Icon = "ixmenextransparentlorry.png",BackgroundColor = Xamarin.Forms.Color.FromHex("#A6A6A6"), Selected = false,
                     Title = "1-Tonne-Lorry",Description = oneTonneBusDescription ??"",MeasurementDescription = oneTonneBusDescriptionMeasurement ?? "",IsExpanded = false },
                 new SelectedTransportType{Icon = "ixmenextransparentlorry.png",BackgroundColor = Xamarin.Forms.Color.FromHex("#A6A6A6"), Selected = false,
-                    Title = "3-Tonne-Lorry",Description = ThreeTonneBusDescription ?? "",MeasurementDescription = ThreeTonneBususDescriptionMeasurement ?? "",IsExpanded = false }
+                    Title = "3-Tonne-Lorry",Description = threeTonneBusDescription ?? "",MeasurementDescription = threeTonneBusDescriptionMeasurement ?? "",IsExpanded = false }
             };
 
         /// <summary>

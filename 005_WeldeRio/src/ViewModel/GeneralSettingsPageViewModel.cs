@@ -28,7 +28,7 @@ namespace WeldeRio.ViewModel
  
             BackArrowCommand = new Command(BackArrowCommandClicked);
             MenuIconCommand = new Command(MenuIconCommandClicked);
-            GotoTermsOfUsePageCommand = new Command(GotoTermsOfUsePageCommandClickede);
+            GotoTermsOfUsePageCommand = new Command(GotoTermsOfUsePageCommandClicked);
             GotoPrivacyPageCommand = new Command(GotoPrivacyPageCommandClicked);
 
             // Typed as Command<bool>, so the switch must pass a bool parameter; any other type
@@ -67,7 +67,7 @@ namespace WeldeRio.ViewModel
         {
         }
 
-        private void GotoTermsOfUsePageCommandClickede(object obj)
+        private void GotoTermsOfUsePageCommandClicked(object obj)
         {
         }
 

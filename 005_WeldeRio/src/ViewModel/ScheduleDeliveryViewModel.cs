@@ -82,7 +82,7 @@ namespace WeldeRio.ViewModel
 
         public ICommand LoadRouteCommand { get; set; }
        
-        public Command GobBackCommand { get; set; }
+        public Command GobackCommand { get; set; }
         
         public Command SelectedDropOffCommand { get; set; }
         
@@ -129,7 +129,7 @@ namespace WeldeRio.ViewModel
             GetTempOrders();
             DropOffHistory = new ObservableCollection<TempOrder>();
 
-            this.GobBackCommand = new Command(this.GobackClicked);
+            this.GobackCommand = new Command(this.GobackClicked);
 
             destination = new TempOrder();
 

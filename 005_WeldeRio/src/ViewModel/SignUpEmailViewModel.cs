@@ -191,7 +191,7 @@ namespace WeldeRio.ViewModel
             UserTypesListList = new ObservableCollection<SelectedUserType>();
             BankList = new ObservableCollection<BanksAndNubanNumberNumber>();
 
-            GetUsreType();
+            GetUserTypes();
             // The mail service's key is the "IxmeNex" setting; a placeholder stands in when it is unset.
             Environment.SetEnvironmentVariable("IxmeNex", Environment.GetEnvironmentVariable("IxmeNex") ?? "YOUR_SENDGRID_API_KEY");
         }
@@ -352,7 +352,7 @@ namespace WeldeRio.ViewModel
             Preferences.Set("EmptyLogo", $"{App.EmptyLogo}");
 
         }
-        private void GetUsreType()
+        private void GetUserTypes()
         {
             UserTypesListList = new ObservableCollection<SelectedUserType>
             {

@@ -37,6 +37,6 @@ namespace WeldeRio.Views
             InitializeComponent();
         }
 
-        public Command SelectedtCommand { get; set; }
+        public Command SelectedCommand { get; set; }
     }
 }

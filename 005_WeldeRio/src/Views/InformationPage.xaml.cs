@@ -134,7 +134,7 @@ namespace WeldeRio.Views
             {
                 // Throws when BusinessRegisteredName is null, so the action sheet is never shown
                 // and the exception is only written to the console.
-                var BusinNmae = _viewModel.BusinessRegisteredName.ToLower();
+                var businessName = _viewModel.BusinessRegisteredName.ToLower();
                 var actionSheet = await Application.Current.MainPage.DisplayActionSheet("Select File Type To Upload", "Cancel", null, "Camera", "Gallery", "Document");
                 // The chosen method is started without awaiting; each one catches its own failures
                 // and shows its own alert.
@@ -164,7 +164,7 @@ namespace WeldeRio.Views
             {
                 // A null BusinessRegisteredName throws here and lands in the catch, which resets
                 // the certificate labels to their initial Upload state.
-                var BusinNmae = _viewModel.BusinessRegisteredName.ToLower();
+                var businessName = _viewModel.BusinessRegisteredName.ToLower();
                 var photo = await MediaPicker.PickPhotoAsync(new MediaPickerOptions
                 {
                     Title = "Please pick a photo"
