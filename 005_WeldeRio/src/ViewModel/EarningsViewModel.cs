@@ -133,12 +133,12 @@ namespace WeldeRio.ViewModel
         /// Appends to EarningsList without clearing it, so calling this twice duplicates every
         /// entry and doubles the total.
         /// </summary>
-        private void GetRiderDetails(Earnings t)
+        private void GetRiderDetails(Earnings earnings)
         {
-            foreach (EarningDetails earnings in t.EarningDetailsList)
+            foreach (EarningDetails detail in earnings.EarningDetailsList)
             {
                 string dateEarned = null;
-                var result = earnings.DateEarned.Split(' ');
+                var result = detail.DateEarned.Split(' ');
                 {
                     // A date with no space leaves dateEarned null; "12/05/2021 10:30 AM" becomes
                     // "12/05/2021 \n 10:30", with the AM/PM part dropped.
@@ -152,7 +152,7 @@ namespace WeldeRio.ViewModel
                     }
                     // Amounts are stored with a point for the decimals. A non-numeric Earning throws,
                     // which aborts the whole load.
-                    EarningsList.Add(new EarningDetail { Earning = earnings.Earning,DateEarned = dateEarned,SumOfEarning = decimal.Parse(earnings.Earning, CultureInfo.InvariantCulture).ToString() });
+                    EarningsList.Add(new EarningDetail { Earning = detail.Earning,DateEarned = dateEarned,SumOfEarning = decimal.Parse(detail.Earning, CultureInfo.InvariantCulture).ToString() });
                 }
             }
             // The total is recomputed over the whole list, so entries from earlier loads still

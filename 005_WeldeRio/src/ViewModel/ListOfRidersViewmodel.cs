@@ -146,12 +146,12 @@ namespace WeldeRio.ViewModel
         /// Appends to RiderList without clearing it, so calling GetRiders twice duplicates every
         /// rider.
         /// </summary>
-        public async Task GetRiderDetails(BusinessOwnerDrivers t)
+        public async Task GetRiderDetails(BusinessOwnerDrivers ownerRiders)
         {
             ImageSource imageSource;
             
 
-            foreach (RiderDetails riderDetails in t.RiderDetailsList)
+            foreach (RiderDetails riderDetails in ownerRiders.RiderDetailsList)
             {
                 // Photos download one at a time, so each rider appears only after its own download
                 // finishes.

@@ -118,33 +118,33 @@ namespace WeldeRio.ViewModel
 
                         // Riders are looked up in the business-owner repository too. The route
                         // depends on this record, so a missing record ends in the inner catch.
-                        var bod = await _businessOwnersRepository.FindByID(userId);
+                        var businessOwner = await _businessOwnersRepository.FindByID(userId);
 
-                        App.CurrentUserType = bod.UserType.ToString();
+                        App.CurrentUserType = businessOwner.UserType.ToString();
 
 
-                        App.EmptyLogo = bod.Logo;
-                        App.BrandName = bod.BrandName;
-                        App.BusinessRegName = bod.BusinessRegisteredName;
-                        App.BOwnerEmail = bod.EmailAddress;
-                        App.UserPhoneNumber = bod.PhoneNumber;
+                        App.EmptyLogo = businessOwner.Logo;
+                        App.BrandName = businessOwner.BrandName;
+                        App.BusinessRegName = businessOwner.BusinessRegisteredName;
+                        App.BOwnerEmail = businessOwner.EmailAddress;
+                        App.UserPhoneNumber = businessOwner.PhoneNumber;
 
                         // Runs before the rider branch, which saves them again with the rider's values.
                         SetPrefrences();
 
                         // A business owner with no logo goes to the information page instead of
                         // the home page.
-                        if (bod.UserType == UserTypes.BusinessOwners && string.IsNullOrWhiteSpace(bod.Logo))
+                        if (businessOwner.UserType == UserTypes.BusinessOwners && string.IsNullOrWhiteSpace(businessOwner.Logo))
                         {
-                            await Navigation.NavigateTo<InformationPageViewModel, BusinessOwners>(bod);
+                            await Navigation.NavigateTo<InformationPageViewModel, BusinessOwners>(businessOwner);
                         }
                         else
                         {
                             // Any user with a logo lands on the business-owner home. Everyone else
                             // without a logo is handled as a rider.
-                            if (!string.IsNullOrWhiteSpace(bod.Logo))
+                            if (!string.IsNullOrWhiteSpace(businessOwner.Logo))
                             {
-                                var documentRaw = await _businessOwnersRepository.DownloadDocument(bod.Logo);
+                                var documentRaw = await _businessOwnersRepository.DownloadDocument(businessOwner.Logo);
                                 var businessOwnersLogo = documentRaw;
                                 App.UserLogo = ImageSource.FromStream(() => new MemoryStream(businessOwnersLogo));
                                 await Navigation.NavigateTo<BusinessOwnerHomePageViewmodel>();

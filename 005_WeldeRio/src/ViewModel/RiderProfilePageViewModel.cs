@@ -253,9 +253,9 @@ namespace WeldeRio.ViewModel
                     MyrecentOTP = number;
                     var verifyMessage = "Your verification Code is " + number;
 
-                    var countryCode = "+234" + Text.Remove(0, 1);
+                    var fullNumber = "+234" + Text.Remove(0, 1);
 
-                    await Verify(verifyMessage, countryCode);
+                    await Verify(verifyMessage, fullNumber);
                     await Application.Current.MainPage.DisplayAlert("OTP Sent", "Your verification otp has been sent, please enter to verify your number", "ok");
 
                     var result = (string)await Application.Current.MainPage.Navigation.ShowPopupAsync(new Views.VerifyOtp());

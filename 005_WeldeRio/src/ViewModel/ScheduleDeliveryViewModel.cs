@@ -438,9 +438,9 @@ namespace WeldeRio.ViewModel
             // Drops the first character and prefixes +234: a "0" followed by nine digits becomes
             // "+234" followed by those nine digits. A null or empty number throws before the try,
             // so that error reaches the caller.
-            var k = "+234";
+            var countryCode = "+234";
             var mobile = mobileNumber.Remove(0, 1);
-            var number = k + mobile;
+            var number = countryCode + mobile;
             try
             {
                 PhoneDialer.Open(number);

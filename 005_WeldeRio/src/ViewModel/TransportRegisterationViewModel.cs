@@ -26,7 +26,7 @@ namespace WeldeRio.ViewModel
         public Command GobackCommand { get; set; }
         public Command UpdateCommand { get; set; }
 
-        private ImageSource _image;
+        private ImageSource _licenceImageFront;
 
         private ObservableCollection<FuelType> _fuelTypes;
         private FuelType _selectedFuelType;
@@ -46,15 +46,15 @@ namespace WeldeRio.ViewModel
 
         public ImageSource DriversLicenceFront
         {
-            get => _image;
+            get => _licenceImageFront;
             set
             {
-                if (_image == value)
+                if (_licenceImageFront == value)
                 {
                     return;
                 }
 
-                _image = value;
+                _licenceImageFront = value;
                 OnPropertyChanged(nameof(DriversLicenceFront));
             }
         }
@@ -150,10 +150,10 @@ namespace WeldeRio.ViewModel
 
             GobackCommand = new Command(GobackClicked);
             UpdateCommand = new Command(UpdateRider);
-            TransportColors();
+            GetFuelTypes();
         }
 
-        public void TransportColors()
+        public void GetFuelTypes()
         {
             FuelTypes = new ObservableCollection<FuelType>(DataService.GetFuelTypes());
         }

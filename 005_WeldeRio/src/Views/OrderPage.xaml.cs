@@ -43,9 +43,9 @@ namespace WeldeRio.Views
         private async void GotoPickUpLocation()
         {
             ApplyMapTheme();
-            var Locationcurr = await _viewModel.GetMapTracking();
-            double latitude = Locationcurr.Latitude;
-            double longitude = Locationcurr.Longitude;
+            var currentLocation = await _viewModel.GetMapTracking();
+            double latitude = currentLocation.Latitude;
+            double longitude = currentLocation.Longitude;
 
             double latitudedrop = double.Parse(_viewModel.DestPointLat, CultureInfo.InvariantCulture);
             double longitudedrop = double.Parse(_viewModel.DestPointLng, CultureInfo.InvariantCulture);

@@ -341,11 +341,10 @@ namespace WeldeRio.Views
         void CallReceiver(object sender, EventArgs e)
         {
             try {
-                // The variable holds the row's TempOrder, not a number.
-                var phoneNumber = (sender as FFImageLoading.Svg.Forms.SvgCachedImage)?.BindingContext as TempOrder;
-                if (phoneNumber != null)
+                var dropOff = (sender as FFImageLoading.Svg.Forms.SvgCachedImage)?.BindingContext as TempOrder;
+                if (dropOff != null)
                 {
-                    _viewModel.CallReceiver(phoneNumber.ReceiverPhoneNumber);
+                    _viewModel.CallReceiver(dropOff.ReceiverPhoneNumber);
                 }
             }
             catch (Exception) { }

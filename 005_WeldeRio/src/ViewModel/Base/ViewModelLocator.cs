@@ -95,13 +95,13 @@ namespace WeldeRio.ViewModel.Base
                 return;
 
             // Get the viewmodel
-            var view1Type = view.GetType();
+            var viewType = view.GetType();
             // Example: "WeldeRio.Views.LoginPage" becomes
             // "WeldeRio.ViewModels.LoginPageModel" once "Model" is appended below.
-            var name = view1Type.FullName.Replace(".Views.", ".ViewModels.");
+            var name = viewType.FullName.Replace(".Views.", ".ViewModels.");
             // The name is assembly-qualified with the view's assembly, so Type.GetType searches
             // that assembly. Invariant culture keeps the formatting independent of device locale.
-            var viewModelTypeName = string.Format(CultureInfo.InvariantCulture, "{0}Model, {1}", name, view1Type.GetTypeInfo().Assembly.FullName);
+            var viewModelTypeName = string.Format(CultureInfo.InvariantCulture, "{0}Model, {1}", name, viewType.GetTypeInfo().Assembly.FullName);
 
             var viewModelType = Type.GetType(viewModelTypeName);
             // With no matching type, the view keeps its existing BindingContext and nothing is
