@@ -31,7 +31,7 @@ namespace WeldeRio
 
             using (var reader = new StreamReader(stream))
             {
-                var json = reader.ReadToEnd();
+                reader.ReadToEnd();
             }
 
         }

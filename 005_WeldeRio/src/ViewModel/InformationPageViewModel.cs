@@ -419,14 +419,11 @@ namespace WeldeRio.ViewModel
                 // ToLower uses the current culture and throws if BusinessRegisteredName is null,
                 // which lands in the catch below. Example: name "Acme" and Cert "c.pdf" give
                 // "acme/documents/c.pdf".
-                string fileName = BusinessRegisteredName.ToLower();
+                string folderName = BusinessRegisteredName.ToLower();
 
-                folderPathCert = fileName + "/documents/" + Cert;
+                folderPathCert = folderName + "/documents/" + Cert;
 
-                string fileName2 = BusinessRegisteredName.ToLower();
-
-
-                folderPath = fileName2 + "/documents/" + LogoDoc;
+                folderPath = folderName + "/documents/" + LogoDoc;
 
                 _businessOwners.Id = Id;
 
@@ -450,7 +447,7 @@ namespace WeldeRio.ViewModel
                 // Convert.ToInt32 gives 0 for null and throws FormatException for non-numeric or
                 // OverflowException for out-of-range text, so the whole save is skipped.
                 _businessOwners.NumberOfRiders = Convert.ToInt32(NumberOfRiders);
-                _businessOwners.PermitOrCertifacte = folderPathCert; ;
+                _businessOwners.PermitOrCertifacte = folderPathCert;
                 _businessOwners.Username = BusinessEmail;
                 _businessOwners.BusinessPhoneNumber = BusinessPhoneNumber;
                 // Stamped on every save, so a later update overwrites the creation time.

@@ -144,8 +144,7 @@ namespace WeldeRio.ViewModel
                             // without a logo is handled as a rider.
                             if (!string.IsNullOrWhiteSpace(businessOwner.Logo))
                             {
-                                var documentRaw = await _businessOwnersRepository.DownloadDocument(businessOwner.Logo);
-                                var businessOwnersLogo = documentRaw;
+                                var businessOwnersLogo = await _businessOwnersRepository.DownloadDocument(businessOwner.Logo);
                                 App.UserLogo = ImageSource.FromStream(() => new MemoryStream(businessOwnersLogo));
                                 await Navigation.NavigateTo<BusinessOwnerHomePageViewmodel>();
                             }
@@ -171,8 +170,7 @@ namespace WeldeRio.ViewModel
                                 // StartViewmodel.
                                 try
                                 {
-                                    var documentRaw = await _riderRepository.DownloadDocument(url);
-                                    var riderProfilePhoto = documentRaw;
+                                    var riderProfilePhoto = await _riderRepository.DownloadDocument(url);
 
                                     // If the download returns null, App.RiderProfilePhoto keeps
                                     // its previous value.

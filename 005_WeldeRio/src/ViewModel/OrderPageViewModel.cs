@@ -177,7 +177,6 @@ namespace WeldeRio.ViewModel
         {
             rider = new RiderRealtimeData();
             rider.Id = App.Id;
-          var currentLocation = new Location();
             var riderLocation = await _riderRealtimeRepository.GetAsync(rider, App.IdToken);
             return new Location(double.Parse(riderLocation.Latitude, CultureInfo.InvariantCulture), double.Parse(riderLocation.Longitude, CultureInfo.InvariantCulture));
         }
@@ -196,8 +195,7 @@ namespace WeldeRio.ViewModel
              if (directionObj.Routes != null && directionObj.Routes.Count > 0)
              {
                  var points = directionObj.Routes.First().OverviewPolyline.Points;
-                 var data = PolylineHelper.Decode(points).ToList();;
-                return data;
+                return PolylineHelper.Decode(points).ToList();
 
              }
 

@@ -131,7 +131,6 @@ namespace WeldeRio.ViewModel
 
         private void BusinessOwnerDetails()
         {
-            var test = App.UserEmail;
             Email = App.BOwnerEmail;
             Name = App.BusinessRegName;
             // Only a fixed mask is ever shown, never the real password.

@@ -143,7 +143,6 @@ namespace WeldeRio.ViewModel
 
         private void RiderDetails()
         {
-            var email = App.UserEmail;
             Email = App.UserEmail;
             Name = App.RiderFullName;
             Password = "********";
@@ -294,11 +293,9 @@ namespace WeldeRio.ViewModel
                 TwilioClient.Init(accountSId, authToken);
                 TwilioClient.SetRestClient(ServiceAddress.Twilio(accountSId, authToken));
 
-                var message = verifyMessage;
                 var from = new PhoneNumber("+15555550100");
 
-                var messageOptions =
-                    MessageResource.Create(from: from, messagingServiceSid: null, body: message,
+                MessageResource.Create(from: from, messagingServiceSid: null, body: verifyMessage,
                         statusCallback: null, to: new PhoneNumber(number));
             }
             catch (Exception e)

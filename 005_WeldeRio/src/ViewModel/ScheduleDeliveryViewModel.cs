@@ -258,8 +258,7 @@ namespace WeldeRio.ViewModel
                         {
                             await Application.Current.MainPage.DisplayAlert("Need Location", "Allow access to use your location", "OK");
                         }
-                        var results = await CrossPermissions.Current.RequestPermissionAsync<LocationPermission>();
-                        status = results;
+                        status = await CrossPermissions.Current.RequestPermissionAsync<LocationPermission>();
                     }
                     if (status == PermissionStatus.Granted)
                     {

@@ -380,7 +380,7 @@ namespace WeldeRio.ViewModel
 
     private async void GetCurrentRider()
         {
-            var rider = await _riderRepository.FindByID(App.CurrentUserId);
+            await _riderRepository.FindByID(App.CurrentUserId);
 
         }
         public void Logout()

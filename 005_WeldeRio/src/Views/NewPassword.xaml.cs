@@ -18,9 +18,8 @@ namespace WeldeRio.Views
             // an empty password passes.
             if (enterPassword.Text == enterConfrimPassword.Text)
             {
-                string param = "true";
                 // The caller receives the string "true" as the popup result on success.
-                Dismiss(param);
+                Dismiss("true");
             }
             else
             {

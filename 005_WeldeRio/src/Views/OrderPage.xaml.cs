@@ -49,8 +49,7 @@ namespace WeldeRio.Views
 
             double latitudedrop = double.Parse(_viewModel.DestPointLat, CultureInfo.InvariantCulture);
             double longitudedrop = double.Parse(_viewModel.DestPointLng, CultureInfo.InvariantCulture);
-            var FullDirection = await _viewModel.Direction(latitude.ToString(CultureInfo.InvariantCulture), longitude.ToString(CultureInfo.InvariantCulture), latitudedrop.ToString(CultureInfo.InvariantCulture), longitudedrop.ToString(CultureInfo.InvariantCulture));
-            var pathcontent = FullDirection;
+            var pathcontent = await _viewModel.Direction(latitude.ToString(CultureInfo.InvariantCulture), longitude.ToString(CultureInfo.InvariantCulture), latitudedrop.ToString(CultureInfo.InvariantCulture), longitudedrop.ToString(CultureInfo.InvariantCulture));
             map.Polylines.Clear();
 
             var line = new Polyline();

@@ -16,13 +16,11 @@ namespace WeldeRio.Views
         {
             if (!string.IsNullOrEmpty(App.VerifyEmailOtp) && entryBx.Text == App.VerifyEmailOtp && string.IsNullOrEmpty(App.VerifyPhoneNumUpdate))
             {
-                var result = "true";
-                Dismiss(result);
+                Dismiss("true");
             }
             else if (!string.IsNullOrEmpty(App.VerifyPhoneNumUpdate) && entryBx.Text == App.VerifyPhoneNumUpdate && string.IsNullOrEmpty(App.VerifyEmailOtp))
             {
-                var result = "true";
-                Dismiss(result);
+                Dismiss("true");
             }
             else
             {
