@@ -47,7 +47,7 @@ namespace WeldeRio.ViewModel
         {
             // GoBackCommand opens the file-picker popup rather than navigating back. The push is
             // not awaited.
-            Rg.Plugins.Popup.Extensions.NavigationExtension.PushPopupAsync(Application.Current.MainPage.Navigation, new FilePickerActionSheet());
+            Application.Current.MainPage.Navigation.PushPopupAsync(new FilePickerActionSheet());
 
         }
 

@@ -1,10 +1,11 @@
 namespace WeldeRio.Views
 {
+	using Rg.Plugins.Popup.Pages;
 	using Xamarin.Forms;
 	using Xamarin.Forms.Xaml;
 
-	[global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	public partial class LoadingOverlay : global::Rg.Plugins.Popup.Pages.PopupPage
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class LoadingOverlay : PopupPage
 	{
 		public LoadingOverlay()
 		{

@@ -139,7 +139,7 @@ namespace WeldeRio.Views
             MenuGrid.IsVisible = true;
             Action<double> callback = input => MenuView.TranslationX = input;
             // Slide the menu from -300 to 0 over 300 ms, one frame every 16 ms.
-            MenuView.Animate("anim", callback, -300, 00, 16, 300, Easing.CubicInOut);
+            MenuView.Animate("anim", callback, -300, 0, 16, 300, Easing.CubicInOut);
         }
 
         private void CloseMenu()
@@ -256,7 +256,7 @@ namespace WeldeRio.Views
             Action<double> callback = input => findingOrderView.TranslationY = input;
             // Slide the popup up from 120 to 0. Reusing the name "anim" on the same view replaces
             // a slide that is still running.
-            findingOrderView.Animate("anim", callback, 120, 00, 16, 300, Easing.CubicInOut);
+            findingOrderView.Animate("anim", callback, 120, 0, 16, 300, Easing.CubicInOut);
         }
 
         private void CloseSearchOrderPopUp()
