@@ -41,27 +41,27 @@ namespace WeldeRio.Views
             {
                 case nameof(_viewModel.FirstName):
                     enterFirstName.TextColor = hasError ? Color.Red : Color.Black;
-                    firstName2.BorderColor = hasError ? Color.Red : Color.Black;
+                    firstNameFrame.BorderColor = hasError ? Color.Red : Color.Black;
                     break;
                 case nameof(_viewModel.LastName):
                     enterLastName.TextColor = hasError ? Color.Red : Color.Black;
-                    lastName2.BorderColor = hasError ? Color.Red : Color.Black;
+                    lastNameFrame.BorderColor = hasError ? Color.Red : Color.Black;
                     break;
                 case nameof(_viewModel.Email):
                     enterEmail.TextColor = hasError ? Color.Red : Color.Black;
-                    email2.BorderColor = hasError ? Color.Red : Color.Black;
+                    emailFrame.BorderColor = hasError ? Color.Red : Color.Black;
                     break;
                 case nameof(_viewModel.PhoneNumber):
                     enterPhoneNumber.TextColor = hasError ? Color.Red : Color.Black;
-                    phoneNumber2.BorderColor = hasError ? Color.Red : Color.Black;
+                    phoneNumberFrame.BorderColor = hasError ? Color.Red : Color.Black;
                     break;
                 case nameof(_viewModel.Password):
                     enterPassword.TextColor = hasError ? Color.Red : Color.Black;
-                    password2.BorderColor = hasError ? Color.Red : Color.Black;
+                    passwordFrame.BorderColor = hasError ? Color.Red : Color.Black;
                     break;
                 case nameof(_viewModel.BrandName):
                     enterBrandName.TextColor = hasError ? Color.Red : Color.Black;
-                    brandName2.BorderColor = hasError ? Color.Red : Color.Black;
+                    brandNameFrame.BorderColor = hasError ? Color.Red : Color.Black;
                     break;
             }
         }
