@@ -111,7 +111,7 @@ namespace WeldeRio.ViewModel
                     // Entries are added only when the detail list exists, so a missing list leaves
                     // EarningsList empty and TotalPrice unchanged.
                     if (earnings.EarningDetailsList != null)
-                        GetRiderDetails(earnings);
+                        GetEarningDetails(earnings);
                 }
                 catch (Exception e)
                 {
@@ -133,7 +133,7 @@ namespace WeldeRio.ViewModel
         /// Appends to EarningsList without clearing it, so calling this twice duplicates every
         /// entry and doubles the total.
         /// </summary>
-        private void GetRiderDetails(Earnings earnings)
+        private void GetEarningDetails(Earnings earnings)
         {
             foreach (EarningDetails detail in earnings.EarningDetailsList)
             {

@@ -80,12 +80,12 @@ namespace WeldeRio.ViewModel
 
             try
             {
-                var code = App.TempOrderList.FirstOrDefault();
-                if (code != null)
+                var firstOrder = App.TempOrderList.FirstOrDefault();
+                if (firstOrder != null)
                 {
-                    DestPointLat = code.SenderLatitude;
-                    DestPointLng = code.SenderLongitude;
-                    Address = code.SenderStreet;
+                    DestPointLat = firstOrder.SenderLatitude;
+                    DestPointLng = firstOrder.SenderLongitude;
+                    Address = firstOrder.SenderStreet;
                     App.SenderPosition = new Position(Double.Parse(DestPointLat, CultureInfo.InvariantCulture), Double.Parse(DestPointLng, CultureInfo.InvariantCulture));
                 }
 

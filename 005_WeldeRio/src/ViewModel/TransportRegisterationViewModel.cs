@@ -99,7 +99,7 @@ namespace WeldeRio.ViewModel
                 OnPropertyChanged(nameof(DriversLicenseNumber));
             }
         }
-        public FuelType SelectedTransportColor
+        public FuelType SelectedFuel
         {
             get => _selectedFuelType;
             set
